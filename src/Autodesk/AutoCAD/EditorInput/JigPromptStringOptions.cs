@@ -1,0 +1,14 @@
+namespace Autodesk.AutoCAD.EditorInput
+{
+    /// <summary>
+    /// String prompt options; the default is returned when the user gives an empty reply.
+    /// </summary>
+    public sealed class JigPromptStringOptions : JigPromptOptions
+    {
+        public string DefaultValue
+        {
+            get { return (string)(DefaultValueWorker); }
+            set { DefaultValueWorker = value; }
+        }
+    }
+}

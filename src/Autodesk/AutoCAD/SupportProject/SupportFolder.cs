@@ -1,0 +1,16 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace Autodesk.AutoCAD.SupportProject
+{
+    [StructLayout(LayoutKind.Sequential, Size = 280)]
+    [NativeCppClass]
+    [UnsafeValueType]
+    internal struct SupportFolder
+    {
+        /// <summary>
+        /// StructLayout Size pads the struct to 280 bytes; this long covers only its first 8.
+        /// </summary>
+        private long _native;
+    }
+}

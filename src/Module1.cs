@@ -1,0 +1,915 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.InteropServices;
+using System.Security;
+
+internal partial class Module1
+{
+	internal static unsafe void NotifyRollover(Autodesk.AutoCAD.EditorInput.AcMgRolloverReactor* reactor)
+	{
+		ddo((AcEdSSGetFilter*)reactor);
+	}
+
+	/// <summary>
+	/// Default selection-set handler that leaves the selection and points untouched.
+	/// </summary>
+	internal static unsafe void OnSelectionSetInput(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, int ssgetFlags, int ssgetMode, AcEdSelectionSetService* service, AdsNameList* selectionSet, resbuf* rbPoints)
+	{
+	}
+
+	/// <summary>
+	/// Same as OnSelectionSetInput but also receives removal indexes, which are ignored.
+	/// </summary>
+	internal static unsafe void OnSelectionSetInputWithRemoval(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, int ssgetFlags, int ssgetMode, AcEdSelectionSetService* service, AdsNameList* selectionSet, resbuf* rbPoints, ProgressInfo* removeIndexes, RemoveSubentIndexList* removeSubentIndexes)
+	{
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Autodesk.AutoCAD.EditorInput.Editor GetEditor(EditorHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		return (Autodesk.AutoCAD.EditorInput.Editor)gcHandle.Target;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe void FreeEditorHandle(EditorHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Free();
+		*(long*)handle = 0L;
+	}
+
+	/// <summary>
+	/// Counts are in elements and are turned into bytes at 4 per int. For example, nBufLen 10 and
+	/// nCount 3 become a 40-byte destination and a 12-byte copy. A zero or negative count copies
+	/// nothing and does not touch either pointer.
+	/// </summary>
+	internal static unsafe void CopyInt32Buffer(int* pDest, int nBufLen, int* pSource, int nCount, [MarshalAs(UnmanagedType.U1)] bool bSameBuffer)
+	{
+		// Without this guard a negative count, once cast to ulong, would become a huge byte size.
+		if (nCount > 0)
+		{
+			if (bSameBuffer)
+			{
+				CopyBytesChecked((void*)pDest, (ulong)nBufLen * 4ul, (void*)pSource, (ulong)nCount * 4ul);
+			}
+			else
+			{
+				bra((void*)pDest, (ulong)nBufLen * 4ul, (void*)pSource, (ulong)nCount * 4ul);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Same element sizing and zero/negative-count rule as CopyInt32Buffer.
+	/// </summary>
+	internal static unsafe void CopyInt32BufferChecked(int* pDest, int nBufLen, int* pSource, int nCount, [MarshalAs(UnmanagedType.U1)] bool bSameBuffer)
+	{
+		if (nCount > 0)
+		{
+			if (bSameBuffer)
+			{
+				CopyBytesChecked((void*)pDest, (ulong)nBufLen * 4ul, (void*)pSource, (ulong)nCount * 4ul);
+			}
+			else
+			{
+				bra((void*)pDest, (ulong)nBufLen * 4ul, (void*)pSource, (ulong)nCount * 4ul);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Default subentity highlight hooks, from here on, leave the highlight paths unchanged.
+	/// </summary>
+	internal static unsafe void OnHighlightPaths(AcEdSSGetFilter* filter, SubEntityPathList* subEntityPaths, SubEntityPathList* highlightPaths)
+	{
+	}
+
+	internal static unsafe void OnSubentityHighlight(AcEdSSGetFilter* filter, AcDbFullSubentPath* subEntityPath, AcDbFullSubentPath* highlightPath)
+	{
+	}
+
+	internal static unsafe void OnSubentityHighlightPaths(AcEdSSGetFilter* filter, AcDbFullSubentPath* subEntityPath, SubEntityPathList* highlightPaths)
+	{
+	}
+
+	/// <summary>
+	/// The default selection filter hooks, from here through OnSsGetSubSelectionSet, accept the
+	/// selection as given.
+	/// </summary>
+	internal static unsafe void OnSsGetPrompt(AcEdSSGetFilter* filter, char* selectionMethod)
+	{
+	}
+
+	internal static unsafe void OnSsGetMessage(AcEdSSGetFilter* filter, char* selectionMethod)
+	{
+	}
+
+	internal static unsafe void OnSsGetPointPicked(AcEdSSGetFilter* filter, Acad.PromptStatus returnStatus, AcDbObjectId* pickedEntity, AcGePoint3d* pickedPoint, TransformResult* xformres, resbuf** refstkres, AcEdSelectionSetService* service)
+	{
+	}
+
+	internal static unsafe void OnSsGetEntityPicked(AcEdSSGetFilter* filter, Acad.PromptStatus returnStatus, AcDbObjectId* pickedEntity, AcGePoint3d* pickedPoint, AcEdSelectionSetService* service)
+	{
+	}
+
+	internal static unsafe void OnSsGetSetFlags(AcEdSSGetFilter* filter, Acad.PromptStatus returnStatus, int ssgetFlags, AcEdSelectionSetService* service, AdsNameList* selectionSet)
+	{
+	}
+
+	internal static unsafe void OnSsGetFullSelection(AcEdSSGetFilter* filter, int ssgetFlags, int ssgetMode, AcEdSelectionSetService* service, AdsNameList* selectionSet, resbuf* rbPoints, ProgressInfo* removeIndexes, RemoveSubentIndexList* removeSubentIndexes)
+	{
+	}
+
+	internal static unsafe void OnSsGetSelectionPoints(AcEdSSGetFilter* filter, int ssgetFlags, int ssgetMode, AcEdSelectionSetService* service, AdsNameList* selectionSet, resbuf* rbPoints)
+	{
+	}
+
+	internal static unsafe void OnSsGetSubSelection(AcEdSSGetFilter* filter, int ssgetFlags, AcEdSelectionSetService* service, AdsNameList* selectionSet, AdsNameList* subSelectionSet, ProgressInfo* removeIndexes, RemoveSubentIndexList* removeSubentIndexes)
+	{
+	}
+
+	internal static unsafe void OnSsGetSubSelectionSet(AcEdSSGetFilter* filter, int ssgetFlags, AcEdSelectionSetService* service, AdsNameList* selectionSet, AdsNameList* subSelectionSet)
+	{
+	}
+
+	/// <summary>
+	/// The default input-context hooks, from here through OnPointPromptCancel, ignore each prompt
+	/// and its result.
+	/// </summary>
+	internal static unsafe void OnInputPoint(AcEdInputContextReactor* reactor, AcGePoint3d* point)
+	{
+	}
+
+	internal static unsafe void OnInputStart(AcEdInputContextReactor* reactor)
+	{
+	}
+
+	internal static unsafe void OnInputEnd(AcEdInputContextReactor* reactor)
+	{
+	}
+
+	internal static unsafe void OnInputDirection(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, AcGePoint3d* point, AcGeVector3d* direction)
+	{
+	}
+
+	internal static unsafe void OnInputKeyword(AcEdInputContextReactor* reactor, char* message)
+	{
+	}
+
+	internal static unsafe void OnSelectionSetPrompt(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, AdsNameList* selectionSet)
+	{
+	}
+
+	internal static unsafe void OnPromptWithResult(AcEdInputContextReactor* reactor, char* message, int flags, char* keywords, char* displayKeywords, PromptKeywordList* keywordList, resbuf* filter)
+	{
+	}
+
+	internal static unsafe void OnEntityPicked(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, AcDbObjectId entityId, AcGePoint3d* pickedPoint, AcGeMatrix3d* transform, resbuf* containers, char* keyword)
+	{
+	}
+
+	internal static unsafe void OnStringPrompt(AcEdInputContextReactor* reactor, char* message, [MarshalAs(UnmanagedType.U1)] bool useBasePoint, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnObjectPicked(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, AcDbObjectId* entityId, AcGePoint3d* pickedPoint, char* keyword)
+	{
+	}
+
+	internal static unsafe void OnTextPrompt(AcEdInputContextReactor* reactor, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnDistancePrompt(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, double* value, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnDoubleInput(AcEdInputContextReactor* reactor, double* value, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnColorPrompt(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, AcCmColor* color, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnIntegerPrompt(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, int* value, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnColorInput(AcEdInputContextReactor* reactor, AcCmColor* color, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnIntegerInput(AcEdInputContextReactor* reactor, int* value, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnIntegerKeywordPrompt(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, int* value, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnIntegerKeywordInput(AcEdInputContextReactor* reactor, int* value, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnKeywordPrompt(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnKeywordInput(AcEdInputContextReactor* reactor, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnStringResult(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, char* result)
+	{
+	}
+
+	internal static unsafe void OnStringInput(AcEdInputContextReactor* reactor, char* message, int flags)
+	{
+	}
+
+	internal static unsafe void OnAnglePrompt(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, double* value, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnPointPromptDisplay(AcEdInputContextReactor* reactor, AcGePoint3d* basePoint, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnPointPrompt(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, AcGePoint3d* point, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnPointPromptTrack(AcEdInputContextReactor* reactor, AcGePoint3d* basePoint, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnAnglePromptDisplay(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, double* value, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnPointPromptRubber(AcEdInputContextReactor* reactor, AcGePoint3d* basePoint, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnAnglePromptTrack(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, double* value, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnPointPromptFinish(AcEdInputContextReactor* reactor, AcGePoint3d* basePoint, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnAnglePromptFinish(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, double* value, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnPointPromptSnap(AcEdInputContextReactor* reactor, AcGePoint3d* basePoint, char* message, int flags, char* keywords)
+	{
+	}
+
+	internal static unsafe void OnPointPromptResult(AcEdInputContextReactor* reactor, Acad.PromptStatus returnStatus, AcGePoint3d* point, char** keyword)
+	{
+	}
+
+	internal static unsafe void OnPointPromptCancel(AcEdInputContextReactor* reactor, AcGePoint3d* basePoint, char* message, int flags, char* keywords)
+	{
+	}
+
+	/// <summary>
+	/// A null block is skipped, so callers may pass an unset pointer.
+	/// </summary>
+	internal static unsafe void FreeHeapBlock(void* p)
+	{
+		if (p != null)
+		{
+			acHeapFree(0L, p);
+		}
+	}
+
+	/// <summary>
+	/// The checks run in a fixed order. A zero-length source returns 0 even when either pointer is
+	/// null. A null pointer then gives 22 (EINVAL), and a destination smaller than the source gives
+	/// 34 (ERANGE). Each error also sets errno and calls the CRT invalid-parameter handler.
+	/// </summary>
+	internal static unsafe int CopyBytesChecked(void* _Destination, ulong _DestinationSize, void* _Source, ulong _SourceSize)
+	{
+		if (_SourceSize == 0ul)
+		{
+			return 0;
+		}
+		if (_Destination == null)
+		{
+			*_errno() = 22;
+			_invalid_parameter_noinfo();
+			return 22;
+		}
+		if (_Source == null)
+		{
+			*_errno() = 22;
+			_invalid_parameter_noinfo();
+			return 22;
+		}
+		// Both sizes are in bytes. A 40-byte destination takes at most ten 4-byte ints, so an
+		// 11-int (44-byte) copy is refused.
+		if (_DestinationSize < _SourceSize)
+		{
+			*_errno() = 34;
+			_invalid_parameter_noinfo();
+			return 34;
+		}
+		// memmove rather than memcpy, because the source and destination may overlap in the same
+		// buffer.
+		memmove(_Destination, _Source, _SourceSize);
+		return 0;
+	}
+
+	/// <summary>
+	/// AcDbObjectId elements are sized at 8 bytes each, so nBufLen 4 gives a 32-byte destination.
+	/// Counts of zero or less copy nothing.
+	/// </summary>
+	internal static unsafe void CopyObjectIdBuffer(AcDbObjectId* pDest, int nBufLen, AcDbObjectId* pSource, int nCount, [MarshalAs(UnmanagedType.U1)] bool bSameBuffer)
+	{
+		if (nCount > 0)
+		{
+			if (bSameBuffer)
+			{
+				CopyBytesChecked((void*)pDest, (ulong)nBufLen * 8ul, (void*)pSource, (ulong)nCount * 8ul);
+			}
+			else
+			{
+				bra((void*)pDest, (ulong)nBufLen * 8ul, (void*)pSource, (ulong)nCount * 8ul);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Expects a null-terminated wide string. A null pointer gives an empty string.
+	/// </summary>
+	internal static unsafe string WcharToString(char* value)
+	{
+		return new string(value);
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Autodesk.AutoCAD.EditorInput.DrawJig GetDrawJig(DrawJigHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		return (Autodesk.AutoCAD.EditorInput.DrawJig)gcHandle.Target;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe DrawJigHandle* SetDrawJig(DrawJigHandle* handle, Autodesk.AutoCAD.EditorInput.DrawJig target)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Target = target;
+		return handle;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Autodesk.AutoCAD.EditorInput.Jig GetJig(JigHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		return (Autodesk.AutoCAD.EditorInput.Jig)gcHandle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Autodesk.AutoCAD.EditorInput.Editor ReadEditor(EditorHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		return (Autodesk.AutoCAD.EditorInput.Editor)gcHandle.Target;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Autodesk.AutoCAD.EditorInput.PointFilterEventHandler GetPointFilter(PointFilterHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		return (Autodesk.AutoCAD.EditorInput.PointFilterEventHandler)gcHandle.Target;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe PointFilterHandle* SetPointFilter(PointFilterHandle* handle, Autodesk.AutoCAD.EditorInput.PointFilterEventHandler target)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Target = target;
+		return handle;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreePointFilterHandle(PointFilterHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Free();
+		*(long*)handle = 0L;
+	}
+
+	/// <summary>
+	/// The handle is allocated with no target so the native slot is valid at once. The real target
+	/// is attached later through SetPointFilter, and GetPointFilter returns null until then.
+	/// </summary>
+	[SecuritySafeCritical]
+	[DebuggerStepThrough]
+	internal static unsafe PointFilterHandle* AllocPointFilterHandle(PointFilterHandle* handle)
+	{
+		nint handlePtr = (nint)GCHandle.Alloc(null);
+		*(long*)handle = (long)handlePtr;
+		return handle;
+	}
+
+	/// <summary>
+	/// Bit 0 of flags means the object's memory is freed after cleanup, using a 24-byte block size.
+	/// Without that bit only cleanup runs. The pointer is returned in both cases.
+	/// </summary>
+	internal static unsafe void* DeleteResourceInfo(AcDMMResourceInfo* info, uint flags)
+	{
+		bke(info);
+		if ((flags & 1u) != 0u)
+		{
+			@delete((void*)info, 24ul);
+		}
+		return (void*)info;
+	}
+
+	/// <summary>
+	/// Same flag rule as DeleteResourceInfo, with a 32-byte block size.
+	/// </summary>
+	internal static unsafe void* DeleteXmlAttribute(AcDMMXMLAttribute* attribute, uint flags)
+	{
+		bkk(attribute);
+		if ((flags & 1u) != 0u)
+		{
+			@delete((void*)attribute, 32ul);
+		}
+		return (void*)attribute;
+	}
+
+	/// <summary>
+	/// Same flag rule, with a 64-byte block size.
+	/// </summary>
+	internal static unsafe void* DeleteEPlotProperty(AcDMMEPlotProperty* property, uint flags)
+	{
+		bkq(property);
+		if ((flags & 1u) != 0u)
+		{
+			@delete((void*)property, 64ul);
+		}
+		return (void*)property;
+	}
+
+	/// <summary>
+	/// Returns the first filter and ignores the second.
+	/// </summary>
+	internal static unsafe AcEdInputPointFilter* PassThroughPointFilter(AcEdInputPointFilter* filter, AcEdInputPointFilter* other)
+	{
+		return filter;
+	}
+
+	/// <summary>
+	/// Default filter that accepts every point unchanged. None of the out parameters are written.
+	/// </summary>
+	internal static unsafe Acad.ErrorStatus ApplyPointFilter(AcEdInputPointFilter* filter, bool* changedPoint, AcGePoint3d* newPoint, bool* displayOsnapGlyph, bool* historicalPoint, char** tooltip, bool* retry, AcGiViewportDraw* drawContext, AcApDocument* document, [MarshalAs(UnmanagedType.U1)] bool pointComputed, int history, AcGePoint3d* lastPoint, AcGePoint3d* rawPoint, AcGePoint3d* grippedPoint, AcGePoint3d* cartesianSnappedPoint, AcGePoint3d* osnappedPoint, AcDb.OsnapMask osnapMask, AdsDeviceContext* customOsnapModes, AcDb.OsnapMask osnapOverrides, AdsDeviceContext* customOsnapOverrides, AdsNameList* apertureEntities, AdsDynamicData* nestedApertureEntities, AdsPointData* gsSelectionMarkers, AdsNameList* keyPointEntities, AdsDynamicData* nestedKeyPointEntities, AdsPointData* keyPointGsSelectionMarkers, AdsDisplayData* alignmentPaths, AcGePoint3d* computedPoint, char* tooltipString)
+	{
+		return Acad.ErrorStatus.eOk;
+	}
+
+	internal static unsafe Acad.ErrorStatus ApplyPointFilterResult(AcEdInputPointFilter* filter, AcEdInputPoint* input, AcEdInputPointFilterResult* output)
+	{
+		return Acad.ErrorStatus.eOk;
+	}
+
+	internal static unsafe void NotifyRxObject(AcRxObject* obj)
+	{
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Autodesk.AutoCAD.EditorInput.PointMonitorEventHandler GetPointMonitor(PointMonitorHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		return (Autodesk.AutoCAD.EditorInput.PointMonitorEventHandler)gcHandle.Target;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe PointMonitorHandle* SetPointMonitor(PointMonitorHandle* handle, Autodesk.AutoCAD.EditorInput.PointMonitorEventHandler target)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Target = target;
+		return handle;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe void FreePointMonitorHandle(PointMonitorHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Free();
+		*(long*)handle = 0L;
+	}
+
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal static unsafe PointMonitorHandle* AllocPointMonitorHandle(PointMonitorHandle* handle)
+	{
+		nint handlePtr = (nint)GCHandle.Alloc(null);
+		*(long*)handle = (long)handlePtr;
+		return handle;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool ShouldMonitorPoint(AcEdInputPointMonitor* monitor, AdsNameList* selectionSet, long lastDynValueId)
+	{
+		return false;
+	}
+
+	/// <summary>
+	/// Default monitor that adds no tooltip text and draws nothing.
+	/// </summary>
+	internal static unsafe Acad.ErrorStatus MonitorPoint(AcEdInputPointMonitor* monitor, bool* appendToTooltip, char** additionalTooltip, AcGiViewportDraw* drawContext, AcApDocument* document, [MarshalAs(UnmanagedType.U1)] bool pointComputed, int history, AcGePoint3d* lastPoint, AcGePoint3d* rawPoint, AcGePoint3d* grippedPoint, AcGePoint3d* cartesianSnappedPoint, AcGePoint3d* osnappedPoint, AcDb.OsnapMask osnapMask, AdsDeviceContext* customOsnapModes, AcDb.OsnapMask osnapOverrides, AdsDeviceContext* customOsnapOverrides, AdsNameList* apertureEntities, AdsDynamicData* nestedApertureEntities, AdsPointData* gsSelectionMarkers, AdsNameList* keyPointEntities, AdsDynamicData* nestedKeyPointEntities, AdsPointData* keyPointGsSelectionMarkers, AdsDisplayData* alignmentPaths, AcGePoint3d* computedPoint, char* tooltipString)
+	{
+		return Acad.ErrorStatus.eOk;
+	}
+
+	internal static unsafe Acad.ErrorStatus MonitorPointResult(AcEdInputPointMonitor* monitor, AcEdInputPoint* input, AcEdInputPointMonitorResult* output)
+	{
+		return Acad.ErrorStatus.eOk;
+	}
+
+	internal static unsafe void ReleaseAcString(AcString* value)
+	{
+		btd(value);
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool HandleDeviceInputExtension(AcEdInputProcessorExtension* extension, AcGiDrawable* pDrawable, long gsMarker, uint message, ulong wparam, long lparam)
+	{
+		return false;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool HandlePointInputExtension(AcEdInputProcessorExtension* extension, AcGiDrawable* pDrawable, long gsMarker, AcEdInputPoint* pt, AcEdInputPointFilterResult* result)
+	{
+		return false;
+	}
+
+	internal static unsafe void BeginCaptureExtension(AcEdInputProcessorExtension* extension, AcGiDrawable* pDrawable)
+	{
+	}
+
+	internal static unsafe void EndCaptureExtension(AcEdInputProcessorExtension* extension, AcGiDrawable* pDrawable)
+	{
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool RaiseDeviceInput(Autodesk.AutoCAD.EditorInput.AcMgInputProcessorExtension* extension, AcGiDrawable* pDrawable, long gsMarker, uint message, ulong wparam, long lparam)
+	{
+		Autodesk.AutoCAD.EditorInput.DeviceInputEventArgs args;
+		// The false argument wraps the native drawable without giving the wrapper ownership, so
+		// collecting the wrapper does not delete the drawable.
+		nint drawablePtr = new IntPtr((void*)pDrawable);
+		Autodesk.AutoCAD.EditorInput.Transient transient = (Autodesk.AutoCAD.EditorInput.Transient)Autodesk.AutoCAD.Runtime.RXObject.Create(drawablePtr, false);
+		// The message is narrowed to int for the event args, and wparam and lparam pass through
+		// unchanged.
+		args = new Autodesk.AutoCAD.EditorInput.DeviceInputEventArgs(gsMarker, (int)message, wparam, lparam);
+		transient.OnDeviceInput(args);
+		// The return value tells the native side whether a managed handler consumed the input.
+		return args.Handled;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool RaisePointInput(Autodesk.AutoCAD.EditorInput.AcMgInputProcessorExtension* extension, AcGiDrawable* pDrawable, long gsMarker, AcEdInputPoint* pt, AcEdInputPointFilterResult* result)
+	{
+		Autodesk.AutoCAD.EditorInput.PointInputEventArgs args;
+		nint drawablePtr = new IntPtr((void*)pDrawable);
+		Autodesk.AutoCAD.EditorInput.Transient transient = (Autodesk.AutoCAD.EditorInput.Transient)Autodesk.AutoCAD.Runtime.RXObject.Create(drawablePtr, false);
+		// The native point and result pointers go straight into the args, so handlers work on the
+		// native structures rather than on copies.
+		args = new Autodesk.AutoCAD.EditorInput.PointInputEventArgs(gsMarker, pt, result);
+		transient.OnPointInput(args);
+		return args.Handled;
+	}
+
+	internal static unsafe void RaiseCaptureReleased(Autodesk.AutoCAD.EditorInput.AcMgInputProcessorExtension* extension, AcGiDrawable* pDrawable)
+	{
+		// Wraps the drawable without ownership, as in RaiseDeviceInput, and raises the release
+		// notification with empty args.
+		nint drawablePtr = new IntPtr((void*)pDrawable);
+		((Autodesk.AutoCAD.EditorInput.Transient)Autodesk.AutoCAD.Runtime.RXObject.Create(drawablePtr, false)).OnCaptureReleased(new EventArgs());
+	}
+
+	internal static unsafe void RaiseCaptured(Autodesk.AutoCAD.EditorInput.AcMgInputProcessorExtension* extension, AcGiDrawable* pDrawable)
+	{
+		// Raises the capture notification on a non-owning wrapper of the drawable.
+		nint drawablePtr = new IntPtr((void*)pDrawable);
+		((Autodesk.AutoCAD.EditorInput.Transient)Autodesk.AutoCAD.Runtime.RXObject.Create(drawablePtr, false)).OnCaptured(new EventArgs());
+	}
+
+	internal static unsafe void OnManagedInputProcessor(Autodesk.AutoCAD.EditorInput.AcMgInputProcessorExtension* extension)
+	{
+	}
+
+	internal static unsafe void OnInputProcessor(AcEdInputProcessorExtension* extension)
+	{
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool IsTransientActive(Autodesk.AutoCAD.EditorInput.AcMgTransient* transient)
+	{
+		return false;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool IsEnabledInputEvent(Autodesk.AutoCAD.EditorInput.InputEventData* inputEvent)
+	{
+		return true;
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Autodesk.AutoCAD.EditorInput.Transient GetTransient(TransientHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		return (Autodesk.AutoCAD.EditorInput.Transient)gcHandle.Target;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe TransientHandle* SetTransient(TransientHandle* handle, Autodesk.AutoCAD.EditorInput.Transient target)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Target = target;
+		return handle;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeTransientHandle(TransientHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Free();
+		*(long*)handle = 0L;
+	}
+
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal static unsafe TransientHandle* AllocTransientHandle(TransientHandle* handle)
+	{
+		nint handlePtr = (nint)GCHandle.Alloc(null);
+		*(long*)handle = (long)handlePtr;
+		return handle;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeCallbackHandle(CallbackHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Free();
+		*(long*)handle = 0L;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeStateHandle(StateHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Free();
+		*(long*)handle = 0L;
+	}
+
+	/// <summary>
+	/// No drawable flags are set.
+	/// </summary>
+	internal static unsafe uint GetDrawableFlags(AcGiDrawable* drawable, AcGiViewportDraw* viewportDraw)
+	{
+		return 0u;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool TryGetExtents(AcGiDrawable* drawable, AcDbExtents* extents)
+	{
+		return false;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool IsDrawableHit(AcGiDrawable* drawable, ulong firstValue, ulong secondValue, [MarshalAs(UnmanagedType.U1)] bool flag)
+	{
+		return false;
+	}
+
+	/// <summary>
+	/// Every drawable is reported as plain geometry.
+	/// </summary>
+	internal static unsafe AcGiDrawable.DrawableType GetDrawableType(AcGiDrawable* drawable)
+	{
+		return AcGiDrawable.DrawableType.kGeometry;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static unsafe bool IsFactoryReady(AcMgObjectFactoryBase* factory)
+	{
+		return false;
+	}
+
+	/// <summary>
+	/// Frees the buffer stored by SetUnicodeString. The stored address is left unchanged, so it
+	/// must not be freed again.
+	/// </summary>
+	internal static unsafe void FreeUnicodeString(StringToUnicode* converter)
+	{
+		nint buffer = new IntPtr(*(long*)converter);
+		Marshal.FreeHGlobal(buffer);
+	}
+
+	/// <summary>
+	/// Allocates unmanaged UTF-16 memory and stores its address in the first 8 bytes of the
+	/// converter. Each call must be paired with one FreeUnicodeString.
+	/// </summary>
+	internal static unsafe StringToUnicode* SetUnicodeString(StringToUnicode* converter, string str)
+	{
+		nint buffer = Marshal.StringToHGlobalUni(str);
+		*(long*)converter = (long)buffer;
+		return converter;
+	}
+
+	internal static unsafe void ReleasePointCollection(Point3dCollectionToResbuf* converter)
+	{
+		ddx(*(long*)converter);
+	}
+
+	/// <summary>
+	/// The handle is one-shot: its target is read first and the handle freed before the callback
+	/// runs, so the callback cannot reach it through this pointer again. A second call with the
+	/// same pointer would use a freed handle.
+	/// </summary>
+	internal static unsafe int acedCmdCallback(void* pData)
+	{
+		nint dataPtr = new IntPtr(pData);
+		GCHandle gcHandle = (GCHandle)dataPtr;
+		object target = gcHandle.Target;
+		// Freeing before the call means the handle is released even if Callback throws.
+		gcHandle.Free();
+		// The cast fails if the handle held anything but a CommandResult. Its Callback result is
+		// passed back unchanged as the native return code.
+		return ((Autodesk.AutoCAD.EditorInput.Editor.CommandResult)target).Callback();
+	}
+
+	[SecuritySafeCritical]
+	internal static unsafe Autodesk.AutoCAD.DatabaseServices.ResultBuffer GetResultBuffer(ResultBufferHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		return (Autodesk.AutoCAD.DatabaseServices.ResultBuffer)gcHandle.Target;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe ResultBufferHandle* SetResultBuffer(ResultBufferHandle* handle, Autodesk.AutoCAD.DatabaseServices.ResultBuffer target)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Target = target;
+		return handle;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe void FreeResultBufferHandle(ResultBufferHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Free();
+		*(long*)handle = 0L;
+	}
+
+	/// <summary>
+	/// Window handles are pointer-sized, 8 bytes each here. A non-positive count does nothing.
+	/// </summary>
+	internal static unsafe void CopyWindowHandleBuffer(HWND__** pDest, int nBufLen, HWND__** pSource, int nCount, [MarshalAs(UnmanagedType.U1)] bool bSameBuffer)
+	{
+		if (nCount > 0)
+		{
+			if (bSameBuffer)
+			{
+				CopyBytesCheckedWide((void*)pDest, (ulong)nBufLen * 8ul, (void*)pSource, (ulong)nCount * 8ul);
+			}
+			else
+			{
+				bvq((void*)pDest, (ulong)nBufLen * 8ul, (void*)pSource, (ulong)nCount * 8ul);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Same contract and error codes as CopyBytesChecked, used for the 8-byte window-handle
+	/// buffers.
+	/// </summary>
+	internal static unsafe int CopyBytesCheckedWide(void* _Destination, ulong _DestinationSize, void* _Source, ulong _SourceSize)
+	{
+		if (_SourceSize == 0ul)
+		{
+			return 0;
+		}
+		if (_Destination == null)
+		{
+			*_errno() = 22;
+			_invalid_parameter_noinfo();
+			return 22;
+		}
+		if (_Source == null)
+		{
+			*_errno() = 22;
+			_invalid_parameter_noinfo();
+			return 22;
+		}
+		if (_DestinationSize < _SourceSize)
+		{
+			*_errno() = 34;
+			_invalid_parameter_noinfo();
+			return 34;
+		}
+		memmove(_Destination, _Source, _SourceSize);
+		return 0;
+	}
+
+	internal static unsafe void ProcessJigPrompt(JigPromptWrapper* wrapper)
+	{
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeDrawJigHandle(DrawJigHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Free();
+		*(long*)handle = 0L;
+	}
+
+	[DebuggerStepThrough]
+	[SecuritySafeCritical]
+	internal static unsafe DrawJigHandle* AllocDrawJigHandle(DrawJigHandle* handle)
+	{
+		nint handlePtr = (nint)GCHandle.Alloc(null);
+		*(long*)handle = (long)handlePtr;
+		return handle;
+	}
+
+	[SecurityCritical]
+	[DebuggerStepThrough]
+	internal static unsafe JigHandle* SetJig(JigHandle* handle, Autodesk.AutoCAD.EditorInput.Jig target)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Target = target;
+		return handle;
+	}
+
+	[DebuggerStepThrough]
+	[SecurityCritical]
+	internal static unsafe void FreeJigHandle(JigHandle* handle)
+	{
+		nint handlePtr = new IntPtr(*(long*)handle);
+		GCHandle gcHandle = (GCHandle)handlePtr;
+		gcHandle.Free();
+		*(long*)handle = 0L;
+	}
+
+	[SecuritySafeCritical]
+	[DebuggerStepThrough]
+	internal static unsafe JigHandle* AllocJigHandle(JigHandle* handle)
+	{
+		nint handlePtr = (nint)GCHandle.Alloc(null);
+		*(long*)handle = (long)handlePtr;
+		return handle;
+	}
+
+	/// <summary>
+	/// Planarity is reported as not applicable for every entity, and neither plane nor planarity is
+	/// written.
+	/// </summary>
+	internal static unsafe Acad.ErrorStatus CheckEntityPlanar(AcDbEntity* entity, AcGePlane* plane, AcDb.Planarity* planarity)
+	{
+		return Acad.ErrorStatus.eNotApplicable;
+	}
+}

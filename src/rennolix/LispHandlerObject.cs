@@ -1,0 +1,7 @@
+using Autodesk.AutoCAD.DatabaseServices;
+using System.Runtime.InteropServices.Marshalling;
+namespace rennolix;
+/// <summary>
+/// The returned object may be any type, so callers must check it at runtime.
+/// </summary>
+internal unsafe delegate object LispHandlerObject(ResultBuffer args);
