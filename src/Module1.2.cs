@@ -9,10 +9,10 @@ using NativeInterop;
 
 internal static unsafe partial class Module1
 {
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [DllImport("libc", EntryPoint = "free")]
     internal static extern unsafe void delete(void* p0, ulong p1);
 
-    [MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
+    [DllImport("libc", EntryPoint = "free")]
     internal static extern unsafe void delete(void* p0);
 
     /// <summary>
@@ -1040,6 +1040,20 @@ internal static unsafe partial class Module1
 
     internal static unsafe void OnDocumentManagerEvent(AcApDocManagerReactor* a, AcApDocument* A_0)
     {
+    }
+
+    /// <summary>
+    /// The document manager's reactor: its slot holds the DocumentCollection, which raises
+    /// DocumentCreated and DocumentToBeDestroyed for the host's documents.
+    /// </summary>
+    internal static unsafe void OnDocumentCreated(DocumentCollectionSlot* a, AcApDocument* A_0)
+    {
+        GetDocumentCollection(a).OnDocumentCreated(A_0);
+    }
+
+    internal static unsafe void OnDocumentToBeDestroyed(DocumentCollectionSlot* a, AcApDocument* A_0)
+    {
+        GetDocumentCollection(a).OnDocumentToBeDestroyed(A_0);
     }
 
     /// <summary>

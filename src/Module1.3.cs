@@ -103,6 +103,16 @@ internal partial class Module1
 		return 0;
 	}
 
+	internal static void NativeExitCallback()
+	{
+		throw new NotImplementedException();
+	}
+
+	internal static void ModuleExitCallback()
+	{
+		throw new NotImplementedException();
+	}
+
 	internal static unsafe void RegisterNativeExitHandler()
 	{
 		// Registers the callback to run at managed process exit.
@@ -496,6 +506,37 @@ internal partial class Module1
 	}
 
 	/// <summary>
+	/// Mirrors ManagedTerm: the named thread slot first, then the application objects and their
+	/// reactors, the exception filter's dialog and unhandled-exception hooks, and last the
+	/// loader hook through which every plug-in loaded from now on is processed.
+	/// </summary>
+	internal static void ManagedInit()
+	{
+		Thread.AllocateNamedDataSlot("AdskMgdImpl");
+		Autodesk.AutoCAD.ApplicationServices.Core.Application.Initialize();
+		Autodesk.AutoCAD.Runtime.UnhandledExceptionFilter.SetShowExceptionDialogHandler(ShowExceptionDialog);
+		AppDomain.CurrentDomain.UnhandledException += Autodesk.AutoCAD.Runtime.UnhandledExceptionFilter.UnhandledExceptionEventHandler;
+		Autodesk.AutoCAD.Runtime.ExtensionLoader.AssemblyLoaded += Autodesk.AutoCAD.ApplicationServices.ExtensionLoader.OnExtensionLoad;
+	}
+
+	/// <summary>
+	/// Undoes the hooks ManagedInit made, so nothing reaches this layer while it shuts down.
+	/// </summary>
+	internal static void ShutdownNativeModule()
+	{
+		Autodesk.AutoCAD.Runtime.ExtensionLoader.AssemblyLoaded -= Autodesk.AutoCAD.ApplicationServices.ExtensionLoader.OnExtensionLoad;
+		AppDomain.CurrentDomain.UnhandledException -= Autodesk.AutoCAD.Runtime.UnhandledExceptionFilter.UnhandledExceptionEventHandler;
+	}
+
+	/// <summary>
+	/// The exception dialog is the host's alert box.
+	/// </summary>
+	internal static void ShowExceptionDialog(Exception e)
+	{
+		acedAlert(e.GetType().FullName + ": " + e.Message);
+	}
+
+	/// <summary>
 	/// The order matters. Native shutdown and extension termination run first. A full collection
 	/// and finalizer drain follow, so finalizers still run while the application object exists.
 	/// CleanUp comes only after that.
@@ -589,15 +630,15 @@ internal partial class Module1
 	}
 
 	[SecuritySafeCritical]
-	internal static unsafe JavascriptInvokeHandler GetJavascriptInvokeHandler(JavascriptHandleRef* reference)
+	internal static unsafe rennolix.JavascriptInvokeHandler GetJavascriptInvokeHandler(JavascriptHandleRef* reference)
 	{
 		GCHandle handle = GCHandle.FromIntPtr(new IntPtr(*(long*)reference));
-		return (JavascriptInvokeHandler)handle.Target;
+		return (rennolix.JavascriptInvokeHandler)handle.Target;
 	}
 
 	[SecurityCritical]
 	[DebuggerStepThrough]
-	internal static unsafe JavascriptHandleRef* SetJavascriptInvokeHandler(JavascriptHandleRef* reference, JavascriptInvokeHandler handler)
+	internal static unsafe JavascriptHandleRef* SetJavascriptInvokeHandler(JavascriptHandleRef* reference, rennolix.JavascriptInvokeHandler handler)
 	{
 		// This reuses the existing handle and only swaps its target, so no new handle is allocated
 		// per assignment. The slot must already be allocated.
@@ -954,6 +995,14 @@ internal partial class Module1
 	internal static unsafe void DisposeSupportFolders(Autodesk.AutoCAD.SupportProject.SupportFolderCollection* folders)
 	{
 		DestroyFolderList((NativeFolderList*)folders);
+	}
+
+	/// <summary>
+	/// Copy-constructs the block from the source.
+	/// </summary>
+	internal static unsafe void ejv(NativeBlock32* target, NativeBlock32* source)
+	{
+		CopyBlock32(target, source);
 	}
 
 	internal static unsafe NativeBlock32* AssignFp(NativeBlock32* target, NativeBlock32* source)

@@ -912,4 +912,29 @@ internal partial class Module1
 	{
 		return Acad.ErrorStatus.eNotApplicable;
 	}
+
+	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgPointFilter* brm(Autodesk.AutoCAD.EditorInput.AcMgPointFilter* filter, Autodesk.AutoCAD.EditorInput.Editor editor)
+	{
+		throw new NotImplementedException();
+	}
+
+	internal static unsafe void brq(Autodesk.AutoCAD.EditorInput.AcMgPointFilter* filter, Autodesk.AutoCAD.EditorInput.PointFilterEventHandler handler)
+	{
+		throw new NotImplementedException();
+	}
+
+	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* bsk(Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* monitor, Autodesk.AutoCAD.EditorInput.Editor editor)
+	{
+		throw new NotImplementedException();
+	}
+
+	internal static unsafe void bso(Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* monitor, Autodesk.AutoCAD.EditorInput.PointMonitorEventHandler handler)
+	{
+		throw new NotImplementedException();
+	}
+
+	internal static unsafe void bvd(Autodesk.AutoCAD.EditorInput.AcMgUserInteraction* interaction)
+	{
+		throw new NotImplementedException();
+	}
 }

@@ -38,3 +38,21 @@ namespace AcDwgExtractor
         private long _native;
     }
 }
+
+namespace AcDwgExtractor
+{
+    /// <summary>
+    /// The native arguments of an extraction's begin and end notifications.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    public struct BeginExtractionEventArgs
+    {
+        private long _native;
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    public struct EndExtractionEventArgs
+    {
+        private long _native;
+    }
+}

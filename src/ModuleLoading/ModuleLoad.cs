@@ -112,3 +112,23 @@ internal class ModuleLoadException : Exception
     {
     }
 }
+
+/// <summary>
+/// Thrown when the cleanup after a failed load throws again; both exceptions are kept.
+/// </summary>
+[Serializable]
+internal class ModuleLoadExceptionHandlerException : ModuleLoadException
+{
+    private Exception m_nestedException;
+
+    public ModuleLoadExceptionHandlerException(string message, Exception innerException, Exception nestedException)
+        : base(message, innerException)
+    {
+        m_nestedException = nestedException;
+    }
+
+    public Exception NestedException
+    {
+        get { return m_nestedException; }
+    }
+}

@@ -1,5 +1,4 @@
 using Autodesk.AutoCAD.DatabaseServices;
-using System.Runtime.InteropServices.Marshalling;
 namespace rennolix;
 /// <summary>
 /// The returned object may be any type, so callers must check it at runtime.

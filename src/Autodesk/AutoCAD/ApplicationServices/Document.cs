@@ -1,14 +1,9 @@
-using Autodesk.AutoCAD.BoundaryRepresentation;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.EditorInput;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.GraphicsInterface;
 using Autodesk.AutoCAD.GraphicsSystem;
 using Autodesk.AutoCAD.Internal;
-using Autodesk.AutoCAD.Internal.InteropServices;
-using Autodesk.AutoCAD.Internal.ModelSpaceServices;
-using Autodesk.AutoCAD.Internal.ObjectArx;
-using Autodesk.AutoCAD.Internal.Reactors;
 using Autodesk.AutoCAD.PlottingServices;
 using Autodesk.AutoCAD.Runtime;
 using System;
@@ -68,6 +63,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
 		internal unsafe CEditorReactorImpl* m_editorReactor;
 
+		private unsafe Document(AcApDocument* doc)
+			: base(new IntPtr(doc), false)
+		{
+		}
+
 		/// <summary>
 		/// Returns the single wrapper for a native document. If the document manager already knows
 		/// the pointer, that wrapper is reused, so UserData, Editor and event subscriptions are
@@ -104,7 +104,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
 		public unsafe void PushDbmod()
 		{
 			AcApDocument* impObj = GetImpObj();
-			NativeDocument.PushDbmod(impObj);
+			Module1.PushDbmod(impObj);
 			// Keeps this wrapper reachable until the native call has returned, even though the
 			// pointer is not used after the call.
 			GC.KeepAlive(this);
@@ -113,7 +113,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
 		public unsafe void PopDbmod()
 		{
 			AcApDocument* impObj = GetImpObj();
-			NativeDocument.PopDbmod(impObj);
+			Module1.PopDbmod(impObj);
 			GC.KeepAlive(this);
 		}
 
@@ -126,13 +126,24 @@ namespace Autodesk.AutoCAD.ApplicationServices
 		}
 
 		/// <summary>
+		/// The lock the host holds on this document; with bIncludeMyLocks false, locks taken by
+		/// the current command context are left out.
+		/// </summary>
+		public unsafe DocumentLockMode LockMode([MarshalAs(UnmanagedType.U1)] bool bIncludeMyLocks)
+		{
+			DocumentLockMode mode = (DocumentLockMode)Module1.acDocManagerLockMode(GetImpObj(), bIncludeMyLocks);
+			GC.KeepAlive(this);
+			return mode;
+		}
+
+		/// <summary>
 		/// Any non-zero native status is turned into a managed exception. On success the method
 		/// returns normally.
 		/// </summary>
 		public unsafe void UpgradeDocOpen()
 		{
 			AcApDocument* impObj = GetImpObj();
-			Acad.ErrorStatus errorStatus = NativeDocument.UpgradeDocOpen(impObj);
+			Acad.ErrorStatus errorStatus = Module1.UpgradeDocOpen(impObj);
 			// Zero is the success status. When an exception is thrown, the KeepAlive below is not
 			// reached.
 			if (errorStatus != 0)
@@ -149,7 +160,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
 		public unsafe void DowngradeDocOpen([MarshalAs(UnmanagedType.U1)] bool bPromptForSave)
 		{
 			AcApDocument* impObj = GetImpObj();
-			Acad.ErrorStatus errorStatus = NativeDocument.DowngradeDocOpen(impObj, bPromptForSave);
+			Acad.ErrorStatus errorStatus = Module1.DowngradeDocOpen(impObj, bPromptForSave);
 			if (errorStatus != 0)
 			{
 				Interop.ThrowExceptionForErrorStatus((int)errorStatus);
@@ -182,7 +193,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
 			get
 			{
 				AcApDocument* impObj = GetImpObj();
-				bool result = NativeDocument.IsNamedDrawing(impObj);
+				bool result = Module1.IsNamedDrawing(impObj);
 				GC.KeepAlive(this);
 				return result;
 			}
@@ -628,6 +639,36 @@ namespace Autodesk.AutoCAD.ApplicationServices
 				{
 					reactorRelease(262144);
 				}
+			}
+		}
+
+		/// <summary>
+		/// The first event bit creates the editor reactor and registers it with the host; the
+		/// reactor forwards only the events whose bits are set, and clearing the last bit
+		/// unregisters and frees it. Clearing a bit that is not set leaves the others alone.
+		/// </summary>
+		internal unsafe void reactorAddRef(int bit)
+		{
+			if (m_editorReactor == null)
+			{
+				m_editorReactor = (CEditorReactorImpl*)Module1.AllocReactor(this);
+				Module1.acedAddEditorReactor(m_editorReactor);
+			}
+			Module1.ReactorFlags(m_editorReactor) |= bit;
+		}
+
+		internal unsafe void reactorRelease(int bit)
+		{
+			if (m_editorReactor == null)
+			{
+				return;
+			}
+			Module1.ReactorFlags(m_editorReactor) &= ~bit;
+			if (Module1.ReactorFlags(m_editorReactor) == 0)
+			{
+				Module1.acedRemoveEditorReactor(m_editorReactor);
+				Module1.FreeReactor(m_editorReactor);
+				m_editorReactor = null;
 			}
 		}
 

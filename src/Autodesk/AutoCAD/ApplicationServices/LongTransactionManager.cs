@@ -157,6 +157,16 @@ namespace Autodesk.AutoCAD.ApplicationServices
         {
         }
 
+        internal unsafe void reactorAddRef(int bit)
+        {
+            throw new NotImplementedException();
+        }
+
+        internal unsafe void reactorRelease(int bit)
+        {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// Handlers run in subscription order on the calling thread and share one args object, so a
         /// Veto from any of them stays set after this returns. An exception stops the remaining

@@ -118,7 +118,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
             // When native selection sets run short, a forced collection lets dead owners' weak
             // references clear, so the sweep that follows can free their sets before another is
             // added.
-            if (acedSSResourceTooLow())
+            if (Module1.acedSSResourceTooLow())
             {
                 System.GC.Collect();
                 RemoveResources();

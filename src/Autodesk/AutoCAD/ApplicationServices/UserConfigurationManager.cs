@@ -247,6 +247,16 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         private unsafe CProfileMgrReactorImpl* m_profileMgrReactor;
 
+        internal unsafe void reactorAddRef(int bit)
+        {
+            throw new NotImplementedException();
+        }
+
+        internal unsafe void reactorRelease(int bit)
+        {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// Methods for firing profile events
         /// </summary>

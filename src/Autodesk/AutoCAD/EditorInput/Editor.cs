@@ -126,6 +126,14 @@ namespace Autodesk.AutoCAD.EditorInput {
             return GetSelection(options, null);
         }
 
+        public PromptSelectionResult GetSelection(PromptSelectionOptions options, SelectionFilter filter) {
+            throw new NotImplementedException();
+        }
+
+        public PromptSelectionResult GetSelection(SelectionFilter filter) {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// Launches the user selection processon for the current drawing view.
         /// Effectively the same as typing "SELECT" at the command line.
@@ -142,6 +150,30 @@ namespace Autodesk.AutoCAD.EditorInput {
         /// <returns></returns>
         public PromptSelectionResult SelectAll() {
             return SelectAll(null);
+        }
+
+        public PromptSelectionResult SelectAll(SelectionFilter filter) {
+            throw new NotImplementedException();
+        }
+
+        public PromptSelectionResult SelectCrossingWindow(Point3d pt1, Point3d pt2, SelectionFilter filter, bool forceSubEntitySelection) {
+            throw new NotImplementedException();
+        }
+
+        public PromptSelectionResult SelectCrossingPolygon(Point3dCollection polygon, SelectionFilter filter) {
+            throw new NotImplementedException();
+        }
+
+        public PromptSelectionResult SelectFence(Point3dCollection fence, SelectionFilter filter) {
+            throw new NotImplementedException();
+        }
+
+        public PromptSelectionResult SelectWindow(Point3d pt1, Point3d pt2, SelectionFilter filter) {
+            throw new NotImplementedException();
+        }
+
+        public PromptSelectionResult SelectWindowPolygon(Point3dCollection polygon, SelectionFilter filter) {
+            throw new NotImplementedException();
         }
 
         /// <summary>
@@ -264,6 +296,10 @@ namespace Autodesk.AutoCAD.EditorInput {
             }
             // This keeps the editor reachable until the native command call has returned.
             GC.KeepAlive(this);
+        }
+
+        internal PromptResult DoPrompt(PromptOptions options) {
+            throw new NotImplementedException();
         }
 
         /// <summary>
@@ -1244,6 +1280,14 @@ namespace Autodesk.AutoCAD.EditorInput {
                     removeInputContextEvent(536870912);
                 }
             }
+        }
+
+        private void addInputContextEvent(long flag) {
+            throw new NotImplementedException();
+        }
+
+        private void removeInputContextEvent(long flag) {
+            throw new NotImplementedException();
         }
 
         /// <summary>

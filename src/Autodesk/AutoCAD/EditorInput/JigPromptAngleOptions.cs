@@ -1,3 +1,4 @@
+using System;
 namespace Autodesk.AutoCAD.EditorInput
 {
     /// <summary>
@@ -5,6 +6,12 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     public sealed class JigPromptAngleOptions : JigPromptGeometryOptions
     {
+        public JigPromptAngleOptions() { throw new NotImplementedException(); }
+
+        public JigPromptAngleOptions(string message) { throw new NotImplementedException(); }
+
+        public JigPromptAngleOptions(string messageAndKeywords, string globalKeywords) { throw new NotImplementedException(); }
+
         public double DefaultValue
         {
             set { DefaultValueWorker = value; }

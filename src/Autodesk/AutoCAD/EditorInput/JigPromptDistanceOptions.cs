@@ -1,3 +1,4 @@
+using System;
 namespace Autodesk.AutoCAD.EditorInput
 {
     /// <summary>
@@ -5,6 +6,12 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     public sealed class JigPromptDistanceOptions : JigPromptGeometryOptions
     {
+        public JigPromptDistanceOptions() { throw new NotImplementedException(); }
+
+        public JigPromptDistanceOptions(string message) { throw new NotImplementedException(); }
+
+        public JigPromptDistanceOptions(string messageAndKeywords, string globalKeywords) { throw new NotImplementedException(); }
+
         public double DefaultValue
         {
             set { DefaultValueWorker = value; }

@@ -1,3 +1,4 @@
+using System;
 using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.EditorInput
@@ -7,6 +8,12 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     public sealed class JigPromptPointOptions : JigPromptGeometryOptions
     {
+        public JigPromptPointOptions() { throw new NotImplementedException(); }
+
+        public JigPromptPointOptions(string message) { throw new NotImplementedException(); }
+
+        public JigPromptPointOptions(string messageAndKeywords, string globalKeywords) { throw new NotImplementedException(); }
+
         public Point3d DefaultValue
         {
             set { DefaultValueWorker = value; }

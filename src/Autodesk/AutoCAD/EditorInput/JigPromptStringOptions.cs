@@ -1,3 +1,4 @@
+using System;
 namespace Autodesk.AutoCAD.EditorInput
 {
     /// <summary>
@@ -5,6 +6,12 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     public sealed class JigPromptStringOptions : JigPromptOptions
     {
+        public JigPromptStringOptions() { throw new NotImplementedException(); }
+
+        public JigPromptStringOptions(string message) { throw new NotImplementedException(); }
+
+        public JigPromptStringOptions(string messageAndKeywords, string globalKeywords) { throw new NotImplementedException(); }
+
         public string DefaultValue
         {
             get { return (string)(DefaultValueWorker); }

@@ -116,5 +116,24 @@ namespace Autodesk.AutoCAD.EditorInput
         {
             return AcquirePoint(new JigPromptPointOptions());
         }
+            public PromptResult AcquireString(JigPromptStringOptions options)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public PromptDoubleResult AcquireAngle(JigPromptAngleOptions options)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public PromptDoubleResult AcquireDistance(JigPromptDistanceOptions options)
+        {
+            throw new System.NotImplementedException();
+        }
+
+        public PromptPointResult AcquirePoint(JigPromptPointOptions options)
+        {
+            throw new System.NotImplementedException();
+        }
     }
 }

@@ -262,3 +262,30 @@ namespace Autodesk.AutoCAD.EditorInput
     }
   }
 }
+
+namespace Autodesk.AutoCAD.EditorInput
+{
+  public sealed class PromptOpenFileOptions : PromptFileOptions
+  {
+    public PromptOpenFileOptions(string message) : base(message)
+    {
+    }
+
+    internal PromptFileNameResult DoIt()
+    {
+      throw new NotImplementedException();
+    }
+  }
+
+  public sealed class PromptSaveFileOptions : PromptFileOptions
+  {
+    public PromptSaveFileOptions(string message) : base(message)
+    {
+    }
+
+    internal PromptFileNameResult DoIt()
+    {
+      throw new NotImplementedException();
+    }
+  }
+}

@@ -30,6 +30,14 @@ namespace Autodesk.AutoCAD.EditorInput
     public sealed class EditorUserInteraction : IDisposable
     {
         private unsafe AcMgUserInteraction* m_pUI;
+        internal EditorUserInteraction(Editor editor, IntPtr hwnd)
+        {
+            throw new NotImplementedException();
+        }
+        internal EditorUserInteraction(Editor editor, System.Windows.Window window)
+        {
+            throw new NotImplementedException();
+        }
         public void End()
         {
             Dispose();
@@ -187,6 +195,10 @@ namespace Autodesk.AutoCAD.EditorInput
         private unsafe void ReleaseNative()
         {
             m_pImp = null;
+        }
+        private unsafe CustomObjectSnapMode[] GetCustomObjectSnapModes(AdsDeviceContext* modes)
+        {
+            throw new NotImplementedException();
         }
         internal unsafe InputPointContext(AcEdInputPoint* @params)
         {
@@ -373,6 +385,10 @@ namespace Autodesk.AutoCAD.Internal
             // The third argument is fixed at 1 for this overload.
             RegenLayers(layers, regenPending, 1);
         }
+        public static void RegenLayers(ObjectId[] layers, int regenPending, int regenFlags)
+        {
+            throw new NotImplementedException();
+        }
         public static int RegenPending
         {
             get
@@ -554,6 +570,16 @@ namespace Autodesk.AutoCAD.Windows
             }
             return result;
         }
+        public void Close()
+        {
+            throw new NotImplementedException();
+        }
+
+        IntPtr System.Windows.Interop.IWin32Window.Handle
+        {
+            get { throw new NotImplementedException(); }
+        }
+
         /// <summary>
         /// Releasing the unmanaged object closes the window rather than freeing memory directly.
         /// </summary>

@@ -30,6 +30,13 @@ namespace Autodesk.AutoCAD.EditorInput
       m_gsMarker = gsMarker;
     }
 
+    [Obsolete("Use overload taking IntPtr instead.")]
+    public SelectedSubObject(FullSubentityPath path,
+      SelectionMethod method, long gsMarker)
+      : this(path, method, new IntPtr(gsMarker))
+    {
+    }
+
     public FullSubentityPath FullSubentityPath
     {
       get
@@ -164,6 +171,12 @@ namespace Autodesk.AutoCAD.EditorInput
       m_id = id;
       m_method = method;
       m_gsMarker = gsMarker;
+    }
+
+    [Obsolete("Use overload taking IntPtr instead.")]
+    public SelectedObject(ObjectId id, SelectionMethod method, long gsMarker)
+      : this(id, method, new IntPtr(gsMarker))
+    {
     }
 
     public ObjectId ObjectId

@@ -91,6 +91,11 @@ namespace Autodesk.AutoCAD.EditorInput
         /// Returns whether our AdsName is empty
         /// </summary>
 
+        internal virtual AdsName GetAdsNameCopy()
+        {
+            throw new NotImplementedException();
+        }
+
         internal bool IsAdsNameEmpty()
         {
             // Empty means both halves are zero, which is the state doTheRelease leaves behind.
@@ -183,6 +188,12 @@ namespace Autodesk.AutoCAD.EditorInput
         private ObjectId[] m_ids;
         private bool m_bIsSubSelectionIndex;
 
+        unsafe internal SelectionSetEventContextMarshalled(AcEdSelectionSetService* service, AdsNameList* selectionSet, bool isSubSelectionIndex)
+            : base(new AdsName())
+        {
+            throw new NotImplementedException();
+        }
+
         private void doTheRelease()
         {
         }
@@ -210,6 +221,11 @@ namespace Autodesk.AutoCAD.EditorInput
         public override ObjectId[] GetObjectIds()
         {
             return m_ids;
+        }
+
+        public override SelectedObject this[int index]
+        {
+            get { throw new NotImplementedException(); }
         }
 
         #endregion
@@ -305,6 +321,69 @@ namespace Autodesk.AutoCAD.EditorInput
         public override sealed string ToString()
         {
             return ToString((IFormatProvider)null);
+        }
+    }
+}
+
+namespace Autodesk.AutoCAD.EditorInput
+{
+    /// <summary>
+    /// A selection set whose members are read from the host only when first asked for.
+    /// </summary>
+    sealed internal class SelectionSetDelayMarshalled : SelectionSet
+    {
+        internal SelectionSetDelayMarshalled(ObjectId[] ids)
+            : base(new AdsName())
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe internal SelectionSetDelayMarshalled(AdsNameList* ss)
+            : base(new AdsName())
+        {
+            throw new NotImplementedException();
+        }
+
+        unsafe internal SelectionSetDelayMarshalled(long* ss)
+            : base(new AdsName())
+        {
+            throw new NotImplementedException();
+        }
+
+        public override int Count
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        public override IEnumerator GetEnumerator()
+        {
+            throw new NotImplementedException();
+        }
+
+        public override ObjectId[] GetObjectIds()
+        {
+            throw new NotImplementedException();
+        }
+
+        public override SelectedObject this[int index]
+        {
+            get { throw new NotImplementedException(); }
+        }
+    }
+
+    /// <summary>
+    /// Frees a native selection set when disposed.
+    /// </summary>
+    internal sealed class DisposableSelectionSet : IDisposable
+    {
+        internal DisposableSelectionSet(AdsName ss)
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Dispose()
+        {
+            throw new NotImplementedException();
         }
     }
 }

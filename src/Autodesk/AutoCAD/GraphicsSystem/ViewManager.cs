@@ -345,6 +345,16 @@ namespace Autodesk.AutoCAD.GraphicsSystem
             }
         }
 
+        internal unsafe void reactorAddRef(int bit)
+        {
+            throw new NotImplementedException();
+        }
+
+        internal unsafe void reactorRelease(int bit)
+        {
+            throw new NotImplementedException();
+        }
+
         /// <summary>
         /// Native reactor callbacks enter here; with no handlers nothing is raised.
         /// </summary>

@@ -16,12 +16,12 @@ namespace Autodesk.AutoCAD.Internal
 	{
 		public virtual void Initialize()
 		{
-			NativeModule.ManagedInit();
+			Module1.ManagedInit();
 		}
 
 		public virtual void Terminate()
 		{
-			NativeModule.ManagedTerm();
+			Module1.ManagedTerm();
 		}
 	}
 }
@@ -70,6 +70,18 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
 		public AutoCADApplicationHolder()
 		{
+			m_commandClasses = new List<CommandClass>();
+			m_PerDocUserClasses = new List<PerDocumentUserClassHandler>();
+		}
+
+		public void AddCommandClass(CommandClass commandClass)
+		{
+			m_commandClasses.Add(commandClass);
+		}
+
+		public void AddPerDocumentUserClass(PerDocumentUserClassHandler handler)
+		{
+			m_PerDocUserClasses.Add(handler);
 		}
 
 		/// <summary>
@@ -98,6 +110,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
 		/// </summary>
 		private static Dictionary<Assembly, AutoCADApplicationHolder> m_extensions = new Dictionary<Assembly, AutoCADApplicationHolder>();
 
+		/// <summary>
+		/// The plug-ins' own applications, in the order they were initialized.
+		/// </summary>
+		private static List<IExtensionApplication> m_applications = new List<IExtensionApplication>();
+
 		private ExtensionLoader()
 		{
 		}
@@ -110,6 +127,115 @@ namespace Autodesk.AutoCAD.ApplicationServices
 		public static Assembly Load(string fileName)
 		{
 			return Autodesk.AutoCAD.Runtime.ExtensionLoader.Load(fileName);
+		}
+
+		/// <summary>
+		/// Makes the holder of a newly loaded plug-in: its own application is created and
+		/// initialized, then one command class per class that declares commands or lisp functions
+		/// is registered. When the assembly names its command classes with [CommandClass], only
+		/// those are searched. This layer's own assembly is not a plug-in and is skipped, as is an
+		/// assembly already processed.
+		/// </summary>
+		private static void ProcessAssembly(DeferredAssemblyLoadEventArgs e)
+		{
+			Assembly assembly = e.Assembly;
+			if (assembly == typeof(ExtensionLoader).Assembly || m_extensions.ContainsKey(assembly))
+			{
+				return;
+			}
+			AutoCADApplicationHolder holder = new AutoCADApplicationHolder();
+			m_extensions.Add(assembly, holder);
+			Type[] types = assembly.GetTypes();
+			foreach (Type type in types)
+			{
+				if (type.IsClass && !type.IsAbstract && typeof(IExtensionApplication).IsAssignableFrom(type))
+				{
+					IExtensionApplication application = (IExtensionApplication)Activator.CreateInstance(type);
+					m_applications.Add(application);
+					application.Initialize();
+				}
+			}
+			object[] commandClassAttributes = assembly.GetCustomAttributes(typeof(CommandClassAttribute), false);
+			if (commandClassAttributes.Length > 0)
+			{
+				types = Array.ConvertAll(commandClassAttributes, a => ((CommandClassAttribute)a).Type);
+			}
+			foreach (Type type in types)
+			{
+				CommandClass commandClass = null;
+				foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+				{
+					if (!ConditionsHold(method))
+					{
+						continue;
+					}
+					foreach (ICommandLineCallable callable in method.GetCustomAttributes(typeof(ICommandLineCallable), false))
+					{
+						if (commandClass == null)
+						{
+							commandClass = IsPerDocument(type) ? new PerDocumentCommandClass() : new CommandClass();
+							holder.AddCommandClass(commandClass);
+						}
+						commandClass.AddCommand(method, callable);
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// A method whose condition attributes do not all evaluate true is left out.
+		/// </summary>
+		private static bool ConditionsHold(MethodInfo method)
+		{
+			foreach (ICondition condition in method.GetCustomAttributes(typeof(ICondition), false))
+			{
+				if (!condition.Evaluate())
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// A class whose instance commands are not all session commands gets one instance per
+		/// document.
+		/// </summary>
+		private static bool IsPerDocument(Type type)
+		{
+			foreach (MethodInfo method in type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+			{
+				foreach (ICommandLineCallable callable in method.GetCustomAttributes(typeof(ICommandLineCallable), false))
+				{
+					if ((callable.Flags & CommandFlags.Session) == 0)
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Disposes every holder and terminates the plug-ins' applications, last loaded first. Both
+		/// lists are emptied before anything is terminated, so a Terminate that reaches this again
+		/// finds nothing left.
+		/// </summary>
+		public static void Terminate()
+		{
+			List<AutoCADApplicationHolder> holders = new List<AutoCADApplicationHolder>(m_extensions.Values);
+			List<IExtensionApplication> applications = new List<IExtensionApplication>(m_applications);
+			m_extensions.Clear();
+			m_applications.Clear();
+			foreach (AutoCADApplicationHolder holder in holders)
+			{
+				holder.Dispose();
+			}
+			applications.Reverse();
+			foreach (IExtensionApplication application in applications)
+			{
+				application.Terminate();
+			}
 		}
 
 		public static void ReregCmd()

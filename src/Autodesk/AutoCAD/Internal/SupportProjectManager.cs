@@ -25,7 +25,7 @@ namespace Autodesk.AutoCAD.Internal
         /// </summary>
         public static unsafe SupportProject GetActiveProject()
         {
-            AcApSupportProject* pProject = NativeModule.getActiveSupportProject(NativeModule.getSupportProjectManager());
+            AcApSupportProject* pProject = Module1.getActiveSupportProject(Module1.getSupportProjectManager());
             if (pProject == null)
             {
                 return null;

@@ -18,6 +18,12 @@ namespace Autodesk.AutoCAD.PlottingServices
             GC.KeepAlive(this);
             return impObj;
         }
+        private DsdData()
+            : base(IntPtr.Zero, true)
+        {
+            throw new NotImplementedException();
+        }
+
 
         internal DsdData(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete)
         {

@@ -17,6 +17,12 @@ namespace Autodesk.AutoCAD.PlottingServices
             GC.KeepAlive(this);
             return impObj;
         }
+        private DsdEntry()
+            : base(IntPtr.Zero, true)
+        {
+            throw new NotImplementedException();
+        }
+
 
         internal DsdEntry(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete)
         {

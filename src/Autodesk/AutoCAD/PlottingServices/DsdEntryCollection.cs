@@ -44,5 +44,41 @@ namespace Autodesk.AutoCAD.PlottingServices
         {
             ((ICollection)this).CopyTo(array, index);
         }
+    
+        public int Count
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        void ICollection.CopyTo(Array array, int index)
+        {
+            throw new NotImplementedException();
+        }
+    }
+}
+
+namespace Autodesk.AutoCAD.PlottingServices
+{
+    internal class DsdEntryCollectionEnumerator : IEnumerator
+    {
+        internal DsdEntryCollectionEnumerator(DsdEntryCollection collection)
+        {
+            throw new NotImplementedException();
+        }
+
+        public object Current
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        public bool MoveNext()
+        {
+            throw new NotImplementedException();
+        }
+
+        public void Reset()
+        {
+            throw new NotImplementedException();
+        }
     }
 }

@@ -13,6 +13,12 @@ namespace Autodesk.AutoCAD.PlottingServices
             GC.KeepAlive(this);
             return (AcPlPlotConfigInfo*)pImpObj;
         }
+        private PlotConfigInfo()
+            : base(IntPtr.Zero, true)
+        {
+            throw new NotImplementedException();
+        }
+
 
         internal PlotConfigInfo(IntPtr unmanagedPointer, bool autoDelete)
             : base(unmanagedPointer, autoDelete)

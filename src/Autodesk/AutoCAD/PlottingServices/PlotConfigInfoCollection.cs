@@ -99,5 +99,15 @@ namespace Autodesk.AutoCAD.PlottingServices
         {
             return new PlotConfigInfoCollectionEnumerator(this);
         }
+    
+        public int Count
+        {
+            get { throw new NotImplementedException(); }
+        }
+
+        void ICollection.CopyTo(Array array, int index)
+        {
+            throw new NotImplementedException();
+        }
     }
 }

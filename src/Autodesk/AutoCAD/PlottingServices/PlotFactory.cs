@@ -1,4 +1,3 @@
-using AutoCAD;
 using Autodesk.AutoCAD.ApplicationServices;
 using Runtime = Autodesk.AutoCAD.Runtime;
 using System.Runtime.CompilerServices;

@@ -1,4 +1,3 @@
-using AutoCAD;
 using System;
 using Autodesk.AutoCAD.Geometry;
 using Runtime = Autodesk.AutoCAD.Runtime;
@@ -7,31 +6,6 @@ using System.Runtime.InteropServices;
 #nullable enable
 namespace Autodesk.AutoCAD.PlottingServices
 {
-    // Define the delegates for the events fired by AcPlPlotReactor
-    // Delegate used to give notification when a BeginPlot event is fired by AcPlPlotReactor
-    public delegate void BeginPlotEventHandler(object sender, BeginPlotEventArgs arguments);
-
-    // Delegate used to give notification when a BeginDocument event is fired by AcPlPlotReactor
-    public delegate void BeginDocumentEventHandler(object sender, BeginDocumentEventArgs arguments);
-
-    // Delegate used to give notification when a BeginPage event is fired by AcPlPlotReactor
-    public delegate void BeginPageEventHandler(object sender, BeginPageEventArgs arguments);
-
-    // Delegate used to give notification when an EndPage event is fired by AcPlPlotReactor
-    public delegate void EndPageEventHandler(object sender, EndPageEventArgs arguments);
-
-    // Delegate used to give notification when an EndDocument event is fired by AcPlPlotReactor
-    public delegate void EndDocumentEventHandler(object sender, EndDocumentEventArgs arguments);
-
-    // Delegate used to give notification when an EndPlot event is fired by AcPlPlotReactor
-    public delegate void EndPlotEventHandler(object sender, EndPlotEventArgs arguments);
-
-    // Delegate used to give notification when a PlotCancelled event is fired by AcPlPlotReactor
-    public delegate void PlotCancelledEventHandler(object sender, EventArgs arguments);
-
-    // Delegate used to give notification when a PageCancelled event is fired by AcPlPlotReactor
-    public delegate void PageCancelledEventHandler(object sender, EventArgs arguments);
-
     // Pass argument for Plot-begin events
     public class BeginPlotEventArgs : EventArgs
     {
@@ -217,6 +191,16 @@ namespace Autodesk.AutoCAD.PlottingServices
         /// IncrementHandlerCount and DecrementHandlerCount.
         /// </summary>
         private static int m_nHandlers = 0;
+
+        private static void IncrementHandlerCount()
+        {
+            throw new NotImplementedException();
+        }
+
+        private static void DecrementHandlerCount()
+        {
+            throw new NotImplementedException();
+        }
 
         #region Public Constructors/Destructors
         // Constructor

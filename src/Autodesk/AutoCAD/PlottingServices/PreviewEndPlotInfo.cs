@@ -1,4 +1,3 @@
-using AutoCAD;
 using System;
 using Runtime = Autodesk.AutoCAD.Runtime;
 using System.Runtime.CompilerServices;

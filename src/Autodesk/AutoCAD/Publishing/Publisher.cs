@@ -57,6 +57,36 @@ namespace Autodesk.AutoCAD.Publishing
       m_dwfMetadataManagerReactor = (MgDwfMetadataManagerReactor*)0;
     }
 
+    unsafe internal void addPublishEvent(int bit)
+    {
+      throw new NotImplementedException();
+    }
+
+    unsafe internal void removePublishEvent(int bit)
+    {
+      throw new NotImplementedException();
+    }
+
+    unsafe internal void addPublishUIEvent(int bit)
+    {
+      throw new NotImplementedException();
+    }
+
+    unsafe internal void removePublishUIEvent(int bit)
+    {
+      throw new NotImplementedException();
+    }
+
+    unsafe internal void addDwfMetadataManagerReactorEvent(int bit)
+    {
+      throw new NotImplementedException();
+    }
+
+    unsafe internal void removeDwfMetadataManagerReactorEvent(int bit)
+    {
+      throw new NotImplementedException();
+    }
+
     #region Events
 
     #region AboutToBeginBackgroundPublishing event

@@ -16,6 +16,20 @@ namespace Autodesk.AutoCAD.Runtime
         private string m_fileName;
     }
 
+    public sealed partial class FileExistsConditionAttribute
+    {
+        /// <summary>
+        /// Holds when the named file exists; a relative name is taken from the current directory.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public bool Evaluate()
+        {
+            bool result = System.IO.File.Exists(m_fileName);
+            System.GC.KeepAlive(this);
+            return result;
+        }
+    }
+
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true, Inherited = false)]
     public sealed class EnvVarExistsConditionAttribute : Attribute, ICondition
     {

@@ -122,6 +122,11 @@ namespace Autodesk.AutoCAD.Runtime
             GC.KeepAlive(this);
         }
 
+        private void AddDocument(Document document)
+        {
+            throw new NotImplementedException();
+        }
+
         private void RemoveDocumentEvents()
         {
             Application.DocumentManager.DocumentToBeDestroyed -= OnDocumentToBeDestroyed;

@@ -24,8 +24,8 @@ namespace Autodesk.AutoCAD.Runtime
 			AcEdSysVarIterator* pImpObj = GetImpObj();
 			if (pImpObj != null)
 			{
-				NativeModule.sysVarIterDestroy(pImpObj);
-				NativeModule.delete(pImpObj, 8uL);
+				Module1.sysVarIterDestroy(pImpObj);
+				Module1.delete(pImpObj, 8uL);
 			}
 			GC.KeepAlive(this);
 		}
@@ -50,9 +50,9 @@ namespace Autodesk.AutoCAD.Runtime
 		{
 			get
 			{
-				if (!m_bBeforeFirst && !NativeModule.sysVarIterEndOf(GetImpObj()))
+				if (!m_bBeforeFirst && !Module1.sysVarIterEndOf(GetImpObj()))
 				{
-					IntPtr unmanagedPointer = new IntPtr((void*)NativeModule.sysVarIterCurrent(GetImpObj()));
+					IntPtr unmanagedPointer = new IntPtr((void*)Module1.sysVarIterCurrent(GetImpObj()));
 					Variable result = new Variable(unmanagedPointer, autoDelete: true);
 					GC.KeepAlive(this);
 					return result;
@@ -73,9 +73,9 @@ namespace Autodesk.AutoCAD.Runtime
 			}
 			else
 			{
-				NativeModule.sysVarIterItrMove(GetImpObj());
+				Module1.sysVarIterItrMove(GetImpObj());
 			}
-			bool result = !NativeModule.sysVarIterEndOf(GetImpObj());
+			bool result = !Module1.sysVarIterEndOf(GetImpObj());
 			GC.KeepAlive(this);
 			return result;
 		}
@@ -86,7 +86,7 @@ namespace Autodesk.AutoCAD.Runtime
 		/// </summary>
 		public unsafe void Reset()
 		{
-			NativeModule.sysVarIterReset(GetImpObj());
+			Module1.sysVarIterReset(GetImpObj());
 			m_bBeforeFirst = true;
 		}
 	}

@@ -101,6 +101,19 @@ namespace Autodesk.AutoCAD.Runtime
       CerOrShowExceptionDialog(e.ExceptionObject as Exception);
     }
 
+    /// <summary>
+    /// An exception of native origin takes the host's crash-report path, as does any exception
+    /// when exitIfNeeded is set (no dialog handler to show it); on that path the host reports and
+    /// ends the process.
+    /// </summary>
+    static void CerAndExitIfNeeded(Exception e, [MarshalAs(UnmanagedType.U1)] bool exitIfNeeded)
+    {
+      if (e == null || !IsManagedException(e) || exitIfNeeded)
+      {
+        Module1.acedCrashReport(e == null ? "" : e.ToString());
+      }
+    }
+
     public static void CerOrShowExceptionDialog(Exception e)
     {
       // The second argument is true when no dialog handler is set; CerAndExitIfNeeded is expected

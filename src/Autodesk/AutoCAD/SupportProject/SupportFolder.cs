@@ -13,4 +13,13 @@ namespace Autodesk.AutoCAD.SupportProject
         /// </summary>
         private long _native;
     }
+
+    /// <summary>
+    /// The native list of a project's support folders.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Size = 16)]
+    internal struct SupportFolderCollection
+    {
+        private long _native;
+    }
 }

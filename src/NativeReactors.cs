@@ -1,0 +1,82 @@
+// The project's own native-side objects. Each is a block from Module1.@new whose first 8 bytes
+// hold a GCHandle slot to the managed object it serves; the host keeps their pointers in its
+// reactor lists and calls the project's callbacks for them.
+
+internal struct AcMgObjectFactoryBase { private long m_slot; }
+internal struct CApplicationReactorImpl { private long m_slot; }
+
+namespace Autodesk.AutoCAD.EditorInput
+{
+    internal struct AcMgInputContextReactor { private long m_slot; private long m_flags; }
+    internal struct AcMgJig { private long m_slot; }
+    internal struct AcMgPointFilter { private long m_slot; }
+    internal struct AcMgPointMonitor { private long m_slot; }
+    internal struct AcMgUserInteraction { private long m_slot; }
+    internal struct AcMgInputProcessorExtension { private long m_slot; }
+    internal struct AcMgTransient { private long m_slot; }
+    internal struct AcMgRolloverReactor { private long m_slot; }
+    internal struct InputEventData { private long m_slot; }
+}
+
+namespace Autodesk.AutoCAD.ApplicationServices
+{
+    internal struct CEditorReactorImpl { private long m_slot; private long m_flags; }
+    internal struct CLongTransactionReactorImpl { private long m_slot; private long m_flags; }
+    internal struct CProfileMgrReactorImpl { private long m_slot; private long m_flags; }
+}
+
+namespace Autodesk.AutoCAD.GraphicsSystem
+{
+    internal struct CGsReactorImpl { private long m_slot; private long m_flags; }
+}
+
+namespace Autodesk.AutoCAD.Publishing
+{
+    internal struct MgPublishReactor { private long m_slot; }
+    internal struct MgPublishUIReactor { private long m_slot; }
+    internal struct MgDwfMetadataManagerReactor { private long m_slot; }
+}
+
+namespace Autodesk.AutoCAD.PlottingServices
+{
+    internal struct UnmanagedPlotReactor { private long m_slot; }
+}
+
+/// <summary>
+/// The project's reactor blocks share one layout: the GCHandle slot of the managed object they
+/// serve at 0, and the set of event bits they forward at 8.
+/// </summary>
+internal partial class Module1
+{
+    internal static unsafe void* AllocReactor(object target)
+    {
+        long* block = (long*)@new(16uL);
+        block[0] = (long)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(target));
+        block[1] = 0L;
+        return block;
+    }
+
+    internal static unsafe object ReactorTarget(void* reactor)
+    {
+        return System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(((long*)reactor)[0])).Target;
+    }
+
+    internal static unsafe ref long ReactorFlags(void* reactor)
+    {
+        return ref ((long*)reactor)[1];
+    }
+
+    /// <summary>
+    /// A reactor forwards an event only while its bit is set.
+    /// </summary>
+    internal static unsafe bool ReactorWants(void* reactor, long bit)
+    {
+        return (((long*)reactor)[1] & bit) != 0;
+    }
+
+    internal static unsafe void FreeReactor(void* reactor)
+    {
+        System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(((long*)reactor)[0])).Free();
+        delete(reactor, 16uL);
+    }
+}

@@ -1,0 +1,351 @@
+// Stand-in host: a plain command-line stand-in for the CAD application that loads this layer. It
+// keeps the open documents and their drawings, the command and lisp function tables the layer
+// registers, the system variables, the reactor lists, and reads its command-line input from a
+// TextReader and writes to a TextWriter. It is not a rebuild of the host application.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace HostStandIn
+{
+    /// <summary>A command the layer registered.</summary>
+    public sealed class HostCommand
+    {
+        public string Group;
+        public string GlobalName;
+        public string LocalName;
+        public int Flags;
+        internal rennolix.CommandHandler Handler;
+    }
+
+    public static partial class Host
+    {
+        private static TextReader s_input;
+        private static TextWriter s_output;
+        private static Autodesk.AutoCAD.Internal.ExtensionApplication s_layer;
+        private static readonly List<HostDocument> s_documents = new List<HostDocument>();
+        private static HostDocument s_active;
+        private static readonly Dictionary<string, HostCommand> s_commands = new Dictionary<string, HostCommand>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, rennolix.CommandHandler> s_lispFunctions = new Dictionary<string, rennolix.CommandHandler>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, object> s_systemVariables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+        private static readonly Dictionary<string, List<IntPtr>> s_reactors = new Dictionary<string, List<IntPtr>>();
+        private static readonly List<string> s_crashReports = new List<string>();
+        private static string s_currentCommand;
+        private static bool s_commandCancelled;
+        private static bool s_quit;
+
+        public static TextWriter Output => s_output;
+
+        public static IReadOnlyList<HostDocument> Documents => s_documents;
+
+        public static HostDocument ActiveDocument => s_active;
+
+        public static IReadOnlyDictionary<string, HostCommand> Commands => s_commands;
+
+        /// <summary>Crash reports the host would have sent before ending the process.</summary>
+        public static IReadOnlyList<string> CrashReports => s_crashReports;
+
+        /// <summary>The registry root the host keeps the user's settings under.</summary>
+        public static string UserRegistryProductRootKey { get; set; } = @"Software\HostStandIn\R1";
+
+        /// <summary>
+        /// Starts the host on the given input and output, loads this layer and opens the drawing
+        /// (or a new one). Any state of an earlier start is dropped.
+        /// </summary>
+        public static void Start(TextReader input, TextWriter output, string drawingFile = null)
+        {
+            s_input = input;
+            s_output = output;
+            s_documents.Clear();
+            s_active = null;
+            s_commands.Clear();
+            s_lispFunctions.Clear();
+            s_reactors.Clear();
+            s_crashReports.Clear();
+            s_systemVariables.Clear();
+            s_systemVariables["CPROFILE"] = "Default";
+            s_quit = false;
+            s_layer = new Autodesk.AutoCAD.Internal.ExtensionApplication();
+            s_layer.Initialize();
+            Open(drawingFile);
+        }
+
+        /// <summary>Closes the documents and unloads the layer.</summary>
+        public static void Stop()
+        {
+            while (s_documents.Count > 0)
+            {
+                Close(s_documents[s_documents.Count - 1]);
+            }
+            s_layer?.Terminate();
+            s_layer = null;
+        }
+
+        /// <summary>Runs typed command lines until the input ends or QUIT is typed.</summary>
+        public static void Run()
+        {
+            while (!s_quit)
+            {
+                Module1.RaiseIdle();
+                string line = s_input.ReadLine();
+                if (line == null)
+                {
+                    break;
+                }
+                s_output.WriteLine("Command: " + line);
+                Execute(line);
+            }
+        }
+
+        /// <summary>Runs one command line: a lisp expression, a built-in or a registered command.</summary>
+        public static void Execute(string line)
+        {
+            line = line.Trim();
+            if (line.Length == 0)
+            {
+                return;
+            }
+            if (line.StartsWith("(", StringComparison.Ordinal))
+            {
+                EvaluateLisp(line);
+                return;
+            }
+            int space = line.IndexOf(' ');
+            string name = (space < 0 ? line : line.Substring(0, space)).TrimStart('_', '.');
+            string argument = space < 0 ? null : line.Substring(space + 1).Trim();
+            if (RunBuiltIn(name.ToUpperInvariant(), argument))
+            {
+                return;
+            }
+            if (s_commands.TryGetValue(name, out HostCommand command))
+            {
+                RunCommand(command.GlobalName, command.Handler);
+                return;
+            }
+            s_output.WriteLine("Unknown command \"" + name.ToUpperInvariant() + "\".");
+            OnUnknownCommand(name);
+        }
+
+        /// <summary>
+        /// Runs a command's handler between its start and end notifications. A cancelled prompt
+        /// makes it a cancelled command, and an exception out of the handler a failed one; the
+        /// host goes on either way.
+        /// </summary>
+        internal static void RunCommand(string globalName, rennolix.CommandHandler handler)
+        {
+            string outer = s_currentCommand;
+            bool outerCancelled = s_commandCancelled;
+            s_currentCommand = globalName;
+            s_commandCancelled = false;
+            OnCommandWillStart(globalName);
+            try
+            {
+                handler();
+                if (s_commandCancelled)
+                {
+                    OnCommandCancelled(globalName);
+                }
+                else
+                {
+                    OnCommandEnded(globalName);
+                }
+            }
+            catch (Exception e)
+            {
+                s_output.WriteLine("Command " + globalName + " failed: " + e.Message);
+                OnCommandFailed(globalName);
+            }
+            finally
+            {
+                s_currentCommand = outer;
+                s_commandCancelled = outerCancelled;
+                OnCommandFinished(globalName);
+            }
+        }
+
+        public static string CurrentCommand => s_currentCommand;
+
+        /// <summary>The host's own commands: those a job needs the host to perform.</summary>
+        private static bool RunBuiltIn(string name, string argument)
+        {
+            switch (name)
+            {
+                case "QUIT":
+                    s_quit = true;
+                    return true;
+                case "NETLOAD":
+                    string path = argument ?? ReadLine("Assembly file name: ");
+                    if (path == null)
+                    {
+                        return true;
+                    }
+                    try
+                    {
+                        Autodesk.AutoCAD.ApplicationServices.ExtensionLoader.Load(path.Trim('"'));
+                    }
+                    catch (Exception e)
+                    {
+                        s_output.WriteLine("Cannot load assembly. Error details: " + e.Message);
+                    }
+                    return true;
+                case "OPEN":
+                    string drawing = argument ?? ReadLine("File to open: ");
+                    if (drawing != null)
+                    {
+                        Open(drawing.Trim('"'));
+                    }
+                    return true;
+                case "NEW":
+                    Open(null);
+                    return true;
+                case "CLOSE":
+                    if (s_active != null)
+                    {
+                        Close(s_active);
+                    }
+                    return true;
+            }
+            return RunAreaBuiltIn(name, argument);
+        }
+
+        /// <summary>Built-ins of the other areas (plotting, publishing, profiles, ...).</summary>
+        private static bool RunAreaBuiltIn(string name, string argument)
+        {
+            foreach (Func<string, string, bool> builtIn in s_areaBuiltIns)
+            {
+                if (builtIn(name, argument))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        private static readonly List<Func<string, string, bool>> s_areaBuiltIns = new List<Func<string, string, bool>>();
+
+        /// <summary>Opens a drawing file, or a new drawing for null, and makes it current.</summary>
+        public static HostDocument Open(string drawingFile)
+        {
+            HostDocument document = drawingFile == null ? HostDocument.New(s_documents.Count + 1) : HostDocument.Load(drawingFile);
+            s_documents.Add(document);
+            s_active = document;
+            OnDocumentCreated(document);
+            return document;
+        }
+
+        /// <summary>Closes a document after telling the reactors it is about to be destroyed.</summary>
+        public static void Close(HostDocument document)
+        {
+            OnDocumentToBeDestroyed(document);
+            s_documents.Remove(document);
+            if (s_active == document)
+            {
+                s_active = s_documents.LastOrDefault();
+            }
+            document.Release();
+        }
+
+        public static void Activate(HostDocument document)
+        {
+            s_active = document;
+        }
+
+        internal static IntPtr WorkingDatabasePointer => s_active == null ? IntPtr.Zero : s_active.Database.Pointer;
+
+        /// <summary>
+        /// Shows a prompt and reads the answer line; null at the end of input. The answer is echoed
+        /// after the prompt, as a terminal would show it.
+        /// </summary>
+        public static string ReadLine(string prompt)
+        {
+            s_output.Write(prompt);
+            string answer = s_input.ReadLine();
+            s_output.WriteLine(answer ?? "");
+            return answer;
+        }
+
+        /// <summary>Marks the running command as cancelled (a prompt was cancelled).</summary>
+        internal static void NoteCancel()
+        {
+            s_commandCancelled = true;
+        }
+
+        public static void SetSystemVariable(string name, object value)
+        {
+            s_systemVariables[name] = value;
+        }
+
+        public static object GetSystemVariable(string name)
+        {
+            return s_systemVariables.TryGetValue(name, out object value) ? value : null;
+        }
+
+        internal static void RegisterCommand(HostCommand command)
+        {
+            s_commands[command.GlobalName] = command;
+            if (command.LocalName != null && command.LocalName != command.GlobalName)
+            {
+                s_commands[command.LocalName] = command;
+            }
+        }
+
+        internal static void RemoveCommand(string globalName)
+        {
+            foreach (string key in s_commands.Where(c => string.Equals(c.Value.GlobalName, globalName, StringComparison.OrdinalIgnoreCase)).Select(c => c.Key).ToList())
+            {
+                s_commands.Remove(key);
+            }
+        }
+
+        internal static void DefineLispFunction(string name, rennolix.CommandHandler handler)
+        {
+            s_lispFunctions[name] = handler;
+        }
+
+        internal static void UndefineLispFunction(string name)
+        {
+            s_lispFunctions.Remove(name);
+        }
+
+        public static bool IsLispFunctionDefined(string name) => s_lispFunctions.ContainsKey(name);
+
+        internal static void AddCrashReport(string report)
+        {
+            s_crashReports.Add(report);
+            s_output.WriteLine("Crash report: " + report);
+        }
+
+        internal static void Alert(string message)
+        {
+            s_output.WriteLine("** " + message + " **");
+        }
+
+        // Reactor lists, one per kind of reactor the layer registers.
+        internal static void AddReactor(string kind, IntPtr reactor)
+        {
+            if (!s_reactors.TryGetValue(kind, out List<IntPtr> list))
+            {
+                s_reactors[kind] = list = new List<IntPtr>();
+            }
+            if (!list.Contains(reactor))
+            {
+                list.Add(reactor);
+            }
+        }
+
+        internal static void RemoveReactor(string kind, IntPtr reactor)
+        {
+            if (s_reactors.TryGetValue(kind, out List<IntPtr> list))
+            {
+                list.Remove(reactor);
+            }
+        }
+
+        /// <summary>A copy of the registered reactors of a kind, safe against changes while notifying.</summary>
+        public static IntPtr[] Reactors(string kind)
+        {
+            return s_reactors.TryGetValue(kind, out List<IntPtr> list) ? list.ToArray() : new IntPtr[0];
+        }
+    }
+}
