@@ -212,17 +212,29 @@ namespace HostStandIn
         /// <summary>Built-ins of the other areas (plotting, publishing, profiles, ...).</summary>
         private static bool RunAreaBuiltIn(string name, string argument)
         {
-            foreach (Func<string, string, bool> builtIn in s_areaBuiltIns)
+            if (s_areaBuiltIns != null && s_areaBuiltIns.TryGetValue(name, out Action<string> builtIn))
             {
-                if (builtIn(name, argument))
-                {
-                    return true;
-                }
+                builtIn(argument);
+                return true;
             }
             return false;
         }
 
-        private static readonly List<Func<string, string, bool>> s_areaBuiltIns = new List<Func<string, string, bool>>();
+        private static Dictionary<string, Action<string>> s_areaBuiltIns;
+
+        /// <summary>
+        /// An area's built-in command, taking the rest of its command line (or null). Each area
+        /// registers its built-ins from a static field initializer in its own file.
+        /// </summary>
+        private static bool RegisterBuiltIn(string name, Action<string> builtIn)
+        {
+            if (s_areaBuiltIns == null)
+            {
+                s_areaBuiltIns = new Dictionary<string, Action<string>>(StringComparer.OrdinalIgnoreCase);
+            }
+            s_areaBuiltIns[name] = builtIn;
+            return true;
+        }
 
         /// <summary>Opens a drawing file, or a new drawing for null, and makes it current.</summary>
         public static HostDocument Open(string drawingFile)

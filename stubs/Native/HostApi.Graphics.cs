@@ -41,4 +41,11 @@ internal static unsafe partial class Module1
     {
         throw new NotImplementedException();
     }
+    /// <summary>The host's one long transaction manager.</summary>
+    internal static AcApLongTransactionManager* acapLongTransactionManagerPtr()
+    {
+        return (AcApLongTransactionManager*)s_longTransactionManager;
+    }
+
+    private static readonly IntPtr s_longTransactionManager = Native.Alloc(new object());
 }

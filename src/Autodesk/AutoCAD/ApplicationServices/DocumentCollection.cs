@@ -78,6 +78,23 @@ namespace Autodesk.AutoCAD.ApplicationServices
         }
 
         /// <summary>
+        /// Queues the callback to run in the application context, when the host's command line is
+        /// next idle.
+        /// </summary>
+        public void ExecuteInApplicationContext(ExecuteInApplicationContextCallback callback, object data)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// The asynchronous form: the result completes when the task the callback returns does.
+        /// </summary>
+        public ExecutionResult ExecuteInApplicationContext(Func<object, Task> callback, object data)
+        {
+            throw new NotImplementedException();
+        }
+
+        /// <summary>
         /// The outcome of an asynchronous callback run in the application context.
         /// </summary>
         public sealed class ExecutionResult

@@ -22,6 +22,19 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         internal LongTransactionEventHandler m_pAbortedEvent;
 
+        private LongTransactionManager(IntPtr unmanagedPointer)
+            : base(unmanagedPointer, false)
+        {
+        }
+
+        /// <summary>
+        /// Wraps the host's long transaction manager.
+        /// </summary>
+        internal static unsafe LongTransactionManager Create()
+        {
+            return new LongTransactionManager(new IntPtr(Module1.acapLongTransactionManagerPtr()));
+        }
+
         internal unsafe AcApLongTransactionManager* GetImpObj()
         {
             // Reads the native pointer, then keeps this wrapper reachable until the read is done

@@ -13,6 +13,8 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
         private static DocumentCollection s_documentManager;
         private static UnmanagedResources s_unmanagedResources;
         private static UserConfigurationManager s_userConfigurationManager;
+        private static Autodesk.AutoCAD.Publishing.Publisher s_publisher;
+        private static LongTransactionManager s_longTransactionManager;
         private static unsafe CApplicationReactorImpl* s_applicationReactor;
 
         private Application()
@@ -28,6 +30,8 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
             s_unmanagedResources = new UnmanagedResources();
             s_documentManager = new DocumentCollection();
             s_userConfigurationManager = UserConfigurationManager.Create();
+            s_publisher = new Autodesk.AutoCAD.Publishing.Publisher();
+            s_longTransactionManager = LongTransactionManager.Create();
             s_applicationReactor = (CApplicationReactorImpl*)Module1.@new(8uL);
             *(long*)s_applicationReactor = 0L;
             Module1.acedAddApplicationReactor(s_applicationReactor);
@@ -49,6 +53,8 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
             s_documentManager?.Dispose();
             s_documentManager = null;
             s_userConfigurationManager = null;
+            s_publisher = null;
+            s_longTransactionManager = null;
         }
 
         public static DocumentCollection DocumentManager
@@ -64,6 +70,16 @@ namespace Autodesk.AutoCAD.ApplicationServices.Core
         public static UserConfigurationManager UserConfigurationManager
         {
             get { return s_userConfigurationManager; }
+        }
+
+        public static Autodesk.AutoCAD.Publishing.Publisher Publisher
+        {
+            get { return s_publisher; }
+        }
+
+        public static LongTransactionManager LongTransactionManager
+        {
+            get { return s_longTransactionManager; }
         }
 
         /// <summary>
