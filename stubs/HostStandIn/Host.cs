@@ -34,6 +34,7 @@ namespace HostStandIn
         private static string s_currentCommand;
         private static bool s_commandCancelled;
         private static bool s_quit;
+        private static readonly Queue<Action> s_applicationContextCalls = new Queue<Action>();
 
         public static TextWriter Output => s_output;
 
@@ -66,6 +67,7 @@ namespace HostStandIn
             s_systemVariables.Clear();
             s_systemVariables["CPROFILE"] = "Default";
             s_quit = false;
+            s_applicationContextCalls.Clear();
             s_layer = new Autodesk.AutoCAD.Internal.ExtensionApplication();
             s_layer.Initialize();
             Open(drawingFile);
@@ -87,6 +89,7 @@ namespace HostStandIn
         {
             while (!s_quit)
             {
+                RunApplicationContextCalls();
                 Module1.RaiseIdle();
                 string line = s_input.ReadLine();
                 if (line == null)
@@ -165,6 +168,20 @@ namespace HostStandIn
         }
 
         public static string CurrentCommand => s_currentCommand;
+
+        internal static void QueueApplicationContextCall(Action call)
+        {
+            s_applicationContextCalls.Enqueue(call);
+        }
+
+        /// <summary>Runs the calls queued for the application context, each once, in order.</summary>
+        public static void RunApplicationContextCalls()
+        {
+            while (s_applicationContextCalls.Count > 0)
+            {
+                s_applicationContextCalls.Dequeue()();
+            }
+        }
 
         /// <summary>The host's own commands: those a job needs the host to perform.</summary>
         private static bool RunBuiltIn(string name, string argument)

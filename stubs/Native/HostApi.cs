@@ -195,4 +195,10 @@ internal static unsafe partial class Module1
     {
         acutRelRb((resbuf*)chain);
     }
+
+    /// <summary>Queues a call for the host to make when its command line is next idle.</summary>
+    internal static void acedExecuteInApplicationContext(delegate*<void*, void> callback, void* data)
+    {
+        Host.QueueApplicationContextCall(() => callback(data));
+    }
 }

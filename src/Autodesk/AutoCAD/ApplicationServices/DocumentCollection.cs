@@ -81,17 +81,21 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// Queues the callback to run in the application context, when the host's command line is
         /// next idle.
         /// </summary>
-        public void ExecuteInApplicationContext(ExecuteInApplicationContextCallback callback, object data)
+        public unsafe void ExecuteInApplicationContext(ExecuteInApplicationContextCallback callback, object data)
         {
-            throw new NotImplementedException();
+            GCHandle handle = GCHandle.Alloc(new MyCallbackData(callback, data));
+            Module1.acedExecuteInApplicationContext(&Module1.myCallback, GCHandle.ToIntPtr(handle).ToPointer());
         }
 
         /// <summary>
         /// The asynchronous form: the result completes when the task the callback returns does.
         /// </summary>
-        public ExecutionResult ExecuteInApplicationContext(Func<object, Task> callback, object data)
+        public unsafe ExecutionResult ExecuteInApplicationContext(Func<object, Task> callback, object data)
         {
-            throw new NotImplementedException();
+            ExecutionResult result = new ExecutionResult();
+            GCHandle handle = GCHandle.Alloc(new MyCallbackData(callback, data, result));
+            Module1.acedExecuteInApplicationContext(&Module1.myCallback, GCHandle.ToIntPtr(handle).ToPointer());
+            return result;
         }
 
         /// <summary>
