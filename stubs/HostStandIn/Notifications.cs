@@ -44,5 +44,11 @@ namespace HostStandIn
         static partial void OnCommandCancelled(string globalName);
         static partial void OnCommandFailed(string globalName);
         static partial void OnUnknownCommand(string name);
+        static partial void OnLispWillStart(string firstLine);
+        static partial void OnLispEnded();
+        static partial void OnLispCancelled();
+
+        // A regeneration of the drawing's views, written by the graphics area.
+        static partial void OnRegen();
     }
 }
