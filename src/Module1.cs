@@ -281,6 +281,136 @@ internal partial class Module1
 	}
 
 	/// <summary>
+	/// The project's input context reactor, whose slot holds the Editor. Before a prompt the host
+	/// passes the prompt's message, keywords and base point, from which the options of the
+	/// Prompting* event are rebuilt; after it, the status and the answer, from which the result of
+	/// the Prompted* event is built. An event is forwarded only while its flag is set.
+	/// </summary>
+	internal static unsafe void OnInputContextPromptBegin(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, AcEdPromptKind kind, char* message, char* keywords, AcGePoint3d* basePoint)
+	{
+		Autodesk.AutoCAD.EditorInput.Editor editor = GetEditor((EditorHandle*)reactor);
+		string text = new string(message);
+		switch (kind)
+		{
+			case AcEdPromptKind.kPoint:
+				if (ReactorWants(reactor, 1L))
+					editor.FirePromptingForPoint(new Autodesk.AutoCAD.EditorInput.PromptPointOptionsEventArgs(WithKeywords(new Autodesk.AutoCAD.EditorInput.PromptPointOptions(text), keywords)));
+				break;
+			case AcEdPromptKind.kCorner:
+				if (ReactorWants(reactor, 256L))
+					editor.FirePromptingForCorner(new Autodesk.AutoCAD.EditorInput.PromptPointOptionsEventArgs(WithKeywords(new Autodesk.AutoCAD.EditorInput.PromptCornerOptions(text, new Autodesk.AutoCAD.Geometry.Point3d(basePoint->x, basePoint->y, basePoint->z)), keywords)));
+				break;
+			case AcEdPromptKind.kAngle:
+				if (ReactorWants(reactor, 4L))
+					editor.FirePromptingForAngle(new Autodesk.AutoCAD.EditorInput.PromptAngleOptionsEventArgs(WithKeywords(new Autodesk.AutoCAD.EditorInput.PromptAngleOptions(text), keywords)));
+				break;
+			case AcEdPromptKind.kDistance:
+				if (ReactorWants(reactor, 16L))
+					editor.FirePromptingForDistance(new Autodesk.AutoCAD.EditorInput.PromptDistanceOptionsEventArgs(WithKeywords(new Autodesk.AutoCAD.EditorInput.PromptDistanceOptions(text), keywords)));
+				break;
+			case AcEdPromptKind.kString:
+				if (ReactorWants(reactor, 4096L))
+					editor.FirePromptingForString(new Autodesk.AutoCAD.EditorInput.PromptStringOptionsEventArgs(WithKeywords(new Autodesk.AutoCAD.EditorInput.PromptStringOptions(text), keywords)));
+				break;
+			case AcEdPromptKind.kKeyword:
+				if (ReactorWants(reactor, 16384L))
+					editor.FirePromptingForKeyword(new Autodesk.AutoCAD.EditorInput.PromptKeywordOptionsEventArgs(WithKeywords(new Autodesk.AutoCAD.EditorInput.PromptKeywordOptions(text), keywords)));
+				break;
+			case AcEdPromptKind.kInteger:
+				if (ReactorWants(reactor, 65536L))
+					editor.FirePromptingForInteger(new Autodesk.AutoCAD.EditorInput.PromptIntegerOptionsEventArgs(WithKeywords(new Autodesk.AutoCAD.EditorInput.PromptIntegerOptions(text), keywords)));
+				break;
+			case AcEdPromptKind.kReal:
+				if (ReactorWants(reactor, 1048576L))
+					editor.FirePromptingForDouble(new Autodesk.AutoCAD.EditorInput.PromptDoubleOptionsEventArgs(WithKeywords(new Autodesk.AutoCAD.EditorInput.PromptDoubleOptions(text), keywords)));
+				break;
+			case AcEdPromptKind.kEntity:
+				if (ReactorWants(reactor, 4194304L))
+					editor.FirePromptingForEntity(new Autodesk.AutoCAD.EditorInput.PromptEntityOptionsEventArgs(WithKeywords(new Autodesk.AutoCAD.EditorInput.PromptEntityOptions(text), keywords)));
+				break;
+			case AcEdPromptKind.kNestedEntity:
+				if (ReactorWants(reactor, 16777216L))
+					editor.FirePromptingForNestedEntity(new Autodesk.AutoCAD.EditorInput.PromptNestedEntityOptionsEventArgs(WithKeywords(new Autodesk.AutoCAD.EditorInput.PromptNestedEntityOptions(text), keywords)));
+				break;
+		}
+	}
+
+	private static unsafe T WithKeywords<T>(T options, char* keywords) where T : Autodesk.AutoCAD.EditorInput.PromptOptions
+	{
+		options.SetKeywords(keywords);
+		return options;
+	}
+
+	internal static unsafe void OnInputContextPromptEnd(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, AcEdPromptKind kind, int status, AcGePoint3d* point, double number, AdsName* entity, char* text)
+	{
+		Autodesk.AutoCAD.EditorInput.Editor editor = GetEditor((EditorHandle*)reactor);
+		string input = text == null ? null : new string(text);
+		Autodesk.AutoCAD.Geometry.Point3d picked = new Autodesk.AutoCAD.Geometry.Point3d(point->x, point->y, point->z);
+		Autodesk.AutoCAD.DatabaseServices.ObjectId id = new Autodesk.AutoCAD.DatabaseServices.ObjectId(new IntPtr(entity->name1));
+		switch (kind)
+		{
+			case AcEdPromptKind.kPoint:
+				if (ReactorWants(reactor, 2L))
+					editor.FirePromptedForPoint(new Autodesk.AutoCAD.EditorInput.PromptPointResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptPointResult(status, picked, input)));
+				break;
+			case AcEdPromptKind.kCorner:
+				if (ReactorWants(reactor, 512L))
+					editor.FirePromptedForCorner(new Autodesk.AutoCAD.EditorInput.PromptPointResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptPointResult(status, picked, input)));
+				break;
+			case AcEdPromptKind.kAngle:
+				if (ReactorWants(reactor, 8L))
+					editor.FirePromptedForAngle(new Autodesk.AutoCAD.EditorInput.PromptDoubleResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptDoubleResult(status, number, input)));
+				break;
+			case AcEdPromptKind.kDistance:
+				if (ReactorWants(reactor, 32L))
+					editor.FirePromptedForDistance(new Autodesk.AutoCAD.EditorInput.PromptDoubleResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptDoubleResult(status, number, input)));
+				break;
+			case AcEdPromptKind.kString:
+				if (ReactorWants(reactor, 8192L))
+					editor.FirePromptedForString(new Autodesk.AutoCAD.EditorInput.PromptStringResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptResult(status, input)));
+				break;
+			case AcEdPromptKind.kKeyword:
+				if (ReactorWants(reactor, 32768L))
+					editor.FirePromptedForKeyword(new Autodesk.AutoCAD.EditorInput.PromptStringResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptResult(status, input)));
+				break;
+			case AcEdPromptKind.kInteger:
+				if (ReactorWants(reactor, 131072L))
+					editor.FirePromptedForInteger(new Autodesk.AutoCAD.EditorInput.PromptIntegerResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptIntegerResult(status, (int)number, input)));
+				break;
+			case AcEdPromptKind.kReal:
+				if (ReactorWants(reactor, 2097152L))
+					editor.FirePromptedForDouble(new Autodesk.AutoCAD.EditorInput.PromptDoubleResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptDoubleResult(status, number, input)));
+				break;
+			case AcEdPromptKind.kEntity:
+				if (ReactorWants(reactor, 8388608L))
+					editor.FirePromptedForEntity(new Autodesk.AutoCAD.EditorInput.PromptEntityResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptEntityResult(status, id, picked, input)));
+				break;
+			case AcEdPromptKind.kNestedEntity:
+				if (ReactorWants(reactor, 33554432L))
+					editor.FirePromptedForNestedEntity(new Autodesk.AutoCAD.EditorInput.PromptNestedEntityResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptNestedEntityResult(status, id, picked, Autodesk.AutoCAD.Geometry.Matrix3d.Identity, new Autodesk.AutoCAD.DatabaseServices.ObjectId[0], input)));
+				break;
+		}
+	}
+
+	/// <summary>
+	/// The host's command line goes idle (entering) when a command ends and busy (leaving) when
+	/// one starts.
+	/// </summary>
+	internal static unsafe void OnInputContextQuiescentState(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, [MarshalAs(UnmanagedType.U1)] bool entering)
+	{
+		Autodesk.AutoCAD.EditorInput.Editor editor = GetEditor((EditorHandle*)reactor);
+		if (entering)
+		{
+			if (ReactorWants(reactor, 1073741824L))
+				editor.FireEnteringQuiescentState(EventArgs.Empty);
+		}
+		else if (ReactorWants(reactor, 2147483648L))
+		{
+			editor.FireLeavingQuiescentState(EventArgs.Empty);
+		}
+	}
+
+	/// <summary>
 	/// A null block is skipped, so callers may pass an unset pointer.
 	/// </summary>
 	internal static unsafe void FreeHeapBlock(void* p)

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Autodesk.AutoCAD.Runtime;
 
 namespace HostStandIn
 {
@@ -68,6 +69,16 @@ namespace HostStandIn
             s_systemVariables["CPROFILE"] = "Default";
             s_quit = false;
             s_applicationContextCalls.Clear();
+            s_deferredCommands.Clear();
+            s_pendingAnswers.Clear();
+            s_keywords = null;
+            s_nextCommandVersion = 1;
+            s_commandVersion = 1;
+            RegenCount = 0;
+            RegenPending = 0;
+            Screen = "graphics";
+            VisualStyle = "2dWireframe";
+            CursorImages.Clear();
             s_layer = new Autodesk.AutoCAD.Internal.ExtensionApplication();
             s_layer.Initialize();
             Open(drawingFile);
@@ -101,33 +112,37 @@ namespace HostStandIn
             }
         }
 
-        /// <summary>Runs one command line: a lisp expression, a built-in or a registered command.</summary>
-        public static void Execute(string line)
+        /// <summary>
+        /// Runs one command line: a lisp expression, a built-in or a registered command. Returns
+        /// the host's status: RTNORM, RTCAN for a cancelled command, RTERROR for a failed or
+        /// unknown one.
+        /// </summary>
+        public static int Execute(string line)
         {
             line = line.Trim();
             if (line.Length == 0)
             {
-                return;
+                return Interop.RTNONE;
             }
             if (line.StartsWith("(", StringComparison.Ordinal))
             {
                 EvaluateLisp(line);
-                return;
+                return Interop.RTNORM;
             }
             int space = line.IndexOf(' ');
             string name = (space < 0 ? line : line.Substring(0, space)).TrimStart('_', '.');
             string argument = space < 0 ? null : line.Substring(space + 1).Trim();
             if (RunBuiltIn(name.ToUpperInvariant(), argument))
             {
-                return;
+                return Interop.RTNORM;
             }
             if (s_commands.TryGetValue(name, out HostCommand command))
             {
-                RunCommand(command.GlobalName, command.Handler);
-                return;
+                return RunCommand(command.GlobalName, command.Handler, command.Flags);
             }
             s_output.WriteLine("Unknown command \"" + name.ToUpperInvariant() + "\".");
             OnUnknownCommand(name);
+            return Interop.RTERROR;
         }
 
         /// <summary>
@@ -135,18 +150,30 @@ namespace HostStandIn
         /// makes it a cancelled command, and an exception out of the handler a failed one; the
         /// host goes on either way.
         /// </summary>
-        internal static void RunCommand(string globalName, rennolix.CommandHandler handler)
+        internal static int RunCommand(string globalName, rennolix.CommandHandler handler, int flags = 0)
         {
             string outer = s_currentCommand;
             bool outerCancelled = s_commandCancelled;
+            int outerFlags = s_currentCommandFlags;
+            int outerVersion = s_commandVersion;
             s_currentCommand = globalName;
             s_commandCancelled = false;
+            s_currentCommandFlags = flags;
+            s_commandVersion = s_nextCommandVersion;
+            s_nextCommandVersion = 1;
+            if (outer == null)
+            {
+                NotifyQuiescentState(false);
+            }
             OnCommandWillStart(globalName);
+            int status = Interop.RTNORM;
             try
             {
                 handler();
+                RunDeferredCommands();
                 if (s_commandCancelled)
                 {
+                    status = Interop.RTCAN;
                     OnCommandCancelled(globalName);
                 }
                 else
@@ -156,6 +183,7 @@ namespace HostStandIn
             }
             catch (Exception e)
             {
+                status = Interop.RTERROR;
                 s_output.WriteLine("Command " + globalName + " failed: " + e.Message);
                 OnCommandFailed(globalName);
             }
@@ -163,8 +191,15 @@ namespace HostStandIn
             {
                 s_currentCommand = outer;
                 s_commandCancelled = outerCancelled;
+                s_currentCommandFlags = outerFlags;
+                s_commandVersion = outerVersion;
                 OnCommandFinished(globalName);
+                if (outer == null)
+                {
+                    NotifyQuiescentState(true);
+                }
             }
+            return status;
         }
 
         public static string CurrentCommand => s_currentCommand;

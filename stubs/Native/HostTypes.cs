@@ -302,3 +302,18 @@ internal struct RemoveSubentIndexList { private long m_handle; }
 internal struct SubEntityPathList { private long m_handle; }
 internal struct TransformResult { private long m_handle; }
 internal struct PromptKeywordList { private long m_handle; }
+
+/// <summary>The kinds of prompt the host tells an input context reactor about.</summary>
+internal enum AcEdPromptKind
+{
+    kPoint,
+    kCorner,
+    kAngle,
+    kDistance,
+    kInteger,
+    kReal,
+    kKeyword,
+    kString,
+    kEntity,
+    kNestedEntity,
+}

@@ -298,8 +298,106 @@ namespace Autodesk.AutoCAD.EditorInput {
             GC.KeepAlive(this);
         }
 
-        internal PromptResult DoPrompt(PromptOptions options) {
-            throw new NotImplementedException();
+        /// <summary>
+        /// Runs the host's prompt for the kind of options given and returns the matching result
+        /// type. The options' keywords are offered to the prompt; a keyword answer carries the
+        /// keyword's global name, and an empty answer chooses the default keyword, if any.
+        /// </summary>
+        unsafe internal PromptResult DoPrompt(PromptOptions options) {
+            string message = options.GetPromptText();
+            Module1.acedInitGet(0, options.Keywords.GetNativeString());
+            PromptResult result;
+            int status;
+            AcGePoint3d point;
+            double value;
+            switch(options) {
+                case PromptCornerOptions corner:
+                    AcGePoint3d basePoint = new AcGePoint3d { x = corner.BasePoint.X, y = corner.BasePoint.Y, z = corner.BasePoint.Z };
+                    status = Module1.acedGetCorner(&basePoint, message, &point);
+                    result = new PromptPointResult(status, new Point3d(point.x, point.y, point.z), null);
+                    break;
+                case PromptPointOptions _:
+                    status = Module1.acedGetPoint(null, message, &point);
+                    result = new PromptPointResult(status, new Point3d(point.x, point.y, point.z), null);
+                    break;
+                case PromptIntegerOptions _:
+                    int integer;
+                    status = Module1.acedGetInt(message, &integer);
+                    result = new PromptIntegerResult(status, integer, null);
+                    break;
+                case PromptDoubleOptions _:
+                    status = Module1.acedGetReal(message, &value);
+                    result = new PromptDoubleResult(status, value, null);
+                    break;
+                case PromptDistanceOptions _:
+                    status = Module1.acedGetDist(null, message, &value);
+                    result = new PromptDoubleResult(status, value, null);
+                    break;
+                case PromptAngleOptions _:
+                    status = Module1.acedGetAngle(null, message, &value);
+                    result = new PromptDoubleResult(status, value, null);
+                    break;
+                case PromptKeywordOptions _:
+                    status = Module1.acedGetKword(message, out string keyword);
+                    result = new PromptResult(status, keyword);
+                    break;
+                case PromptStringOptions _:
+                    status = Module1.acedGetString(message, out string text);
+                    result = new PromptResult(status, text);
+                    break;
+                case PromptEntityOptions _:
+                    AdsName entity;
+                    status = Module1.acedEntSel(message, &entity, &point);
+                    result = new PromptEntityResult(status, new Autodesk.AutoCAD.DatabaseServices.ObjectId(new IntPtr(entity.name1)), new Point3d(point.x, point.y, point.z), null);
+                    break;
+                case PromptNestedEntityOptions _:
+                    AdsName nested;
+                    AcGeMatrix3d transform;
+                    resbuf* containers;
+                    status = Module1.acedNEntSelP(message, &nested, &point, &transform, &containers);
+                    double[] entries = new double[16];
+                    for(int i = 0; i < 16; i++)
+                        entries[i] = transform.entry[i];
+                    Autodesk.AutoCAD.DatabaseServices.TypedValue[] chain = Marshaler.ResbufToTypedValues(new IntPtr(containers));
+                    Module1.acutRelRb(containers);
+                    result = new PromptNestedEntityResult(status, new Autodesk.AutoCAD.DatabaseServices.ObjectId(new IntPtr(nested.name1)), new Point3d(point.x, point.y, point.z), new Matrix3d(entries), Array.ConvertAll(chain, v => (Autodesk.AutoCAD.DatabaseServices.ObjectId)v.Value), null);
+                    break;
+                default:
+                    throw new ArgumentException("Unsupported prompt options " + options.GetType().Name, "options");
+            }
+            if(status == Interop.RTKWORD) {
+                Module1.acedGetInput(out string keyword);
+                result.SetStringResult(keyword);
+            } else if(status == Interop.RTNONE && options.HasDefaultKeyword) {
+                result.SetStatus(PromptStatus.Keyword);
+                result.SetStringResult(options.Keywords.Default);
+            }
+            GC.KeepAlive(this);
+            return result;
+        }
+
+        /// <summary>
+        /// The awaitable form of Command: the host runs the command once the calling command
+        /// returns, and then resumes the awaiting code through Module1.acedCmdCallback.
+        /// </summary>
+        /// <param name="parameter">The command name and its arguments, as for Command.</param>
+        unsafe public CommandResult CommandAsync(params object[] parameter) {
+            resbuf* commandReadBuffer = null;
+            try {
+                IntPtr ptr = Marshaler.ObjectsToResbuf(parameter);
+                commandReadBuffer = (resbuf*)ptr.ToPointer();
+                CommandResult result = new CommandResult();
+                // The handle is freed by acedCmdCallback when the host calls back.
+                void* data = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(result)).ToPointer();
+                Interop.CheckAds(Module1.acedCmdC(&Module1.acedCmdCallback, data, commandReadBuffer));
+                GC.KeepAlive(this);
+                return result;
+            }
+            finally {
+                if (commandReadBuffer != null) {
+                    Module1.acutRelRb(commandReadBuffer);
+                }
+            }
         }
 
         /// <summary>
@@ -1282,12 +1380,28 @@ namespace Autodesk.AutoCAD.EditorInput {
             }
         }
 
-        private void addInputContextEvent(long flag) {
-            throw new NotImplementedException();
+        /// <summary>
+        /// The first flag creates this document's input context reactor and registers it with the
+        /// host; the reactor forwards only the events whose flags are set, and clearing the last
+        /// flag unregisters and frees it.
+        /// </summary>
+        unsafe private void addInputContextEvent(long flag) {
+            if(m_contextReactor == null) {
+                m_contextReactor = (AcMgInputContextReactor*)Module1.AllocReactor(this);
+                Module1.acedAddInputContextReactor(m_doc.GetImpObj(), m_contextReactor);
+            }
+            Module1.ReactorFlags(m_contextReactor) |= flag;
         }
 
-        private void removeInputContextEvent(long flag) {
-            throw new NotImplementedException();
+        unsafe private void removeInputContextEvent(long flag) {
+            if(m_contextReactor == null)
+                return;
+            Module1.ReactorFlags(m_contextReactor) &= ~flag;
+            if(Module1.ReactorFlags(m_contextReactor) == 0) {
+                Module1.acedRemoveInputContextReactor(m_doc.GetImpObj(), m_contextReactor);
+                Module1.FreeReactor(m_contextReactor);
+                m_contextReactor = null;
+            }
         }
 
         /// <summary>

@@ -104,6 +104,16 @@ namespace Autodesk.AutoCAD.EditorInput
     }
 
     /// <summary>
+    /// Hands every option to the host's file prompt and returns the name chosen.
+    /// </summary>
+    private protected PromptFileNameResult GetFileName(bool forSave)
+    {
+      string extensions = this.GetExtensions();
+      int status = Module1.acedGetFileNavDialog(this.GetCommandLinePrompt(), this.GetDialogCaption(), this.GetDialogName(), this.m_initialFileName, this.m_initialDirectory, this.GetDescriptions(), extensions, this.m_flags, forSave, out string fileName);
+      return new PromptFileNameResult(status, fileName);
+    }
+
+    /// <summary>
     /// A null message leaves caption and dialog name null unless they are set explicitly.
     /// </summary>
     private protected PromptFileOptions(string message)
@@ -273,7 +283,7 @@ namespace Autodesk.AutoCAD.EditorInput
 
     internal PromptFileNameResult DoIt()
     {
-      throw new NotImplementedException();
+      return GetFileName(false);
     }
   }
 
@@ -285,7 +295,7 @@ namespace Autodesk.AutoCAD.EditorInput
 
     internal PromptFileNameResult DoIt()
     {
-      throw new NotImplementedException();
+      return GetFileName(true);
     }
   }
 }

@@ -224,6 +224,15 @@ namespace Autodesk.AutoCAD.EditorInput
             }
         }
 
+        /// <summary>
+        /// Replaces the keywords with those of a native keyword string, as a prompt's reactor
+        /// receives them.
+        /// </summary>
+        internal unsafe void SetKeywords(char* keywords)
+        {
+            m_keywords = keywords == null ? null : new KeywordCollection(keywords);
+        }
+
         internal bool UseDefaultValue
         {
             get { return m_useDefaultValue; }

@@ -387,7 +387,7 @@ namespace Autodesk.AutoCAD.Internal
         }
         public static void RegenLayers(ObjectId[] layers, int regenPending, int regenFlags)
         {
-            throw new NotImplementedException();
+            global::Module1.acedRegenLayers(layers, regenPending, regenFlags);
         }
         public static int RegenPending
         {
