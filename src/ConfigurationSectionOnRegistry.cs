@@ -33,18 +33,26 @@ internal sealed partial class ConfigurationSectionOnRegistry : IConfigurationSec
 
     /// <summary>
     /// Closing twice is harmless because the handle is cleared after a successful close; on a
-    /// failed close the handle is kept and an exception is thrown.
+    /// failed close the handle is kept and the status acRegCloseKey returned is thrown.
     /// </summary>
     public unsafe void Close()
     {
         HKEY__* phKey = m_hKey;
         if (phKey != null)
         {
-            if (Module1.acRegCloseKey(phKey) != 0)
-            {
-                Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
-            }
+            throwIfFailed(Module1.acRegCloseKey(phKey));
             m_hKey = null;
+        }
+    }
+
+    /// <summary>
+    /// A nonzero Win32 status becomes the exception of its HRESULT (FACILITY_WIN32).
+    /// </summary>
+    private static void throwIfFailed(int status)
+    {
+        if (status != 0)
+        {
+            Marshal.ThrowExceptionForHR((status & 0xFFFF) | unchecked((int)0x80070000));
         }
     }
 
@@ -68,48 +76,87 @@ internal sealed partial class ConfigurationSectionOnRegistry : IConfigurationSec
         GC.KeepAlive(this);
     }
 
+    /// <summary>
+    /// Opens the key under the hive (a predefined key handle such as HKEY_CURRENT_USER); a
+    /// writable section creates it when it is missing.
+    /// </summary>
     public unsafe ConfigurationSectionOnRegistry(long hive, string key, bool readOnly)
     {
-        throw new NotImplementedException();
+        HKEY__* hKey;
+        throwIfFailed(readOnly ? Module1.acRegOpenKey((HKEY__*)hive, key, false, &hKey) : Module1.acRegCreateKey((HKEY__*)hive, key, &hKey));
+        m_hKey = hKey;
+        m_readOnly = readOnly;
     }
 
-    public IConfigurationSection CreateSubsection(string name)
+    public unsafe IConfigurationSection CreateSubsection(string name)
     {
-        throw new NotImplementedException();
+        throwIfReadOnly();
+        HKEY__* hKey;
+        throwIfFailed(Module1.acRegCreateKey(m_hKey, name, &hKey));
+        GC.KeepAlive(this);
+        return new ConfigurationSectionOnRegistry(hKey, false);
     }
 
-    public IConfigurationSection OpenSubsection(string name)
+    /// <summary>
+    /// The subsection has this section's access; a missing one throws.
+    /// </summary>
+    public unsafe IConfigurationSection OpenSubsection(string name)
     {
-        throw new NotImplementedException();
+        HKEY__* hKey;
+        throwIfFailed(Module1.acRegOpenKey(m_hKey, name, !m_readOnly, &hKey));
+        GC.KeepAlive(this);
+        return new ConfigurationSectionOnRegistry(hKey, m_readOnly);
     }
 
-    public bool ContainsSubsection(string name)
+    public unsafe bool ContainsSubsection(string name)
     {
-        throw new NotImplementedException();
+        HKEY__* hKey;
+        bool contains = Module1.acRegOpenKey(m_hKey, name, false, &hKey) == 0;
+        if (contains)
+        {
+            throwIfFailed(Module1.acRegCloseKey(hKey));
+        }
+        GC.KeepAlive(this);
+        return contains;
     }
 
-    public void DeleteSubsection(string name)
+    /// <summary>
+    /// Deletes the subsection with everything under it.
+    /// </summary>
+    public unsafe void DeleteSubsection(string name)
     {
-        throw new NotImplementedException();
+        throwIfReadOnly();
+        throwIfFailed(Module1.acRegDeleteTree(m_hKey, name));
+        GC.KeepAlive(this);
     }
 
-    public object ReadProperty(string name, object defaultValue)
+    public unsafe object ReadProperty(string name, object defaultValue)
     {
-        throw new NotImplementedException();
+        object value;
+        bool found = Module1.acRegQueryValue(m_hKey, name, out value) == 0;
+        GC.KeepAlive(this);
+        return found ? value : defaultValue;
     }
 
-    public void WriteProperty(string name, object value)
+    public unsafe void WriteProperty(string name, object value)
     {
-        throw new NotImplementedException();
+        throwIfReadOnly();
+        throwIfFailed(Module1.acRegSetValue(m_hKey, name, value));
+        GC.KeepAlive(this);
     }
 
+    /// <summary>
+    /// A stored value is never null, so null read back means the property is absent.
+    /// </summary>
     public bool Contains(string name)
     {
-        throw new NotImplementedException();
+        return ReadProperty(name, null) != null;
     }
 
-    public void Delete(string name)
+    public unsafe void Delete(string name)
     {
-        throw new NotImplementedException();
+        throwIfReadOnly();
+        throwIfFailed(Module1.acRegDeleteValue(m_hKey, name));
+        GC.KeepAlive(this);
     }
 }

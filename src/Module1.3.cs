@@ -349,6 +349,64 @@ internal partial class Module1
 	{
 	}
 
+	/// <summary>
+	/// The manager the project's profile reactor serves, or null while no handler wants the bit.
+	/// </summary>
+	private static unsafe Autodesk.AutoCAD.ApplicationServices.UserConfigurationManager ProfileEventTarget(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, long bit)
+	{
+		return ReactorWants(reactor, bit) ? (Autodesk.AutoCAD.ApplicationServices.UserConfigurationManager)ReactorTarget(reactor) : null;
+	}
+
+	internal static unsafe void OnCurrentProfileWillChange(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 32)?.FireCurrentProfileChanging(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnCurrentProfileChanged(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 1)?.FireCurrentProfileChanged(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnCurrentProfileWillReset(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 8)?.FireCurrentProfileResetting(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnCurrentProfileReset(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 2)?.FireCurrentProfileReset(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnCurrentProfileWillBeSaved(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 16)?.FireCurrentProfileSaving(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnCurrentProfileSaved(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 4)?.FireCurrentProfileSaved(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnProfileWillReset(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 512)?.FireProfileResetting(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnProfileReset(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 64)?.FireProfileReset(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnProfileWillBeSaved(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 256)?.FireProfileSaving(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnProfileSaved(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 128)?.FireProfileSaved(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
 	[SecuritySafeCritical]
 	internal static unsafe Autodesk.AutoCAD.ApplicationServices.UserConfigurationManager GetUserConfigurationManager(UserConfigHandleRef* reference)
 	{

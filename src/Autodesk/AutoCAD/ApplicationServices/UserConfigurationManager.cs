@@ -85,7 +85,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
             remove
             {
                 // Removing a handler that was never added leaves the event null, which calls
-                // reactorRelease with no matching reactorAddRef.
+                // reactorRelease for a bit no handler holds: clearing it touches no other bit.
                 m_pCurrentProfileChangingEvent -= value;
                 if (m_pCurrentProfileChangingEvent == null)
                     reactorRelease(32);
@@ -249,12 +249,27 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         internal unsafe void reactorAddRef(int bit)
         {
-            throw new NotImplementedException();
+            if (m_profileMgrReactor == null)
+            {
+                m_profileMgrReactor = (CProfileMgrReactorImpl*)Module1.AllocReactor(this);
+                Module1.acProfileManagerAddReactor(m_profileMgrReactor);
+            }
+            Module1.ReactorFlags(m_profileMgrReactor) |= bit;
         }
 
         internal unsafe void reactorRelease(int bit)
         {
-            throw new NotImplementedException();
+            if (m_profileMgrReactor == null)
+            {
+                return;
+            }
+            Module1.ReactorFlags(m_profileMgrReactor) &= ~bit;
+            if (Module1.ReactorFlags(m_profileMgrReactor) == 0)
+            {
+                Module1.acProfileManagerRemoveReactor(m_profileMgrReactor);
+                Module1.FreeReactor(m_profileMgrReactor);
+                m_profileMgrReactor = null;
+            }
         }
 
         /// <summary>
