@@ -549,6 +549,127 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>
+    /// A document's editor reactor: the host sends every editor event to every registered reactor
+    /// with the document the event is about, and the reactor forwards it to its own document
+    /// only, and only while the event's bit is set.
+    /// </summary>
+    private static unsafe Document EditorReactorDocument(CEditorReactorImpl* a, AcApDocument* doc, long bit)
+    {
+        if (!ReactorWants(a, bit))
+        {
+            return null;
+        }
+        Document document = (Document)ReactorTarget(a);
+        return document.UnmanagedObject == new IntPtr(doc) ? document : null;
+    }
+
+    internal static unsafe void OnEditorUnknownCommand(CEditorReactorImpl* a, AcApDocument* doc, char* cmdStr)
+    {
+        EditorReactorDocument(a, doc, 1)?.FireUnknownCommand(new UnknownCommandEventArgs(new string(cmdStr)));
+    }
+
+    internal static unsafe void OnEditorCommandWillStart(CEditorReactorImpl* a, AcApDocument* doc, char* cmdStr)
+    {
+        EditorReactorDocument(a, doc, 2)?.FireCommandWillStart(new CommandEventArgs(new string(cmdStr)));
+    }
+
+    internal static unsafe void OnEditorCommandEnded(CEditorReactorImpl* a, AcApDocument* doc, char* cmdStr)
+    {
+        EditorReactorDocument(a, doc, 4)?.FireCommandEnded(new CommandEventArgs(new string(cmdStr)));
+    }
+
+    internal static unsafe void OnEditorCommandCancelled(CEditorReactorImpl* a, AcApDocument* doc, char* cmdStr)
+    {
+        EditorReactorDocument(a, doc, 8)?.FireCommandCancelled(new CommandEventArgs(new string(cmdStr)));
+    }
+
+    internal static unsafe void OnEditorCommandFailed(CEditorReactorImpl* a, AcApDocument* doc, char* cmdStr)
+    {
+        EditorReactorDocument(a, doc, 16)?.FireCommandFailed(new CommandEventArgs(new string(cmdStr)));
+    }
+
+    internal static unsafe void OnEditorLispWillStart(CEditorReactorImpl* a, AcApDocument* doc, char* firstLine)
+    {
+        EditorReactorDocument(a, doc, 32)?.FireLispWillStart(new LispWillStartEventArgs(new string(firstLine)));
+    }
+
+    internal static unsafe void OnEditorLispEnded(CEditorReactorImpl* a, AcApDocument* doc)
+    {
+        EditorReactorDocument(a, doc, 64)?.FireLispEnded(EventArgs.Empty);
+    }
+
+    internal static unsafe void OnEditorLispCancelled(CEditorReactorImpl* a, AcApDocument* doc)
+    {
+        EditorReactorDocument(a, doc, 128)?.FireLispCancelled(EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// Returns true when a handler vetoed the close; the host then aborts it.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool OnEditorBeginDocumentClose(CEditorReactorImpl* a, AcApDocument* doc)
+    {
+        Document document = EditorReactorDocument(a, doc, 256);
+        if (document == null)
+        {
+            return false;
+        }
+        DocumentBeginCloseEventArgs e = new DocumentBeginCloseEventArgs();
+        document.FireBeginDocumentClose(e);
+        return e.IsVetoed;
+    }
+
+    internal static unsafe void OnEditorCloseAborted(CEditorReactorImpl* a, AcApDocument* doc)
+    {
+        EditorReactorDocument(a, doc, 512)?.FireCloseAborted(EventArgs.Empty);
+    }
+
+    internal static unsafe void OnEditorCloseWillStart(CEditorReactorImpl* a, AcApDocument* doc)
+    {
+        EditorReactorDocument(a, doc, 1024)?.FireCloseWillStart(EventArgs.Empty);
+    }
+
+    internal static unsafe void OnEditorImpliedSelectionChanged(CEditorReactorImpl* a, AcApDocument* doc)
+    {
+        EditorReactorDocument(a, doc, 2048)?.FireImpliedSelectionChanged(EventArgs.Empty);
+    }
+
+    internal static unsafe void OnEditorViewChanged(CEditorReactorImpl* a, AcApDocument* doc)
+    {
+        EditorReactorDocument(a, doc, 4096)?.FireViewChanged(EventArgs.Empty);
+    }
+
+    internal static unsafe void OnEditorBeginDwgOpen(CEditorReactorImpl* a, AcApDocument* doc, char* fileName)
+    {
+        EditorReactorDocument(a, doc, 8192)?.FireBeginDwgOpen(new DrawingOpenEventArgs(new string(fileName)));
+    }
+
+    internal static unsafe void OnEditorEndDwgOpen(CEditorReactorImpl* a, AcApDocument* doc, char* fileName)
+    {
+        EditorReactorDocument(a, doc, 16384)?.FireEndDwgOpen(new DrawingOpenEventArgs(new string(fileName)));
+    }
+
+    internal static unsafe void OnEditorLayoutSwitched(CEditorReactorImpl* a, AcApDocument* doc, char* layoutName)
+    {
+        EditorReactorDocument(a, doc, 32768)?.FireLayoutSwitched(new LayoutSwitchedEventArgs(new string(layoutName)));
+    }
+
+    internal static unsafe void OnEditorLayoutSwitching(CEditorReactorImpl* a, AcApDocument* doc, char* newLayoutName)
+    {
+        EditorReactorDocument(a, doc, 65536)?.FireLayoutSwitching(new LayoutSwitchingEventArgs(new string(newLayoutName)));
+    }
+
+    internal static unsafe void OnEditorModelessOperationWillStart(CEditorReactorImpl* a, AcApDocument* doc, char* context)
+    {
+        EditorReactorDocument(a, doc, 131072)?.FireModelessOperationWillStart(new ModelessOperationEventArgs(new string(context)));
+    }
+
+    internal static unsafe void OnEditorModelessOperationEnded(CEditorReactorImpl* a, AcApDocument* doc, char* context)
+    {
+        EditorReactorDocument(a, doc, 262144)?.FireModelessOperationEnded(new ModelessOperationEventArgs(new string(context)));
+    }
+
+    /// <summary>
     /// The xref subcommand handlers do nothing here and leave the output pointers untouched.
     /// </summary>
     internal static unsafe void OnXrefSubCommand(AcRxEventReactor* a, AcDbDatabase* A_0, AcXrefSubCommand A_1, AdsNameList* A_2, char** A_3, char** A_4, bool* A_5)

@@ -91,6 +91,11 @@ namespace HostStandIn
 
         public string CurrentLayout { get; set; } = "Model";
 
+        public Point3d ViewCenter { get; set; }
+
+        /// <summary>The ids of the implied (pick-first) selection.</summary>
+        public List<long> ImpliedSelection { get; set; } = new List<long>();
+
         internal static HostDocument New(int number)
         {
             return new HostDocument("Drawing" + number + ".dwg", false);

@@ -73,12 +73,12 @@ namespace HostStandIn
             Open(drawingFile);
         }
 
-        /// <summary>Closes the documents and unloads the layer.</summary>
+        /// <summary>Closes the documents (one whose close is vetoed stays open) and unloads the layer.</summary>
         public static void Stop()
         {
-            while (s_documents.Count > 0)
+            for (int i = s_documents.Count - 1; i >= 0; i--)
             {
-                Close(s_documents[s_documents.Count - 1]);
+                Close(s_documents[i]);
             }
             s_layer?.Terminate();
             s_layer = null;
@@ -253,19 +253,41 @@ namespace HostStandIn
             return true;
         }
 
-        /// <summary>Opens a drawing file, or a new drawing for null, and makes it current.</summary>
+        /// <summary>
+        /// Opens a drawing file (between the begin and end open notifications), or a new drawing
+        /// for null, and makes it current.
+        /// </summary>
         public static HostDocument Open(string drawingFile)
         {
-            HostDocument document = drawingFile == null ? HostDocument.New(s_documents.Count + 1) : HostDocument.Load(drawingFile);
+            HostDocument document;
+            if (drawingFile == null)
+            {
+                document = HostDocument.New(s_documents.Count + 1);
+            }
+            else
+            {
+                OnBeginDwgOpen(drawingFile);
+                document = HostDocument.Load(drawingFile);
+                OnEndDwgOpen(drawingFile);
+            }
             s_documents.Add(document);
             s_active = document;
             OnDocumentCreated(document);
             return document;
         }
 
-        /// <summary>Closes a document after telling the reactors it is about to be destroyed.</summary>
+        /// <summary>
+        /// Closes a document unless a reactor vetoes the close, which is then aborted; otherwise the
+        /// reactors hear that the close starts and that the document is about to be destroyed.
+        /// </summary>
         public static void Close(HostDocument document)
         {
+            if (OnBeginDocumentClose(document))
+            {
+                OnCloseAborted(document);
+                return;
+            }
+            OnCloseWillStart(document);
             OnDocumentToBeDestroyed(document);
             s_documents.Remove(document);
             if (s_active == document)

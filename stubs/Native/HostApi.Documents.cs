@@ -7,22 +7,26 @@ internal static unsafe partial class Module1
 {
     internal static void acedAddEditorReactor(Autodesk.AutoCAD.ApplicationServices.CEditorReactorImpl* reactor)
     {
-        throw new NotImplementedException();
+        Host.AddReactor(Host.EditorReactors, (IntPtr)reactor);
     }
     internal static void acedRemoveEditorReactor(Autodesk.AutoCAD.ApplicationServices.CEditorReactorImpl* reactor)
     {
-        throw new NotImplementedException();
+        Host.RemoveReactor(Host.EditorReactors, (IntPtr)reactor);
     }
     internal static Acad.ErrorStatus acedAudit(AcDbDatabase* database, bool fixErrors, bool echo)
     {
-        throw new NotImplementedException();
+        Host.Audit(Native.Target<HostDatabase>(database), fixErrors, echo);
+        return Acad.ErrorStatus.eOk;
     }
+    /// <summary>The host's one support project manager; its slot holds the active project's block.</summary>
     internal static Autodesk.AutoCAD.SupportProject.AcApSupportProjectManager* getSupportProjectManager()
     {
-        throw new NotImplementedException();
+        return (Autodesk.AutoCAD.SupportProject.AcApSupportProjectManager*)s_supportProjectManager;
     }
     internal static Autodesk.AutoCAD.SupportProject.AcApSupportProject* getActiveSupportProject(Autodesk.AutoCAD.SupportProject.AcApSupportProjectManager* manager)
     {
-        throw new NotImplementedException();
+        return (Autodesk.AutoCAD.SupportProject.AcApSupportProject*)(IntPtr)Native.Target(new IntPtr(manager));
     }
+
+    private static readonly IntPtr s_supportProjectManager = Native.Alloc(Native.Alloc(new object()));
 }

@@ -295,7 +295,8 @@ internal struct HDC__ { private int unused; }
 internal struct HKEY__ { private int unused; }
 internal struct HINSTANCE__ { private int unused; }
 public struct IUnknown { private long m_vtable; }
-public struct tagMSG { private long m_hwnd; }
+/// <summary>A window message, in the system's layout (plug-ins read it).</summary>
+public struct tagMSG { public IntPtr hwnd; public uint message; public IntPtr wParam; public IntPtr lParam; public uint time; public int ptX; public int ptY; }
 internal struct SSet { private long m_name1; }
 internal struct ProgressInfo { private long m_handle; }
 internal struct RemoveSubentIndexList { private long m_handle; }
