@@ -1151,6 +1151,65 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>
+    /// The project's long-transaction reactor forwards each notification to the manager's events
+    /// whose bits are set: checking out 1, checked out 2, checking in 4, checked in 8, aborted 16.
+    /// The check-out goes ahead unless a CheckingOut handler vetoes it.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool OnLongTransactionCheckingOut(CLongTransactionReactorImpl* reactor, AcDbLongTransaction* transaction, AcDbObjectId* ids, int count)
+    {
+        if (!ReactorWants(reactor, 1))
+        {
+            return true;
+        }
+        Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection checkOutSet = new Autodesk.AutoCAD.DatabaseServices.ObjectIdCollection();
+        for (int i = 0; i < count; i++)
+        {
+            checkOutSet.Add(new Autodesk.AutoCAD.DatabaseServices.ObjectId(new IntPtr(ids[i].m_id)));
+        }
+        CheckingOutEventArgs e = new CheckingOutEventArgs(new Autodesk.AutoCAD.DatabaseServices.LongTransaction(new IntPtr(transaction), false), checkOutSet);
+        ((LongTransactionManager)ReactorTarget(reactor)).FireBeginCheckOut(e);
+        return !e.IsVetoed;
+    }
+
+    internal static unsafe void OnLongTransactionCheckedOut(CLongTransactionReactorImpl* reactor, AcDbLongTransaction* transaction)
+    {
+        if (ReactorWants(reactor, 2))
+        {
+            ((LongTransactionManager)ReactorTarget(reactor)).FireEndCheckOut(LongTransactionArgs(transaction));
+        }
+    }
+
+    internal static unsafe void OnLongTransactionCheckingIn(CLongTransactionReactorImpl* reactor, AcDbLongTransaction* transaction)
+    {
+        if (ReactorWants(reactor, 4))
+        {
+            ((LongTransactionManager)ReactorTarget(reactor)).FireBeginCheckIn(LongTransactionArgs(transaction));
+        }
+    }
+
+    internal static unsafe void OnLongTransactionCheckedIn(CLongTransactionReactorImpl* reactor, AcDbLongTransaction* transaction)
+    {
+        if (ReactorWants(reactor, 8))
+        {
+            ((LongTransactionManager)ReactorTarget(reactor)).FireEndCheckIn(LongTransactionArgs(transaction));
+        }
+    }
+
+    internal static unsafe void OnLongTransactionAborted(CLongTransactionReactorImpl* reactor, AcDbLongTransaction* transaction)
+    {
+        if (ReactorWants(reactor, 16))
+        {
+            ((LongTransactionManager)ReactorTarget(reactor)).FireAbortLongTransaction(LongTransactionArgs(transaction));
+        }
+    }
+
+    private static unsafe LongTransactionEventArgs LongTransactionArgs(AcDbLongTransaction* transaction)
+    {
+        return new LongTransactionEventArgs(new Autodesk.AutoCAD.DatabaseServices.LongTransaction(new IntPtr(transaction), false));
+    }
+
+    /// <summary>
     /// Recent-document changes are ignored by default.
     /// </summary>
     internal static unsafe void OnRecentDocumentsChanged(AcApRecentDocumentReactor* a)

@@ -4,6 +4,7 @@ using System.Security;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using Autodesk.AutoCAD.GraphicsSystem;
 using NativeInterop;
 
 internal partial class Module1
@@ -957,6 +958,59 @@ internal partial class Module1
 
 	internal static unsafe void OnGsViewDisabled(AcGsReactor* reactor, AcGsView* view, [MarshalAs(UnmanagedType.U1)] bool value)
 	{
+	}
+
+	/// <summary>
+	/// The project's graphics reactor forwards each notification to the manager's events whose
+	/// bits are set: view created 1, view destroyed 2, graphics unloaded 4, configuration modified
+	/// 8, view to be updated 16, view updated 32.
+	/// </summary>
+	internal static unsafe void OnGsViewWasCreated(CGsReactorImpl* reactor, AcGsView* view)
+	{
+		if (ReactorWants(reactor, 1))
+		{
+			((Manager)ReactorTarget(reactor)).FireViewWasCreated(new ViewEventArgs(View.Create(new IntPtr(view), false, true)));
+		}
+	}
+
+	internal static unsafe void OnGsViewToBeDestroyed(CGsReactorImpl* reactor, AcGsView* view)
+	{
+		if (ReactorWants(reactor, 2))
+		{
+			((Manager)ReactorTarget(reactor)).FireViewToBeDestroyed(new ViewEventArgs(View.Create(new IntPtr(view), false, true)));
+		}
+	}
+
+	internal static unsafe void OnGsToBeUnloaded(CGsReactorImpl* reactor)
+	{
+		if (ReactorWants(reactor, 4))
+		{
+			((Manager)ReactorTarget(reactor)).FireGsToBeUnloaded(EventArgs.Empty);
+		}
+	}
+
+	internal static unsafe void OnGsConfigWasModified(CGsReactorImpl* reactor)
+	{
+		if (ReactorWants(reactor, 8))
+		{
+			((Manager)ReactorTarget(reactor)).FireConfigWasModified(EventArgs.Empty);
+		}
+	}
+
+	internal static unsafe void OnGsViewToBeUpdated(CGsReactorImpl* reactor, AcGsView* view, int flags)
+	{
+		if (ReactorWants(reactor, 16))
+		{
+			((Manager)ReactorTarget(reactor)).FireViewToBeUpdated(new ViewUpdateEventArgs(View.Create(new IntPtr(view), false, true), (ViewUpdateFlags)flags));
+		}
+	}
+
+	internal static unsafe void OnGsViewWasUpdated(CGsReactorImpl* reactor, AcGsView* view, int flags)
+	{
+		if (ReactorWants(reactor, 32))
+		{
+			((Manager)ReactorTarget(reactor)).FireViewWasUpdated(new ViewUpdateEventArgs(View.Create(new IntPtr(view), false, true), (ViewUpdateFlags)flags));
+		}
 	}
 
 	internal static unsafe int CheckedMemoryCopyBytes(void* destination, ulong destinationSize, void* source, ulong sourceSize)

@@ -99,6 +99,21 @@ namespace Autodesk.AutoCAD.ApplicationServices
 		}
 
 		/// <summary>
+		/// The drawing's graphics manager, wrapped on first use and kept for the document's life.
+		/// </summary>
+		public unsafe Manager GraphicsManager
+		{
+			get
+			{
+				if (m_gsManager == null)
+				{
+					m_gsManager = new Manager(new IntPtr(Module1.acgsGetGsManager(GetImpObj())));
+				}
+				return m_gsManager;
+			}
+		}
+
+		/// <summary>
 		/// PushDbmod and PopDbmod each make one native call with no error check.
 		/// </summary>
 		public unsafe void PushDbmod()

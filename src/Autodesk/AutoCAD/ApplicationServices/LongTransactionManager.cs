@@ -170,14 +170,34 @@ namespace Autodesk.AutoCAD.ApplicationServices
         {
         }
 
+        /// <summary>
+        /// The first event bit creates the long-transaction reactor and registers it with the
+        /// host; the reactor forwards only the events whose bits are set, and clearing the last
+        /// bit unregisters and frees it.
+        /// </summary>
         internal unsafe void reactorAddRef(int bit)
         {
-            throw new NotImplementedException();
+            if (m_pLongTransReactor == null)
+            {
+                m_pLongTransReactor = (CLongTransactionReactorImpl*)Module1.AllocReactor(this);
+                Module1.acapAddLongTransactionReactor(m_pLongTransReactor);
+            }
+            Module1.ReactorFlags(m_pLongTransReactor) |= bit;
         }
 
         internal unsafe void reactorRelease(int bit)
         {
-            throw new NotImplementedException();
+            if (m_pLongTransReactor == null)
+            {
+                return;
+            }
+            Module1.ReactorFlags(m_pLongTransReactor) &= ~bit;
+            if (Module1.ReactorFlags(m_pLongTransReactor) == 0)
+            {
+                Module1.acapRemoveLongTransactionReactor(m_pLongTransReactor);
+                Module1.FreeReactor(m_pLongTransReactor);
+                m_pLongTransReactor = null;
+            }
         }
 
         /// <summary>

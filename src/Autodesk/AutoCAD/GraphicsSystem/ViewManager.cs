@@ -230,8 +230,8 @@ namespace Autodesk.AutoCAD.GraphicsSystem
             }
             remove
             {
-                // Removing a handler that was never added leaves the list null and still releases
-                // the bit, which can unbalance the count.
+                // Removing a handler that was never added leaves the list null and clears the bit
+                // again, which changes nothing.
                 m_viewWasCreatedEvent = (ViewWasCreatedEventHandler)Delegate.Remove(m_viewWasCreatedEvent, value);
                 if (m_viewWasCreatedEvent == null)
                 {
@@ -345,14 +345,34 @@ namespace Autodesk.AutoCAD.GraphicsSystem
             }
         }
 
+        /// <summary>
+        /// The first event bit creates the graphics reactor and registers it with the native
+        /// manager; the reactor forwards only the events whose bits are set, and clearing the last
+        /// bit unregisters and frees it.
+        /// </summary>
         internal unsafe void reactorAddRef(int bit)
         {
-            throw new NotImplementedException();
+            if (m_gsReactor == null)
+            {
+                m_gsReactor = (CGsReactorImpl*)Module1.AllocReactor(this);
+                Module1.acgsAddGsReactor(GetImpObj(), m_gsReactor);
+            }
+            Module1.ReactorFlags(m_gsReactor) |= bit;
         }
 
         internal unsafe void reactorRelease(int bit)
         {
-            throw new NotImplementedException();
+            if (m_gsReactor == null)
+            {
+                return;
+            }
+            Module1.ReactorFlags(m_gsReactor) &= ~bit;
+            if (Module1.ReactorFlags(m_gsReactor) == 0)
+            {
+                Module1.acgsRemoveGsReactor(GetImpObj(), m_gsReactor);
+                Module1.FreeReactor(m_gsReactor);
+                m_gsReactor = null;
+            }
         }
 
         /// <summary>
