@@ -444,8 +444,8 @@ internal partial class Module1
 		}
 		// The plot type is likewise cast by value between the native and managed enums.
 		Autodesk.AutoCAD.PlottingServices.BeginPlotEventArgs args = new Autodesk.AutoCAD.PlottingServices.BeginPlotEventArgs(progress, (Autodesk.AutoCAD.PlottingServices.PlotType)type);
-		// A fresh manager is created for each event and the sender is null. Listeners therefore
-		// cannot rely on either to identify the source.
+		// A fresh manager is created for each event and handlers get it as the sender. Listeners
+		// therefore cannot rely on the sender to identify the source.
 		new Autodesk.AutoCAD.PlottingServices.PlotReactorManager().raise_BeginPlot(null, args);
 	}
 

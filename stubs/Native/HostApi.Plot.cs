@@ -7,50 +7,78 @@ internal static unsafe partial class Module1
 {
     internal static int acplProcessPlotState()
     {
-        throw new NotImplementedException();
+        return Host.PlotState;
     }
+
+    internal static void acplAddPlotReactor(AcPlPlotReactor* reactor)
+    {
+        Host.AddReactor(Host.PlotReactors, (IntPtr)reactor);
+    }
+
+    internal static void acplRemovePlotReactor(AcPlPlotReactor* reactor)
+    {
+        Host.RemoveReactor(Host.PlotReactors, (IntPtr)reactor);
+    }
+
+    /// <summary>A new device configuration, set to no device yet.</summary>
+    internal static AcPlPlotConfigInfo* acplPlotConfigInfoCreate()
+    {
+        return (AcPlPlotConfigInfo*)Native.Alloc(new HostPlotDevice(), 16uL);
+    }
+
     internal static void dmi(AcPlPlotConfigInfo* target, AcPlPlotConfigInfo* source)
     {
-        throw new NotImplementedException();
+        Host.CopyFields(Native.Target<HostPlotDevice>(target), Native.Target<HostPlotDevice>(source));
     }
+
     internal static void dmj(AcPlPlotConfigInfo* info, DeviceType type)
     {
-        throw new NotImplementedException();
+        Native.Target<HostPlotDevice>(info).DeviceType = type;
     }
+
     internal static DeviceType dmk(AcPlPlotConfigInfo* info)
     {
-        throw new NotImplementedException();
+        return Native.Target<HostPlotDevice>(info).DeviceType;
     }
+
     internal static char* dmm(AcPlPlotConfigInfo* info)
     {
-        throw new NotImplementedException();
+        return Host.Text(Native.Target<HostPlotDevice>(info).DeviceName);
     }
+
     internal static char* dmo(AcPlPlotConfigInfo* info)
     {
-        throw new NotImplementedException();
+        return Host.Text(Native.Target<HostPlotDevice>(info).FullPath);
     }
+
     internal static int dny(AcPlPlotPageInfo* info)
     {
-        throw new NotImplementedException();
+        return Native.Target<HostPlotPage>(info).ShadedViewportType;
     }
+
     internal static int dnz(AcPlPlotPageInfo* info)
     {
-        throw new NotImplementedException();
+        return Native.Target<HostPlotPage>(info).GradientCount;
     }
+
     internal static int doa(AcPlPlotPageInfo* info)
     {
-        throw new NotImplementedException();
+        return Native.Target<HostPlotPage>(info).OleObjectCount;
     }
+
     internal static int dob(AcPlPlotPageInfo* info)
     {
-        throw new NotImplementedException();
+        return Native.Target<HostPlotPage>(info).RasterCount;
     }
+
     internal static int dod(AcPlPlotPageInfo* info)
     {
-        throw new NotImplementedException();
+        return Native.Target<HostPlotPage>(info).EntityCount;
     }
+
+    /// <summary>The host's part of deleting a plot reactor: its memory goes back.</summary>
     internal static void DestroyNativePlotReactor(AcPlPlotReactor* reactor)
     {
-        throw new NotImplementedException();
+        delete(reactor);
     }
 }

@@ -13,10 +13,9 @@ namespace Autodesk.AutoCAD.PlottingServices
             GC.KeepAlive(this);
             return (AcPlPlotConfigInfo*)pImpObj;
         }
-        private PlotConfigInfo()
-            : base(IntPtr.Zero, true)
+        private unsafe PlotConfigInfo()
+            : base(new IntPtr(Module1.acplPlotConfigInfoCreate()), true)
         {
-            throw new NotImplementedException();
         }
 
 

@@ -100,14 +100,25 @@ namespace Autodesk.AutoCAD.PlottingServices
             return new PlotConfigInfoCollectionEnumerator(this);
         }
     
-        public int Count
+        /// <summary>
+        /// The native array keeps its item pointer at 0 and its logical length as the int at 12.
+        /// </summary>
+        public unsafe int Count
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                int rv = ((int*)GetImpObj())[3];
+                GC.KeepAlive(this);
+                return rv;
+            }
         }
 
         void ICollection.CopyTo(Array array, int index)
         {
-            throw new NotImplementedException();
+            foreach (object item in this)
+            {
+                array.SetValue(item, index++);
+            }
         }
     }
 }

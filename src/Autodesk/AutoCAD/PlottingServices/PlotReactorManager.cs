@@ -191,15 +191,35 @@ namespace Autodesk.AutoCAD.PlottingServices
         /// IncrementHandlerCount and DecrementHandlerCount.
         /// </summary>
         private static int m_nHandlers = 0;
+        /// <summary>
+        /// The native reactor the host notifies; it exists while the count is above zero.
+        /// </summary>
+        private static unsafe UnmanagedPlotReactor* m_pReactor = null;
 
-        private static void IncrementHandlerCount()
+        /// <summary>
+        /// The first handler creates the native reactor and registers it with the host.
+        /// </summary>
+        private static unsafe void IncrementHandlerCount()
         {
-            throw new NotImplementedException();
+            if (m_nHandlers++ == 0)
+            {
+                m_pReactor = (UnmanagedPlotReactor*)Module1.@new(8uL);
+                *(long*)m_pReactor = 0L;
+                Module1.acplAddPlotReactor((AcPlPlotReactor*)m_pReactor);
+            }
         }
 
-        private static void DecrementHandlerCount()
+        /// <summary>
+        /// After the last handler the reactor is unregistered and deleted.
+        /// </summary>
+        private static unsafe void DecrementHandlerCount()
         {
-            throw new NotImplementedException();
+            if (--m_nHandlers == 0)
+            {
+                Module1.acplRemovePlotReactor((AcPlPlotReactor*)m_pReactor);
+                Module1.DeletePlotReactor(m_pReactor);
+                m_pReactor = null;
+            }
         }
 
         #region Public Constructors/Destructors
