@@ -798,6 +798,122 @@ internal partial class Module1
 	{
 	}
 
+	// The project's publish, publish UI and metadata reactors. Each notification whose bit is set
+	// builds its arguments from the host's info and fires the event on the Publisher that the
+	// reactor's slot holds. The bits follow the order of the notifications: the four job ends
+	// map in turn onto AboutToEndPublishing, AboutToMoveFile, EndPublish and
+	// CancelledOrFailedPublishing, the metadata sheet and entity adds and modifies onto BeginSheet,
+	// BeginEntity, EndEntity and EndSheet.
+
+	internal static unsafe void OnPublishBeforeJob(Autodesk.AutoCAD.Publishing.MgPublishReactor* reactor, AcPublishBeforeJobInfo* info)
+	{
+		PublisherFor(reactor, 1L)?.FireAboutToBeginBackgroundPublishing(new Autodesk.AutoCAD.Publishing.AboutToBeginBackgroundPublishingEventArgs(PublishDsdData(info), new IntPtr(info), acplPublishInfoInBackground(info)));
+	}
+
+	internal static unsafe void OnPublishBeginJob(Autodesk.AutoCAD.Publishing.MgPublishReactor* reactor, AcPublishBeginJobInfo* info)
+	{
+		PublisherFor(reactor, 2L)?.FireAboutToBeginPublishing(new Autodesk.AutoCAD.Publishing.AboutToBeginPublishingEventArgs(PublishDsdData(info), new IntPtr(info), PublishLogger(info), acplPublishInfoInBackground(info)));
+	}
+
+	internal static unsafe void OnPublishSheet(Autodesk.AutoCAD.Publishing.MgPublishReactor* reactor, AcPublishSheetInfo* info)
+	{
+		PublisherFor(reactor, 4L)?.FireBeginPublishingSheet(new Autodesk.AutoCAD.Publishing.BeginPublishingSheetEventArgs(PublishLogger(info), new Autodesk.AutoCAD.PlottingServices.DsdEntry(new IntPtr(acplPublishInfoDsdEntry(info)), false), new string(acplPublishInfoUniqueId(info))));
+	}
+
+	internal static unsafe void OnPublishAggregation(Autodesk.AutoCAD.Publishing.MgPublishReactor* reactor, AcPublishAggregationInfo* info)
+	{
+		PublisherFor(reactor, 8L)?.FireBeginAggregation(new Autodesk.AutoCAD.Publishing.BeginAggregationEventArgs(new IntPtr(info), new string(acplPublishInfoDwfPassword(info)), new string(acplPublishInfoDwfFileName(info)), PublishLogger(info)));
+	}
+
+	internal static unsafe void OnPublishJobCompleted(Autodesk.AutoCAD.Publishing.MgPublishReactor* reactor, AcPublishReactorInfo* info)
+	{
+		PublisherFor(reactor, 16L)?.FireAboutToEndPublishing(PublishEndArgs(info));
+	}
+
+	internal static unsafe void OnPublishJobFailed(Autodesk.AutoCAD.Publishing.MgPublishReactor* reactor, AcPublishReactorInfo* info)
+	{
+		PublisherFor(reactor, 32L)?.FireAboutToMoveFile(PublishEndArgs(info));
+	}
+
+	internal static unsafe void OnPublishJobCancelled(Autodesk.AutoCAD.Publishing.MgPublishReactor* reactor, AcPublishReactorInfo* info)
+	{
+		PublisherFor(reactor, 64L)?.FireEndPublish(PublishEndArgs(info));
+	}
+
+	internal static unsafe void OnPublishJobAborted(Autodesk.AutoCAD.Publishing.MgPublishReactor* reactor, AcPublishReactorInfo* info)
+	{
+		PublisherFor(reactor, 128L)?.FireCancelledOrFailedPublishing(PublishEndArgs(info));
+	}
+
+	/// <summary>
+	/// The options dialog is attached: the only publish UI notification the project forwards.
+	/// </summary>
+	internal static unsafe void OnPublishUIAttach(Autodesk.AutoCAD.Publishing.MgPublishUIReactor* reactor, IUnknown** unknown, AcPublishUIReactorInfo* info)
+	{
+		PublisherFor(reactor, 1L)?.FireInitPublishOptionsDialog(new Autodesk.AutoCAD.Publishing.PublishUIEventArgs(unknown, PublishDsdData(info), new IntPtr(info), acplPublishInfoInBackground(info)));
+	}
+
+	internal static unsafe void OnDmmSheetAdded(Autodesk.AutoCAD.Publishing.MgDwfMetadataManagerReactor* reactor, AcDMMSheetReactorInfo* info)
+	{
+		PublisherFor(reactor, 1L)?.FireBeginSheet(PublishSheetArgs(info));
+	}
+
+	internal static unsafe void OnDmmEntityAdded(Autodesk.AutoCAD.Publishing.MgDwfMetadataManagerReactor* reactor, AcDMMEntityReactorInfo* info)
+	{
+		PublisherFor(reactor, 2L)?.FireBeginEntity(PublishEntityArgs(info));
+	}
+
+	internal static unsafe void OnDmmEntityModified(Autodesk.AutoCAD.Publishing.MgDwfMetadataManagerReactor* reactor, AcDMMEntityReactorInfo* info)
+	{
+		PublisherFor(reactor, 4L)?.FireEndEntity(PublishEntityArgs(info));
+	}
+
+	internal static unsafe void OnDmmSheetModified(Autodesk.AutoCAD.Publishing.MgDwfMetadataManagerReactor* reactor, AcDMMSheetReactorInfo* info)
+	{
+		PublisherFor(reactor, 8L)?.FireEndSheet(PublishSheetArgs(info));
+	}
+
+	/// <summary>
+	/// The Publisher whose slot a reactor holds, while the reactor forwards the bit; null otherwise.
+	/// </summary>
+	private static unsafe Autodesk.AutoCAD.Publishing.Publisher PublisherFor(void* reactor, long bit)
+	{
+		return ReactorWants(reactor, bit) ? GetPublisher((PublisherRef*)reactor) : null;
+	}
+
+	/// <summary>
+	/// The host keeps the sheet-set data and the logger; the wrappers do not own them.
+	/// </summary>
+	private static unsafe Autodesk.AutoCAD.PlottingServices.DsdData PublishDsdData(void* info)
+	{
+		return new Autodesk.AutoCAD.PlottingServices.DsdData(new IntPtr(acplPublishInfoDsdData(info)), false);
+	}
+
+	private static unsafe Autodesk.AutoCAD.PlottingServices.PlotLogger PublishLogger(void* info)
+	{
+		return new Autodesk.AutoCAD.PlottingServices.PlotLogger(new IntPtr(acplPublishInfoPlotLogger(info)), false);
+	}
+
+	private static unsafe Autodesk.AutoCAD.Publishing.PublishEventArgs PublishEndArgs(AcPublishReactorInfo* info)
+	{
+		return new Autodesk.AutoCAD.Publishing.PublishEventArgs(new string(acplPublishInfoDwfPassword(info)), new string(acplPublishInfoDwfFileName(info)), acplPublishInfoIsMultiSheetDwf(info), new string(acplPublishInfoTemporaryDwfFileName(info)));
+	}
+
+	private static unsafe Autodesk.AutoCAD.Publishing.PublishSheetEventArgs PublishSheetArgs(AcDMMSheetReactorInfo* info)
+	{
+		int rotation, paperUnit, plotType;
+		acplPublishInfoPlotSettings(info, &rotation, &paperUnit, &plotType);
+		Autodesk.AutoCAD.DatabaseServices.Database database = (Autodesk.AutoCAD.DatabaseServices.Database)Autodesk.AutoCAD.Runtime.RXObject.Create(new IntPtr(acplPublishInfoDatabase(info)), false);
+		Autodesk.AutoCAD.DatabaseServices.ObjectId layoutId = new Autodesk.AutoCAD.DatabaseServices.ObjectId(new IntPtr(acplPublishInfoLayoutId(info).m_id));
+		return new Autodesk.AutoCAD.Publishing.PublishSheetEventArgs(new IntPtr(info), (Autodesk.AutoCAD.DatabaseServices.PlotRotation)rotation, (Autodesk.AutoCAD.DatabaseServices.PlotPaperUnit)paperUnit, PublishLogger(info), (Autodesk.AutoCAD.DatabaseServices.PlotType)plotType, database, layoutId);
+	}
+
+	private static unsafe Autodesk.AutoCAD.Publishing.PublishEntityEventArgs PublishEntityArgs(AcDMMEntityReactorInfo* info)
+	{
+		Autodesk.AutoCAD.DatabaseServices.ObjectId layerId = new Autodesk.AutoCAD.DatabaseServices.ObjectId(new IntPtr(acplPublishInfoEffectiveBlockLayerId(info).m_id));
+		return new Autodesk.AutoCAD.Publishing.PublishEntityEventArgs(new IntPtr(info), acplPublishInfoEntity(info), PublishLogger(info), acplPublishInfoIsCancelled(info), new string(acplPublishInfoUniqueId(info)), layerId);
+	}
+
 	[SecuritySafeCritical]
 	internal static unsafe Autodesk.AutoCAD.Publishing.PublishEventConnection GetPublishEventConnection(PublishConnectionRef* reference)
 	{

@@ -32,9 +32,9 @@ namespace Autodesk.AutoCAD.GraphicsSystem
 
 namespace Autodesk.AutoCAD.Publishing
 {
-    internal struct MgPublishReactor { private long m_slot; }
-    internal struct MgPublishUIReactor { private long m_slot; }
-    internal struct MgDwfMetadataManagerReactor { private long m_slot; }
+    internal struct MgPublishReactor { private long m_slot; private long m_flags; }
+    internal struct MgPublishUIReactor { private long m_slot; private long m_flags; }
+    internal struct MgDwfMetadataManagerReactor { private long m_slot; private long m_flags; }
 }
 
 namespace Autodesk.AutoCAD.PlottingServices

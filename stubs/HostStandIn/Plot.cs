@@ -93,18 +93,18 @@ namespace HostStandIn
             PlotState = (int)ProcessPlotState.ForegroundPlotting;
             try
             {
-                NotifyPlot(r => Module1.RaiseBeginPlot(PlotReactor(r), (AcPlPlotProgress*)progress, AcPlPlotReactor.PlotType.kPlot));
-                NotifyPlot(r => Module1.RaiseBeginDocument(PlotReactor(r), (AcPlPlotInfo*)plotInfo, Text(s_active.FileName), 1, fileName != null, Text(fileName)));
+                Notify(PlotReactors, r => Module1.RaiseBeginPlot(PlotReactor(r), (AcPlPlotProgress*)progress, AcPlPlotReactor.PlotType.kPlot));
+                Notify(PlotReactors, r => Module1.RaiseBeginDocument(PlotReactor(r), (AcPlPlotInfo*)plotInfo, Text(s_active.FileName), 1, fileName != null, Text(fileName)));
                 for (int i = 0; i < database.Layouts.Count && status == AcPlPlotProgress.PlotCancelStatus.kPlotContinue; i++)
                 {
                     HostPlotPage page = new HostPlotPage(database, database.Layouts[i]);
                     IntPtr pageInfo = Native.Alloc(page);
-                    NotifyPlot(r => Module1.RaiseBeginPage(PlotReactor(r), (AcPlPlotPageInfo*)pageInfo, (AcPlPlotInfo*)plotInfo, i == database.Layouts.Count - 1));
+                    Notify(PlotReactors, r => Module1.RaiseBeginPage(PlotReactor(r), (AcPlPlotPageInfo*)pageInfo, (AcPlPlotInfo*)plotInfo, i == database.Layouts.Count - 1));
                     sheetBegun?.Invoke(i, page);
                     AcPlPlotProgress.SheetCancelStatus sheetStatus = AcPlPlotProgress.SheetCancelStatus.kSheetContinue;
                     if (ReadLine("Plotting " + page.Layout + " (Enter to go on, *Cancel* to cancel the plot): ") == "*Cancel*")
                     {
-                        NotifyPlot(r => Module1.RaisePageCancelled(PlotReactor(r)));
+                        Notify(PlotReactors, r => Module1.RaisePageCancelled(PlotReactor(r)));
                         sheetStatus = AcPlPlotProgress.SheetCancelStatus.kSheetCanceledByCancelAllButton;
                         status = AcPlPlotProgress.PlotCancelStatus.kPlotCanceledByCancelAllButton;
                     }
@@ -112,16 +112,16 @@ namespace HostStandIn
                     {
                         s_output.WriteLine("Plotted " + page.Layout + " to " + (fileName ?? "the device") + ": " + page.EntityCount + " entities.");
                     }
-                    NotifyPlot(r => Module1.RaiseEndPage(PlotReactor(r), sheetStatus));
+                    Notify(PlotReactors, r => Module1.RaiseEndPage(PlotReactor(r), sheetStatus));
                     Native.Delete(pageInfo);
                 }
                 if (status != AcPlPlotProgress.PlotCancelStatus.kPlotContinue)
                 {
                     s_output.WriteLine("Plot cancelled.");
-                    NotifyPlot(r => Module1.RaisePlotCancelled(PlotReactor(r)));
+                    Notify(PlotReactors, r => Module1.RaisePlotCancelled(PlotReactor(r)));
                 }
-                NotifyPlot(r => Module1.RaiseEndDocument(PlotReactor(r), status));
-                NotifyPlot(r => Module1.RaiseEndPlot(PlotReactor(r), status));
+                Notify(PlotReactors, r => Module1.RaiseEndDocument(PlotReactor(r), status));
+                Notify(PlotReactors, r => Module1.RaiseEndPlot(PlotReactor(r), status));
             }
             finally
             {
@@ -132,9 +132,10 @@ namespace HostStandIn
             return status == AcPlPlotProgress.PlotCancelStatus.kPlotContinue;
         }
 
-        private static void NotifyPlot(Action<IntPtr> notify)
+        /// <summary>Tells each registered reactor of a kind, as the host's call through its vtable would.</summary>
+        private static void Notify(string kind, Action<IntPtr> notify)
         {
-            foreach (IntPtr reactor in Reactors(PlotReactors))
+            foreach (IntPtr reactor in Reactors(kind))
             {
                 notify(reactor);
             }

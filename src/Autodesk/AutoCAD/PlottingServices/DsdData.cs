@@ -18,10 +18,9 @@ namespace Autodesk.AutoCAD.PlottingServices
             GC.KeepAlive(this);
             return impObj;
         }
-        private DsdData()
-            : base(IntPtr.Zero, true)
+        private unsafe DsdData()
+            : base(new IntPtr(AcPlDSDData.acplDSDDataCreate()), true)
         {
-            throw new NotImplementedException();
         }
 
 

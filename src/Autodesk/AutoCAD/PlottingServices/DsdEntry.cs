@@ -17,10 +17,9 @@ namespace Autodesk.AutoCAD.PlottingServices
             GC.KeepAlive(this);
             return impObj;
         }
-        private DsdEntry()
-            : base(IntPtr.Zero, true)
+        private unsafe DsdEntry()
+            : base(new IntPtr(AcPlDSDEntry.acplDSDEntryCreate()), true)
         {
-            throw new NotImplementedException();
         }
 
 

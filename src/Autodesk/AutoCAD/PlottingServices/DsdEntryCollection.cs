@@ -45,40 +45,67 @@ namespace Autodesk.AutoCAD.PlottingServices
             ((ICollection)this).CopyTo(array, index);
         }
     
-        public int Count
+        /// <summary>
+        /// The native array keeps its entries' address at 0 and its logical length as the int at
+        /// 12.
+        /// </summary>
+        public unsafe int Count
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                int result = ((int*)GetImpObj())[3];
+                GC.KeepAlive(this);
+                return result;
+            }
         }
 
         void ICollection.CopyTo(Array array, int index)
         {
-            throw new NotImplementedException();
+            foreach (object entry in this)
+            {
+                array.SetValue(entry, index++);
+            }
         }
     }
 }
 
 namespace Autodesk.AutoCAD.PlottingServices
 {
+    /// <summary>
+    /// Starts before the first entry; the entries it hands out point into the native array and do
+    /// not own their entry.
+    /// </summary>
     internal class DsdEntryCollectionEnumerator : IEnumerator
     {
+        private DsdEntryCollection m_collection;
+        private int m_index = -1;
+
         internal DsdEntryCollectionEnumerator(DsdEntryCollection collection)
         {
-            throw new NotImplementedException();
+            m_collection = collection;
         }
 
-        public object Current
+        public unsafe object Current
         {
-            get { throw new NotImplementedException(); }
+            get
+            {
+                if (m_index < 0 || m_index >= m_collection.Count)
+                {
+                    throw new InvalidOperationException();
+                }
+                AcPlDSDEntry* entries = *(AcPlDSDEntry**)m_collection.GetImpObj();
+                return new DsdEntry(new IntPtr(entries + m_index), false);
+            }
         }
 
         public bool MoveNext()
         {
-            throw new NotImplementedException();
+            return ++m_index < m_collection.Count;
         }
 
         public void Reset()
         {
-            throw new NotImplementedException();
+            m_index = -1;
         }
     }
 }
