@@ -103,14 +103,13 @@ internal partial class Module1
 		return 0;
 	}
 
+	/// <summary>
+	/// The module's exit work: should the process end without the host unloading the layer, the
+	/// hooks ManagedInit made are undone so nothing reaches the layer while the process ends.
+	/// </summary>
 	internal static void NativeExitCallback()
 	{
-		throw new NotImplementedException();
-	}
-
-	internal static void ModuleExitCallback()
-	{
-		throw new NotImplementedException();
+		ShutdownNativeModule();
 	}
 
 	internal static unsafe void RegisterNativeExitHandler()
@@ -507,8 +506,8 @@ internal partial class Module1
 
 	/// <summary>
 	/// Mirrors ManagedTerm: the named thread slot first, then the application objects and their
-	/// reactors, the exception filter's dialog and unhandled-exception hooks, and last the
-	/// loader hook through which every plug-in loaded from now on is processed.
+	/// reactors, the exception filter's dialog and unhandled-exception hooks, the module's exit
+	/// work, and last the loader hook through which every plug-in loaded from now on is processed.
 	/// </summary>
 	internal static void ManagedInit()
 	{
@@ -516,6 +515,7 @@ internal partial class Module1
 		Autodesk.AutoCAD.ApplicationServices.Core.Application.Initialize();
 		Autodesk.AutoCAD.Runtime.UnhandledExceptionFilter.SetShowExceptionDialogHandler(ShowExceptionDialog);
 		AppDomain.CurrentDomain.UnhandledException += Autodesk.AutoCAD.Runtime.UnhandledExceptionFilter.UnhandledExceptionEventHandler;
+		RegisterNativeExitHandler();
 		Autodesk.AutoCAD.Runtime.ExtensionLoader.AssemblyLoaded += Autodesk.AutoCAD.ApplicationServices.ExtensionLoader.OnExtensionLoad;
 	}
 
@@ -665,11 +665,6 @@ internal partial class Module1
 		IntPtr handle = GCHandle.ToIntPtr(GCHandle.Alloc(null));
 		*(long*)reference = (long)handle;
 		return reference;
-	}
-
-	internal static unsafe void RegisterModuleExitHandler()
-	{
-		_atexit_m(&ModuleExitCallback);
 	}
 
 	internal static unsafe void DisposeNavTreeNode(Ac3dDwfNavTreeNode* node)

@@ -51,8 +51,8 @@ internal class ModuleUninitializer : Stack
     private ModuleUninitializer()
     {
         EventHandler value = SingletonDomainUnload;
-        // Hooked to both events, so handlers may run twice if both fire; each handler must
-        // tolerate that.
+        // Hooked to both events; the first to fire runs the handlers and empties the stack, so
+        // each handler runs once.
         AppDomain.CurrentDomain.DomainUnload += value;
         AppDomain.CurrentDomain.ProcessExit += value;
     }
@@ -81,6 +81,7 @@ internal class ModuleUninitializer : Stack
                     disposable.Dispose();
                 }
             }
+            Clear();
         }
         finally
         {

@@ -91,6 +91,9 @@ namespace HostStandIn
 
         public string CurrentLayout { get; set; } = "Model";
 
+        /// <summary>The lisp functions defined in this document's lisp.</summary>
+        internal Dictionary<string, rennolix.CommandHandler> LispFunctions { get; } = new Dictionary<string, rennolix.CommandHandler>(StringComparer.OrdinalIgnoreCase);
+
         internal static HostDocument New(int number)
         {
             return new HostDocument("Drawing" + number + ".dwg", false);

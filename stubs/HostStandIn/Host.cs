@@ -1,7 +1,8 @@
 // Stand-in host: a plain command-line stand-in for the CAD application that loads this layer. It
-// keeps the open documents and their drawings, the command and lisp function tables the layer
-// registers, the system variables, the reactor lists, and reads its command-line input from a
-// TextReader and writes to a TextWriter. It is not a rebuild of the host application.
+// keeps the open documents and their drawings, the command table and each document's lisp
+// function table the layer registers, the system variables, the reactor lists, and reads its
+// command-line input from a TextReader and writes to a TextWriter. It is not a rebuild of the
+// host application.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,7 +28,6 @@ namespace HostStandIn
         private static readonly List<HostDocument> s_documents = new List<HostDocument>();
         private static HostDocument s_active;
         private static readonly Dictionary<string, HostCommand> s_commands = new Dictionary<string, HostCommand>(StringComparer.OrdinalIgnoreCase);
-        private static readonly Dictionary<string, rennolix.CommandHandler> s_lispFunctions = new Dictionary<string, rennolix.CommandHandler>(StringComparer.OrdinalIgnoreCase);
         private static readonly Dictionary<string, object> s_systemVariables = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         private static readonly Dictionary<string, List<IntPtr>> s_reactors = new Dictionary<string, List<IntPtr>>();
         private static readonly List<string> s_crashReports = new List<string>();
@@ -61,7 +61,6 @@ namespace HostStandIn
             s_documents.Clear();
             s_active = null;
             s_commands.Clear();
-            s_lispFunctions.Clear();
             s_reactors.Clear();
             s_crashReports.Clear();
             s_systemVariables.Clear();
@@ -253,13 +252,17 @@ namespace HostStandIn
             return true;
         }
 
-        /// <summary>Opens a drawing file, or a new drawing for null, and makes it current.</summary>
+        /// <summary>
+        /// Opens a drawing file, or a new drawing for null, and makes it current. The layer then
+        /// registers its commands and lisp functions again, so they reach the new document's lisp.
+        /// </summary>
         public static HostDocument Open(string drawingFile)
         {
             HostDocument document = drawingFile == null ? HostDocument.New(s_documents.Count + 1) : HostDocument.Load(drawingFile);
             s_documents.Add(document);
             s_active = document;
             OnDocumentCreated(document);
+            Autodesk.AutoCAD.ApplicationServices.ExtensionLoader.ReregCmd();
             return document;
         }
 
@@ -327,17 +330,24 @@ namespace HostStandIn
             }
         }
 
+        /// <summary>Lisp functions are defined in the current document's lisp; none without one.</summary>
         internal static void DefineLispFunction(string name, rennolix.CommandHandler handler)
         {
-            s_lispFunctions[name] = handler;
+            if (s_active != null)
+            {
+                s_active.LispFunctions[name] = handler;
+            }
         }
 
         internal static void UndefineLispFunction(string name)
         {
-            s_lispFunctions.Remove(name);
+            foreach (HostDocument document in s_documents)
+            {
+                document.LispFunctions.Remove(name);
+            }
         }
 
-        public static bool IsLispFunctionDefined(string name) => s_lispFunctions.ContainsKey(name);
+        public static bool IsLispFunctionDefined(string name) => s_active != null && s_active.LispFunctions.ContainsKey(name);
 
         internal static void AddCrashReport(string report)
         {

@@ -88,10 +88,13 @@ internal static unsafe partial class Module1
         return (HINSTANCE__*)Marshal.GetHINSTANCE(typeof(Module1).Module).ToPointer();
     }
 
-    /// <summary>The module's exit list runs when the process exits.</summary>
+    /// <summary>
+    /// The module's exit list is kept by the module uninitializer, which runs it once when the
+    /// process exits, last registered first.
+    /// </summary>
     internal static void _atexit_m(delegate*<void> callback)
     {
-        AppDomain.CurrentDomain.ProcessExit += (sender, e) => callback();
+        AddModuleUninitializer((sender, e) => callback());
     }
 
     // The CryptoAPI is not on this machine: every call fails the way the API reports failure,

@@ -133,8 +133,9 @@ namespace Autodesk.AutoCAD.ApplicationServices
 		/// Makes the holder of a newly loaded plug-in: its own application is created and
 		/// initialized, then one command class per class that declares commands or lisp functions
 		/// is registered. When the assembly names its command classes with [CommandClass], only
-		/// those are searched. This layer's own assembly is not a plug-in and is skipped, as is an
-		/// assembly already processed.
+		/// those are searched. Each [PerDocumentClass] gets its per-document handler, and the
+		/// script callbacks are registered last. This layer's own assembly is not a plug-in and is
+		/// skipped, as is an assembly already processed.
 		/// </summary>
 		private static void ProcessAssembly(DeferredAssemblyLoadEventArgs e)
 		{
@@ -180,6 +181,11 @@ namespace Autodesk.AutoCAD.ApplicationServices
 					}
 				}
 			}
+			foreach (PerDocumentClassAttribute perDocumentClass in assembly.GetCustomAttributes(typeof(PerDocumentClassAttribute), false))
+			{
+				holder.AddPerDocumentUserClass(new PerDocumentUserClassHandler(perDocumentClass.Type));
+			}
+			registerInternalJsCallable(assembly);
 		}
 
 		/// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.InteropServices;
+using Autodesk.AutoCAD.DatabaseServices;
 
 namespace Autodesk.AutoCAD.Runtime
 {
@@ -91,11 +92,17 @@ namespace Autodesk.AutoCAD.Runtime
         {
             try
             {
-                if (bLispFunction)
+                using (new SynchronizationContext.Scope())
                 {
-                    throw new NotImplementedException();
+                    if (bLispFunction)
+                    {
+                        InvokeLispFunction(mi, obj);
+                    }
+                    else
+                    {
+                        mi.Invoke(obj, null);
+                    }
                 }
-                mi.Invoke(obj, null);
             }
             catch (TargetInvocationException e)
             {
@@ -104,9 +111,68 @@ namespace Autodesk.AutoCAD.Runtime
             }
         }
 
-        public static void AddJavaScriptCallback(IJavaScriptCallableInternal attribute, MethodInfo mi)
+        /// <summary>
+        /// The return types a lisp function may have: one thunk each, and the object thunk for any
+        /// reference type, whose value is checked when it is returned.
+        /// </summary>
+        private static readonly Type[] s_lispThunks =
         {
-            throw new NotImplementedException();
+            typeof(rennolix.LispHandlerVoid), typeof(rennolix.LispHandlerBoolean), typeof(rennolix.LispHandlerInt32),
+            typeof(rennolix.LispHandlerDouble), typeof(rennolix.LispHandlerObjectId), typeof(rennolix.LispHandlerPoint3d),
+            typeof(rennolix.LispHandlerTypedValue), typeof(rennolix.LispHandlerObject),
+        };
+
+        /// <summary>
+        /// Calls a lisp function with the host's arguments and hands its result back to the host.
+        /// A return type no thunk marshals is reported before the method runs.
+        /// </summary>
+        private static unsafe void InvokeLispFunction(MethodInfo mi, object obj)
+        {
+            Type thunk = Array.Find(s_lispThunks, t =>
+            {
+                Type returnType = t.GetMethod("Invoke").ReturnType;
+                return returnType == mi.ReturnType || (returnType == typeof(object) && !mi.ReturnType.IsValueType);
+            });
+            if (thunk == null)
+            {
+                throw new InvalidOperationException("Lisp function " + mi.Name + " returns " + mi.ReturnType + ", which cannot be returned to lisp.");
+            }
+            ResultBuffer args = ResultBuffer.Create(new IntPtr(Module1.acedGetArgs()), false);
+            object result = Delegate.CreateDelegate(thunk, obj, mi).DynamicInvoke(args);
+            if (thunk == typeof(rennolix.LispHandlerVoid))
+            {
+                Module1.acedRetVoid();
+            }
+            else if (result == null || result is false)
+            {
+                Module1.acedRetNil();
+            }
+            else if (result is true)
+            {
+                Module1.acedRetT();
+            }
+            else if (result is ResultBuffer list)
+            {
+                Module1.acedRetList((resbuf*)list.UnmanagedObject);
+            }
+            else
+            {
+                resbuf* value = (resbuf*)Marshaler.ObjectsToResbuf(new[] { result });
+                Module1.acedRetVal(value);
+                Module1.acutRelRb(value);
+            }
+        }
+
+        /// <summary>
+        /// Registers a script callback with the host's script bridge: the handler is kept in a
+        /// handle slot the host calls through. An instance method runs on an instance made for it.
+        /// </summary>
+        public static unsafe void AddJavaScriptCallback(IJavaScriptCallableInternal attribute, MethodInfo mi)
+        {
+            JavascriptHandleRef* reference = Module1.AllocJavascriptHandle((JavascriptHandleRef*)Module1.@new(8uL));
+            Delegate handler = Delegate.CreateDelegate(typeof(rennolix.JavascriptInvokeHandler), mi.IsStatic ? null : Factory.Create(mi.ReflectedType), mi);
+            Module1.SetJavascriptInvokeHandler(reference, (rennolix.JavascriptInvokeHandler)handler);
+            Module1.acedRegisterJavaScriptCallback(attribute.EntryPoint, reference);
         }
 
         /// <summary>
@@ -139,33 +205,6 @@ namespace Autodesk.AutoCAD.Runtime
         {
             Dispose(true);
             GC.SuppressFinalize(this);
-        }
-    }
-
-    /// <summary>
-    /// Marks a method a script may call through the host's script bridge.
-    /// </summary>
-    internal interface IJavaScriptCallableInternal
-    {
-        string EntryPoint { get; }
-    }
-
-    /// <summary>
-    /// Names an assembly's application type whose methods are offered to scripts.
-    /// </summary>
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true, Inherited = false)]
-    internal sealed class JSInteropApplicationAttribute : Attribute
-    {
-        private Type m_type;
-
-        public JSInteropApplicationAttribute(Type type)
-        {
-            m_type = type;
-        }
-
-        public Type Type
-        {
-            get { return m_type; }
         }
     }
 

@@ -131,6 +131,15 @@ namespace Autodesk.AutoCAD.Runtime
     }
 
     /// <summary>
+    /// Marks a method the host's script bridge may call: it takes the call's arguments as one
+    /// JSON string and returns its result.
+    /// </summary>
+    public interface IJavaScriptCallableInternal
+    {
+        string EntryPoint { get; }
+    }
+
+    /// <summary>
     /// The callback for showing an <see cref="System.Exception"/>.
     /// </summary> 
     public delegate void ShowExceptionDialogHandler(Exception e);

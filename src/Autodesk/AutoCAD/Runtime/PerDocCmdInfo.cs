@@ -58,6 +58,12 @@ namespace Autodesk.AutoCAD.Runtime
         {
             object? obj = null;
             var doc = Application.DocumentManager.MdiActiveDocument;
+            // With no active document there is no instance to run on: the host reports the
+            // command failed.
+            if (doc == null)
+            {
+                throw new InvalidOperationException("No active document.");
+            }
             // Keyed by the active document, so the same command run in two drawings works on two
             // separate instances.
             if (!m_map.TryGetValue(doc, out obj))
@@ -94,14 +100,18 @@ namespace Autodesk.AutoCAD.Runtime
         private Type m_customClassType;
         private Dictionary<Document, object> m_map;
 
-        public PerDocumentUserClassHandler(Type customClassType)
+        public unsafe PerDocumentUserClassHandler(Type customClassType)
         {
             m_customClassType = customClassType;
             m_map = new Dictionary<Document, object>();
             // Both subscriptions keep this object reachable from the document manager until
-            // Dispose(true) removes them.
+            // Dispose(true) removes them. The documents already open get their instance now.
             Application.DocumentManager.DocumentToBeDestroyed += OnDocumentToBeDestroyed;
             Application.DocumentManager.DocumentCreated += OnDocumentCreated;
+            for (int i = 0; i < Module1.acDocManagerDocumentCount(); i++)
+            {
+                AddDocument(Document.Create(Module1.acDocManagerDocumentAt(i)));
+            }
             GC.KeepAlive(this);
         }
 
@@ -124,7 +134,7 @@ namespace Autodesk.AutoCAD.Runtime
 
         private void AddDocument(Document document)
         {
-            throw new NotImplementedException();
+            m_map.Add(document, Factory.Create(m_customClassType));
         }
 
         private void RemoveDocumentEvents()

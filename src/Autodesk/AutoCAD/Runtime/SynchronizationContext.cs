@@ -101,6 +101,21 @@ namespace Autodesk.AutoCAD.Runtime
     {
     }
 
+    /// <summary>
+    /// A posted callback (an await's continuation) runs in the application context, with this
+    /// context installed again so a further await resumes there too.
+    /// </summary>
+    public override void Post(SendOrPostCallback d, object state)
+    {
+      ApplicationServices.Core.Application.DocumentManager.ExecuteInApplicationContext(data =>
+      {
+        using (new Scope())
+        {
+          d(data);
+        }
+      }, state);
+    }
+
     public override int Wait([In] IntPtr[] waitHandles, [In][MarshalAs(UnmanagedType.U1)] bool waitAll, [In] Int32 millisecondsTimeout)
     {
       return base.Wait(waitHandles, waitAll, millisecondsTimeout);

@@ -26,7 +26,7 @@ namespace Autodesk.AutoCAD.Runtime
     static bool IsManagedFunction(MethodImplAttributes attrs, Type reflectedType)
     {
       // Internal calls or unmanaged implementations count as managed only when they live in
-      // mscorlib.dll; any other module counts as native.
+      // the runtime's core library (mscorlib.dll here); any other module counts as native.
       if ((attrs & (MethodImplAttributes.InternalCall | MethodImplAttributes.Unmanaged)) != (MethodImplAttributes)0)
       {
         if ((reflectedType != null) && (reflectedType.Module != null) &&
@@ -34,7 +34,7 @@ namespace Autodesk.AutoCAD.Runtime
         {
           // The comparison ignores case and uses the invariant culture, so "MSCORLIB.DLL" also
           // matches.
-          if (String.Compare(reflectedType.Module.Name, "mscorlib.dll", true, System.Globalization.CultureInfo.InvariantCulture) == 0)
+          if (String.Compare(reflectedType.Module.Name, typeof(object).Module.Name, true, System.Globalization.CultureInfo.InvariantCulture) == 0)
             return true;
         }
         return false;
