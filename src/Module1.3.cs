@@ -4,6 +4,7 @@ using System.Security;
 using System.Diagnostics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using Autodesk.AutoCAD.GraphicsSystem;
 using NativeInterop;
 
 internal partial class Module1
@@ -346,6 +347,64 @@ internal partial class Module1
 
 	internal static unsafe void OnProfileReset(AcApProfileManagerReactor* reactor, char* profileName)
 	{
+	}
+
+	/// <summary>
+	/// The manager the project's profile reactor serves, or null while no handler wants the bit.
+	/// </summary>
+	private static unsafe Autodesk.AutoCAD.ApplicationServices.UserConfigurationManager ProfileEventTarget(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, long bit)
+	{
+		return ReactorWants(reactor, bit) ? (Autodesk.AutoCAD.ApplicationServices.UserConfigurationManager)ReactorTarget(reactor) : null;
+	}
+
+	internal static unsafe void OnCurrentProfileWillChange(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 32)?.FireCurrentProfileChanging(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnCurrentProfileChanged(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 1)?.FireCurrentProfileChanged(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnCurrentProfileWillReset(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 8)?.FireCurrentProfileResetting(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnCurrentProfileReset(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 2)?.FireCurrentProfileReset(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnCurrentProfileWillBeSaved(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 16)?.FireCurrentProfileSaving(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnCurrentProfileSaved(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 4)?.FireCurrentProfileSaved(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnProfileWillReset(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 512)?.FireProfileResetting(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnProfileReset(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 64)?.FireProfileReset(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnProfileWillBeSaved(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 256)?.FireProfileSaving(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
+	}
+
+	internal static unsafe void OnProfileSaved(Autodesk.AutoCAD.ApplicationServices.CProfileMgrReactorImpl* reactor, char* profileName)
+	{
+		ProfileEventTarget(reactor, 128)?.FireProfileSaved(new Autodesk.AutoCAD.ApplicationServices.ProfileEventArgs(new string(profileName)));
 	}
 
 	[SecuritySafeCritical]
@@ -952,6 +1011,59 @@ internal partial class Module1
 
 	internal static unsafe void OnGsViewDisabled(AcGsReactor* reactor, AcGsView* view, [MarshalAs(UnmanagedType.U1)] bool value)
 	{
+	}
+
+	/// <summary>
+	/// The project's graphics reactor forwards each notification to the manager's events whose
+	/// bits are set: view created 1, view destroyed 2, graphics unloaded 4, configuration modified
+	/// 8, view to be updated 16, view updated 32.
+	/// </summary>
+	internal static unsafe void OnGsViewWasCreated(CGsReactorImpl* reactor, AcGsView* view)
+	{
+		if (ReactorWants(reactor, 1))
+		{
+			((Manager)ReactorTarget(reactor)).FireViewWasCreated(new ViewEventArgs(View.Create(new IntPtr(view), false, true)));
+		}
+	}
+
+	internal static unsafe void OnGsViewToBeDestroyed(CGsReactorImpl* reactor, AcGsView* view)
+	{
+		if (ReactorWants(reactor, 2))
+		{
+			((Manager)ReactorTarget(reactor)).FireViewToBeDestroyed(new ViewEventArgs(View.Create(new IntPtr(view), false, true)));
+		}
+	}
+
+	internal static unsafe void OnGsToBeUnloaded(CGsReactorImpl* reactor)
+	{
+		if (ReactorWants(reactor, 4))
+		{
+			((Manager)ReactorTarget(reactor)).FireGsToBeUnloaded(EventArgs.Empty);
+		}
+	}
+
+	internal static unsafe void OnGsConfigWasModified(CGsReactorImpl* reactor)
+	{
+		if (ReactorWants(reactor, 8))
+		{
+			((Manager)ReactorTarget(reactor)).FireConfigWasModified(EventArgs.Empty);
+		}
+	}
+
+	internal static unsafe void OnGsViewToBeUpdated(CGsReactorImpl* reactor, AcGsView* view, int flags)
+	{
+		if (ReactorWants(reactor, 16))
+		{
+			((Manager)ReactorTarget(reactor)).FireViewToBeUpdated(new ViewUpdateEventArgs(View.Create(new IntPtr(view), false, true), (ViewUpdateFlags)flags));
+		}
+	}
+
+	internal static unsafe void OnGsViewWasUpdated(CGsReactorImpl* reactor, AcGsView* view, int flags)
+	{
+		if (ReactorWants(reactor, 32))
+		{
+			((Manager)ReactorTarget(reactor)).FireViewWasUpdated(new ViewUpdateEventArgs(View.Create(new IntPtr(view), false, true), (ViewUpdateFlags)flags));
+		}
 	}
 
 	internal static unsafe int CheckedMemoryCopyBytes(void* destination, ulong destinationSize, void* source, ulong sourceSize)

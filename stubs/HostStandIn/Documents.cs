@@ -91,6 +91,11 @@ namespace HostStandIn
 
         public string CurrentLayout { get; set; } = "Model";
 
+        public Point3d ViewCenter { get; set; }
+
+        /// <summary>The ids of the implied (pick-first) selection.</summary>
+        public List<long> ImpliedSelection { get; set; } = new List<long>();
+
         /// <summary>The lisp functions defined in this document's lisp.</summary>
         internal Dictionary<string, rennolix.CommandHandler> LispFunctions { get; } = new Dictionary<string, rennolix.CommandHandler>(StringComparer.OrdinalIgnoreCase);
 

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Autodesk.AutoCAD.Runtime;
 
 namespace HostStandIn
 {
@@ -67,17 +68,27 @@ namespace HostStandIn
             s_systemVariables["CPROFILE"] = "Default";
             s_quit = false;
             s_applicationContextCalls.Clear();
+            s_deferredCommands.Clear();
+            s_pendingAnswers.Clear();
+            s_keywords = null;
+            s_nextCommandVersion = 1;
+            s_commandVersion = 1;
+            RegenCount = 0;
+            RegenPending = 0;
+            Screen = "graphics";
+            VisualStyle = "2dWireframe";
+            CursorImages.Clear();
             s_layer = new Autodesk.AutoCAD.Internal.ExtensionApplication();
             s_layer.Initialize();
             Open(drawingFile);
         }
 
-        /// <summary>Closes the documents and unloads the layer.</summary>
+        /// <summary>Closes the documents (one whose close is vetoed stays open) and unloads the layer.</summary>
         public static void Stop()
         {
-            while (s_documents.Count > 0)
+            for (int i = s_documents.Count - 1; i >= 0; i--)
             {
-                Close(s_documents[s_documents.Count - 1]);
+                Close(s_documents[i]);
             }
             s_layer?.Terminate();
             s_layer = null;
@@ -100,33 +111,37 @@ namespace HostStandIn
             }
         }
 
-        /// <summary>Runs one command line: a lisp expression, a built-in or a registered command.</summary>
-        public static void Execute(string line)
+        /// <summary>
+        /// Runs one command line: a lisp expression, a built-in or a registered command. Returns
+        /// the host's status: RTNORM, RTCAN for a cancelled command, RTERROR for a failed or
+        /// unknown one.
+        /// </summary>
+        public static int Execute(string line)
         {
             line = line.Trim();
             if (line.Length == 0)
             {
-                return;
+                return Interop.RTNONE;
             }
             if (line.StartsWith("(", StringComparison.Ordinal))
             {
                 EvaluateLisp(line);
-                return;
+                return Interop.RTNORM;
             }
             int space = line.IndexOf(' ');
             string name = (space < 0 ? line : line.Substring(0, space)).TrimStart('_', '.');
             string argument = space < 0 ? null : line.Substring(space + 1).Trim();
             if (RunBuiltIn(name.ToUpperInvariant(), argument))
             {
-                return;
+                return Interop.RTNORM;
             }
             if (s_commands.TryGetValue(name, out HostCommand command))
             {
-                RunCommand(command.GlobalName, command.Handler);
-                return;
+                return RunCommand(command.GlobalName, command.Handler, command.Flags);
             }
             s_output.WriteLine("Unknown command \"" + name.ToUpperInvariant() + "\".");
             OnUnknownCommand(name);
+            return Interop.RTERROR;
         }
 
         /// <summary>
@@ -134,18 +149,30 @@ namespace HostStandIn
         /// makes it a cancelled command, and an exception out of the handler a failed one; the
         /// host goes on either way.
         /// </summary>
-        internal static void RunCommand(string globalName, rennolix.CommandHandler handler)
+        internal static int RunCommand(string globalName, rennolix.CommandHandler handler, int flags = 0)
         {
             string outer = s_currentCommand;
             bool outerCancelled = s_commandCancelled;
+            int outerFlags = s_currentCommandFlags;
+            int outerVersion = s_commandVersion;
             s_currentCommand = globalName;
             s_commandCancelled = false;
+            s_currentCommandFlags = flags;
+            s_commandVersion = s_nextCommandVersion;
+            s_nextCommandVersion = 1;
+            if (outer == null)
+            {
+                NotifyQuiescentState(false);
+            }
             OnCommandWillStart(globalName);
+            int status = Interop.RTNORM;
             try
             {
                 handler();
+                RunDeferredCommands();
                 if (s_commandCancelled)
                 {
+                    status = Interop.RTCAN;
                     OnCommandCancelled(globalName);
                 }
                 else
@@ -155,6 +182,7 @@ namespace HostStandIn
             }
             catch (Exception e)
             {
+                status = Interop.RTERROR;
                 s_output.WriteLine("Command " + globalName + " failed: " + e.Message);
                 OnCommandFailed(globalName);
             }
@@ -162,8 +190,15 @@ namespace HostStandIn
             {
                 s_currentCommand = outer;
                 s_commandCancelled = outerCancelled;
+                s_currentCommandFlags = outerFlags;
+                s_commandVersion = outerVersion;
                 OnCommandFinished(globalName);
+                if (outer == null)
+                {
+                    NotifyQuiescentState(true);
+                }
             }
+            return status;
         }
 
         public static string CurrentCommand => s_currentCommand;
@@ -253,12 +288,23 @@ namespace HostStandIn
         }
 
         /// <summary>
-        /// Opens a drawing file, or a new drawing for null, and makes it current. The layer then
-        /// registers its commands and lisp functions again, so they reach the new document's lisp.
+        /// Opens a drawing file (between the begin and end open notifications), or a new drawing
+        /// for null, and makes it current. The layer then registers its commands and lisp functions
+        /// again, so they reach the new document's lisp.
         /// </summary>
         public static HostDocument Open(string drawingFile)
         {
-            HostDocument document = drawingFile == null ? HostDocument.New(s_documents.Count + 1) : HostDocument.Load(drawingFile);
+            HostDocument document;
+            if (drawingFile == null)
+            {
+                document = HostDocument.New(s_documents.Count + 1);
+            }
+            else
+            {
+                OnBeginDwgOpen(drawingFile);
+                document = HostDocument.Load(drawingFile);
+                OnEndDwgOpen(drawingFile);
+            }
             s_documents.Add(document);
             s_active = document;
             OnDocumentCreated(document);
@@ -266,9 +312,18 @@ namespace HostStandIn
             return document;
         }
 
-        /// <summary>Closes a document after telling the reactors it is about to be destroyed.</summary>
+        /// <summary>
+        /// Closes a document unless a reactor vetoes the close, which is then aborted; otherwise the
+        /// reactors hear that the close starts and that the document is about to be destroyed.
+        /// </summary>
         public static void Close(HostDocument document)
         {
+            if (OnBeginDocumentClose(document))
+            {
+                OnCloseAborted(document);
+                return;
+            }
+            OnCloseWillStart(document);
             OnDocumentToBeDestroyed(document);
             s_documents.Remove(document);
             if (s_active == document)
