@@ -96,6 +96,9 @@ namespace HostStandIn
         /// <summary>The ids of the implied (pick-first) selection.</summary>
         public List<long> ImpliedSelection { get; set; } = new List<long>();
 
+        /// <summary>The lisp functions defined in this document's lisp.</summary>
+        internal Dictionary<string, rennolix.CommandHandler> LispFunctions { get; } = new Dictionary<string, rennolix.CommandHandler>(StringComparer.OrdinalIgnoreCase);
+
         internal static HostDocument New(int number)
         {
             return new HostDocument("Drawing" + number + ".dwg", false);
