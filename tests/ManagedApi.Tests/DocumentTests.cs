@@ -71,6 +71,10 @@ namespace ManagedApi.Tests
             d.CommandWillStart += (s, e) => Log.Add("WillStart " + e.GlobalCommandName);
             d.CommandEnded += (s, e) => Log.Add("Ended " + e.GlobalCommandName);
             d.CommandFailed += (s, e) => Log.Add("Failed " + e.GlobalCommandName);
+            d.CommandCancelled += (s, e) => Log.Add("Cancelled " + e.GlobalCommandName);
+            d.LispWillStart += (s, e) => Log.Add("Lisp " + e.FirstLine);
+            d.LispEnded += (s, e) => Log.Add("LispEnded");
+            d.LispCancelled += (s, e) => Log.Add("LispCancelled");
             d.UnknownCommand += (s, e) => Log.Add("Unknown " + e.GlobalCommandName);
             d.LayoutSwitching += (s, e) => Log.Add("Switching " + e.NewLayoutName);
             d.LayoutSwitched += (s, e) => Log.Add("Switched " + e.LayoutName);
@@ -192,7 +196,7 @@ namespace ManagedApi.Tests
             string other = Path.GetTempFileName();
             File.WriteAllText(other, "POINT 0 0,0 Model\n");
             string drawing = "POINT 0 1,2 Model\nLINE 0 0,0 1,1 Layout1\nPOINT 0 3,3 Layout1\n";
-            using (var session = new HostSession("TESTSUBSCRIBE\nTESTRUN\nTESTTHROW\nNOSUCH\nLAYOUT layout1\nPAN 1,1\nAI_SELALL\nMODELESS palette\nOPEN " + other + "\nTESTRUN\nCLOSE\nCLOSE\n", drawing))
+            using (var session = new HostSession("TESTSUBSCRIBE\nTESTRUN\nTESTTHROW\nTINNER\n*Cancel*\n(testt)\n(nosuch)\nNOSUCH\nLAYOUT layout1\nPAN 1,1\nAI_SELALL\nMODELESS palette\nOPEN " + other + "\nTESTRUN\nCLOSE\nCLOSE\n", drawing))
             {
                 session.Run();
             }
@@ -201,6 +205,7 @@ namespace ManagedApi.Tests
             Assert.Equal(new[]
             {
                 "Ended TESTSUBSCRIBE", "WillStart TESTRUN", "Ended TESTRUN", "WillStart TESTTHROW", "Failed TESTTHROW",
+                "WillStart TINNER", "Cancelled TINNER", "Lisp (testt)", "LispEnded", "Lisp (nosuch)", "LispCancelled",
                 "Unknown NOSUCH", "Switching Layout1", "Switched Layout1", "EventArgs", "Implied 2",
                 "ModelessStart palette", "ModelessEnd palette", "BeginOpen " + name, "EndOpen " + name,
                 "BeginClose True", "CloseWillStart",
