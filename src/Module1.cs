@@ -621,6 +621,22 @@ internal partial class Module1
 		return Acad.ErrorStatus.eOk;
 	}
 
+	/// <summary>
+	/// The project's filter: the editor's handler sees the input point and may change the result.
+	/// </summary>
+	internal static unsafe Acad.ErrorStatus ProcessInputPoint(Autodesk.AutoCAD.EditorInput.AcMgPointFilter* filter, AcEdInputPoint* input, AcEdInputPointFilterResult* output)
+	{
+		Autodesk.AutoCAD.EditorInput.PointFilterEventHandler handler = GetPointFilter(&filter->m_handler);
+		if (handler != null)
+		{
+			using (Autodesk.AutoCAD.EditorInput.PointFilterEventArgs args = new Autodesk.AutoCAD.EditorInput.PointFilterEventArgs(input, output, filter))
+			{
+				handler(GetEditor(&filter->m_editor), args);
+			}
+		}
+		return Acad.ErrorStatus.eOk;
+	}
+
 	internal static unsafe void NotifyRxObject(AcRxObject* obj)
 	{
 	}
@@ -678,6 +694,22 @@ internal partial class Module1
 
 	internal static unsafe Acad.ErrorStatus MonitorPointResult(AcEdInputPointMonitor* monitor, AcEdInputPoint* input, AcEdInputPointMonitorResult* output)
 	{
+		return Acad.ErrorStatus.eOk;
+	}
+
+	/// <summary>
+	/// The project's monitor: the editor's handler sees the input point and may add to the tooltip.
+	/// </summary>
+	internal static unsafe Acad.ErrorStatus MonitorInputPoint(Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* monitor, AcEdInputPoint* input, AcEdInputPointMonitorResult* output)
+	{
+		Autodesk.AutoCAD.EditorInput.PointMonitorEventHandler handler = GetPointMonitor(&monitor->m_handler);
+		if (handler != null)
+		{
+			using (Autodesk.AutoCAD.EditorInput.PointMonitorEventArgs args = new Autodesk.AutoCAD.EditorInput.PointMonitorEventArgs(input, output, monitor))
+			{
+				handler(GetEditor(&monitor->m_editor), args);
+			}
+		}
 		return Acad.ErrorStatus.eOk;
 	}
 
@@ -1043,28 +1075,78 @@ internal partial class Module1
 		return Acad.ErrorStatus.eNotApplicable;
 	}
 
-	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgPointFilter* brm(Autodesk.AutoCAD.EditorInput.AcMgPointFilter* filter, Autodesk.AutoCAD.EditorInput.Editor editor)
+	/// <summary>
+	/// The editor slot of a point filter or monitor: a handle that keeps the editor for the block's
+	/// lifetime, which is the editor's.
+	/// </summary>
+	internal static unsafe void AllocEditorHandle(EditorHandle* handle, Autodesk.AutoCAD.EditorInput.Editor editor)
 	{
-		throw new NotImplementedException();
+		*(long*)handle = (long)(nint)GCHandle.Alloc(editor);
 	}
 
+	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgPointFilter* brm(Autodesk.AutoCAD.EditorInput.AcMgPointFilter* filter, Autodesk.AutoCAD.EditorInput.Editor editor)
+	{
+		AllocEditorHandle(&filter->m_editor, editor);
+		AllocPointFilterHandle(&filter->m_handler);
+		return filter;
+	}
+
+	/// <summary>
+	/// A handler registers the filter with the document's input-point manager; null revokes it.
+	/// </summary>
 	internal static unsafe void brq(Autodesk.AutoCAD.EditorInput.AcMgPointFilter* filter, Autodesk.AutoCAD.EditorInput.PointFilterEventHandler handler)
 	{
-		throw new NotImplementedException();
+		SetPointFilter(&filter->m_handler, handler);
+		AcApDocument* document = GetEditor(&filter->m_editor).Document.GetImpObj();
+		if (handler != null)
+		{
+			acedAddPointFilter(document, filter);
+		}
+		else
+		{
+			acedRemovePointFilter(document, filter);
+		}
 	}
 
 	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* bsk(Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* monitor, Autodesk.AutoCAD.EditorInput.Editor editor)
 	{
-		throw new NotImplementedException();
+		AllocEditorHandle(&monitor->m_editor, editor);
+		AllocPointMonitorHandle(&monitor->m_handler);
+		return monitor;
 	}
 
 	internal static unsafe void bso(Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* monitor, Autodesk.AutoCAD.EditorInput.PointMonitorEventHandler handler)
 	{
-		throw new NotImplementedException();
+		SetPointMonitor(&monitor->m_handler, handler);
+		AcApDocument* document = GetEditor(&monitor->m_editor).Document.GetImpObj();
+		if (handler != null)
+		{
+			acedAddPointMonitor(document, monitor);
+		}
+		else
+		{
+			acedRemovePointMonitor(document, monitor);
+		}
 	}
 
+	/// <summary>
+	/// Hides the dialog while the user works in the drawing, noting whether it was shown.
+	/// </summary>
+	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgUserInteraction* StartUserInteraction(Autodesk.AutoCAD.EditorInput.AcMgUserInteraction* interaction, HWND__* window)
+	{
+		interaction->m_window = window;
+		interaction->m_wasVisible = dfs(dft(window), 0);
+		return interaction;
+	}
+
+	/// <summary>
+	/// Ends the interaction: a dialog that was shown is shown again.
+	/// </summary>
 	internal static unsafe void bvd(Autodesk.AutoCAD.EditorInput.AcMgUserInteraction* interaction)
 	{
-		throw new NotImplementedException();
+		if (interaction->m_wasVisible)
+		{
+			dfs(dft(interaction->m_window), 5);
+		}
 	}
 }

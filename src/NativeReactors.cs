@@ -9,9 +9,17 @@ namespace Autodesk.AutoCAD.EditorInput
 {
     internal struct AcMgInputContextReactor { private long m_slot; private long m_flags; }
     internal struct AcMgJig { private long m_slot; }
-    internal struct AcMgPointFilter { private long m_slot; }
-    internal struct AcMgPointMonitor { private long m_slot; }
-    internal struct AcMgUserInteraction { private long m_slot; }
+    /// <summary>
+    /// The point filter and monitor (40-byte blocks): the slot of the editor they serve, then the
+    /// slot of the handler they call.
+    /// </summary>
+    internal struct AcMgPointFilter { internal EditorHandle m_editor; internal PointFilterHandle m_handler; }
+    internal struct AcMgPointMonitor { internal EditorHandle m_editor; internal PointMonitorHandle m_handler; }
+    /// <summary>
+    /// A user interaction (48-byte block) serves no managed object: it holds the dialog it hid and
+    /// whether that dialog was shown.
+    /// </summary>
+    internal unsafe struct AcMgUserInteraction { internal HWND__* m_window; internal bool m_wasVisible; }
     internal struct AcMgInputProcessorExtension { private long m_slot; }
     internal struct AcMgTransient { private long m_slot; }
     internal struct AcMgRolloverReactor { private long m_slot; }

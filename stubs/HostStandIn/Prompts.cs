@@ -142,7 +142,7 @@ namespace HostStandIn
             {
                 Point3d? p = HostDocument.ParsePoint(answer);
                 parsed = p ?? parsed;
-                return p.HasValue;
+                return p.HasValue && FilterInputPoint(ref parsed);
             });
             point = parsed;
             NotifyPromptEnd(kind, status, point, 0, 0);

@@ -30,13 +30,13 @@ namespace Autodesk.AutoCAD.EditorInput
     public sealed class EditorUserInteraction : IDisposable
     {
         private unsafe AcMgUserInteraction* m_pUI;
-        internal EditorUserInteraction(Editor editor, IntPtr hwnd)
+        internal unsafe EditorUserInteraction(Editor editor, IntPtr hwnd)
         {
-            throw new NotImplementedException();
+            m_pUI = Module1.StartUserInteraction((AcMgUserInteraction*)Module1.@new(48uL), (HWND__*)hwnd.ToPointer());
         }
         internal EditorUserInteraction(Editor editor, System.Windows.Window window)
+            : this(editor, new WindowInteropHelper(window).Handle)
         {
-            throw new NotImplementedException();
         }
         public void End()
         {
@@ -157,6 +157,15 @@ namespace Autodesk.AutoCAD.EditorInput
         public unsafe string ToolTipText
         {
             get {string result;result = new String(Module1.dfw(m_pImp));GC.KeepAlive(this);return result;}
+            set {fixed (char* text = value) { Module1.FilterResultSetToolTip(m_pImp, text); }GC.KeepAlive(this);}
+        }
+        /// <summary>
+        /// The point the prompt takes instead of the one the host computed.
+        /// </summary>
+        public unsafe Point3d NewPoint
+        {
+            get {AcGePoint3d point;Module1.FilterResultNewPoint(m_pImp, &point);GC.KeepAlive(this);return new Point3d(point.x, point.y, point.z);}
+            set {AcGePoint3d point = new AcGePoint3d { x = value.X, y = value.Y, z = value.Z };Module1.FilterResultSetNewPoint(m_pImp, &point);GC.KeepAlive(this);}
         }
         protected void Dispose(bool A_0)
         {
@@ -196,18 +205,25 @@ namespace Autodesk.AutoCAD.EditorInput
         {
             m_pImp = null;
         }
+        /// <summary>
+        /// Reads the host's array of custom snap modes by their global names.
+        /// </summary>
         private unsafe CustomObjectSnapMode[] GetCustomObjectSnapModes(AdsDeviceContext* modes)
         {
-            throw new NotImplementedException();
+            CustomObjectSnapMode[] result = new CustomObjectSnapMode[Module1.CustomOsnapModeCount(modes)];
+            for (int i = 0; i < result.Length; i++)
+            {
+                result[i] = new CustomObjectSnapMode(new String(Module1.CustomOsnapModeGlobalName(modes, i)));
+            }
+            return result;
         }
         internal unsafe InputPointContext(AcEdInputPoint* @params)
         {
             m_pImp = @params;
         }
-        public Autodesk.AutoCAD.ApplicationServices.Document Document
+        public unsafe Autodesk.AutoCAD.ApplicationServices.Document Document
         {
-            // Always returns null.
-            get {return null;}
+            get {Autodesk.AutoCAD.ApplicationServices.Document result;result = Autodesk.AutoCAD.ApplicationServices.Document.Create(Module1.InputPointDocument(m_pImp));GC.KeepAlive(this);return result;}
         }
         public unsafe ViewportDraw DrawContext
         {
@@ -355,6 +371,14 @@ namespace Autodesk.AutoCAD.EditorInput
         public unsafe InputPointContext Context
         {
             get {if (m_context == null) { m_context = new InputPointContext(m_pInputParams); }return m_context;}
+        }
+        /// <summary>
+        /// Adds the text to the tooltip the host shows for the point.
+        /// </summary>
+        public unsafe void AppendToolTipText(string value)
+        {
+            fixed (char* text = value) { Module1.MonitorResultAppendToolTip(m_pResultParams, text); }
+            GC.KeepAlive(this);
         }
         protected void Dispose(bool A_0)
         {
@@ -570,14 +594,15 @@ namespace Autodesk.AutoCAD.Windows
             }
             return result;
         }
-        public void Close()
+        public unsafe void Close()
         {
-            throw new NotImplementedException();
+            Module1.DestroyWindow(Module1.GetSafeHwnd(GetWnd()));
+            GC.KeepAlive(this);
         }
 
-        IntPtr System.Windows.Interop.IWin32Window.Handle
+        unsafe IntPtr System.Windows.Interop.IWin32Window.Handle
         {
-            get { throw new NotImplementedException(); }
+            get { IntPtr result = new IntPtr(Module1.GetSafeHwnd(GetWnd())); GC.KeepAlive(this); return result; }
         }
 
         /// <summary>

@@ -12,24 +12,32 @@ namespace Autodesk.AutoCAD.EditorInput
         {
         }
 
+        public event DeviceInputEventHandler DeviceInput;
+
+        public event PointInputEventHandler PointInput;
+
+        public event EventHandler Captured;
+
+        public event EventHandler CaptureReleased;
+
         internal void OnDeviceInput(DeviceInputEventArgs e)
         {
-            throw new NotImplementedException();
+            DeviceInput?.Invoke(this, e);
         }
 
         internal void OnPointInput(PointInputEventArgs e)
         {
-            throw new NotImplementedException();
+            PointInput?.Invoke(this, e);
         }
 
         internal void OnCaptured(EventArgs e)
         {
-            throw new NotImplementedException();
+            Captured?.Invoke(this, e);
         }
 
         internal void OnCaptureReleased(EventArgs e)
         {
-            throw new NotImplementedException();
+            CaptureReleased?.Invoke(this, e);
         }
     }
 }
