@@ -78,6 +78,7 @@ namespace HostStandIn
             Screen = "graphics";
             VisualStyle = "2dWireframe";
             CursorImages.Clear();
+            CustomObjectSnapModes.Clear();
             s_layer = new Autodesk.AutoCAD.Internal.ExtensionApplication();
             s_layer.Initialize();
             Open(drawingFile);

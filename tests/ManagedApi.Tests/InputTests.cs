@@ -115,15 +115,11 @@ namespace ManagedApi.Tests
         [Fact]
         public void ContextReadsTheHostsInputPoint()
         {
-            Host.CustomObjectSnapModes.Add("_CENTROID");
-            try
+            Run("TFILTER\nTGETPOINT\n1,1\n", () =>
             {
-                Run("TFILTER\nTGETPOINT\n1,1\n", () => Host.SetSystemVariable("OSMODE", 3));
-            }
-            finally
-            {
-                Host.CustomObjectSnapModes.Clear();
-            }
+                Host.SetSystemVariable("OSMODE", 3);
+                Host.CustomObjectSnapModes.Add("_CENTROID");
+            });
             Assert.Equal(new object[] { true, true, true, PointHistoryBits.NotDigitizer, ObjectSnapMasks.End | ObjectSnapMasks.Middle, (ObjectSnapMasks)0, "_CENTROID", 0, true }, InputCommands.Seen);
         }
 
