@@ -411,6 +411,68 @@ internal partial class Module1
 	}
 
 	/// <summary>
+	/// A drag starts: the host passes its first jig prompt as for OnInputContextPromptBegin, from
+	/// which the jig options of the Dragging event are rebuilt.
+	/// </summary>
+	internal static unsafe void OnInputContextDragging(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, AcEdPromptKind kind, char* message, char* keywords, AcGePoint3d* basePoint)
+	{
+		if (!ReactorWants(reactor, 268435456L))
+		{
+			return;
+		}
+		string text = new string(message);
+		Autodesk.AutoCAD.EditorInput.JigPromptOptions options;
+		switch (kind)
+		{
+			case AcEdPromptKind.kPoint:
+				options = new Autodesk.AutoCAD.EditorInput.JigPromptPointOptions(text);
+				break;
+			case AcEdPromptKind.kDistance:
+				options = new Autodesk.AutoCAD.EditorInput.JigPromptDistanceOptions(text);
+				break;
+			case AcEdPromptKind.kAngle:
+				options = new Autodesk.AutoCAD.EditorInput.JigPromptAngleOptions(text);
+				break;
+			default:
+				options = new Autodesk.AutoCAD.EditorInput.JigPromptStringOptions(text);
+				break;
+		}
+		if (basePoint != null && options is Autodesk.AutoCAD.EditorInput.JigPromptGeometryOptions geometry)
+		{
+			geometry.UseBasePoint = true;
+			geometry.BasePoint = new Autodesk.AutoCAD.Geometry.Point3d(basePoint->x, basePoint->y, basePoint->z);
+		}
+		GetEditor((EditorHandle*)reactor).FireDragging(new Autodesk.AutoCAD.EditorInput.DraggingEventArgs(WithKeywords(options, keywords)));
+	}
+
+	/// <summary>
+	/// A drag ends: the host passes the status and the last sample as for OnInputContextPromptEnd.
+	/// </summary>
+	internal static unsafe void OnInputContextDraggingEnded(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, AcEdPromptKind kind, int status, AcGePoint3d* point, double number, char* text)
+	{
+		if (!ReactorWants(reactor, 536870912L))
+		{
+			return;
+		}
+		string input = text == null ? null : new string(text);
+		Autodesk.AutoCAD.EditorInput.PromptResult result;
+		switch (kind)
+		{
+			case AcEdPromptKind.kPoint:
+				result = new Autodesk.AutoCAD.EditorInput.PromptPointResult(status, new Autodesk.AutoCAD.Geometry.Point3d(point->x, point->y, point->z), input);
+				break;
+			case AcEdPromptKind.kDistance:
+			case AcEdPromptKind.kAngle:
+				result = new Autodesk.AutoCAD.EditorInput.PromptDoubleResult(status, number, input);
+				break;
+			default:
+				result = new Autodesk.AutoCAD.EditorInput.PromptResult(status, input);
+				break;
+		}
+		GetEditor((EditorHandle*)reactor).FireDraggingEnded(new Autodesk.AutoCAD.EditorInput.DraggingEndedEventArgs(result));
+	}
+
+	/// <summary>
 	/// A null block is skipped, so callers may pass an unset pointer.
 	/// </summary>
 	internal static unsafe void FreeHeapBlock(void* p)
@@ -982,8 +1044,95 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal static unsafe void ProcessJigPrompt(JigPromptWrapper* wrapper)
+	/// <summary>
+	/// Hands a jig prompt's text, keywords, cursor and input controls to the host's jig before it
+	/// takes a sample.
+	/// </summary>
+	internal static unsafe void ProcessJigPrompt(AcEdJig* jig, Autodesk.AutoCAD.EditorInput.JigPromptOptions options)
 	{
+		acedJigSetDispPrompt(jig, options.GetPromptText());
+		acedJigSetKeywordList(jig, options.Keywords.GetNativeString());
+		acedJigSetSpecialCursorType(jig, (int)options.Cursor);
+		acedJigSetUserInputControls(jig, (int)options.UserInputControls);
+	}
+
+	/// <summary>
+	/// The project's native jig: the jig's handle slot at 0 and, for a draw jig, the slot of the
+	/// drawable the host draws the preview with at 8 (zero for an entity jig).
+	/// </summary>
+	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgJig* AllocJig(Autodesk.AutoCAD.EditorInput.Jig jig, Autodesk.AutoCAD.EditorInput.DrawJig drawable)
+	{
+		long* block = (long*)@new(16uL);
+		SetJig(AllocJigHandle((JigHandle*)block), jig);
+		block[1] = 0L;
+		if (drawable != null)
+		{
+			SetDrawJig(AllocDrawJigHandle((DrawJigHandle*)(block + 1)), drawable);
+		}
+		return (Autodesk.AutoCAD.EditorInput.AcMgJig*)block;
+	}
+
+	internal static unsafe void FreeJig(Autodesk.AutoCAD.EditorInput.AcMgJig* jig)
+	{
+		long* block = (long*)jig;
+		FreeJigHandle((JigHandle*)block);
+		if (block[1] != 0L)
+		{
+			FreeDrawJigHandle((DrawJigHandle*)(block + 1));
+		}
+		delete(block, 16uL);
+	}
+
+	/// <summary>
+	/// The host samples through the jig's sampler. A sample the acquisition did not take as normal
+	/// (a keyword, an empty reply, a cancel) ends the drag with that status whatever the sampler
+	/// says; a normal one goes on as the sampler reports it.
+	/// </summary>
+	internal static unsafe AcEdJig.DragStatus JigSampler(Autodesk.AutoCAD.EditorInput.AcMgJig* jig)
+	{
+		Autodesk.AutoCAD.EditorInput.Jig managed = GetJig((JigHandle*)jig);
+		Autodesk.AutoCAD.EditorInput.JigPrompts prompts = managed.Prompts;
+		Autodesk.AutoCAD.EditorInput.SamplerStatus status = managed.Sampler(prompts);
+		if (prompts.DragStatus != AcEdJig.DragStatus.kNormal)
+		{
+			return prompts.DragStatus;
+		}
+		switch (status)
+		{
+			case Autodesk.AutoCAD.EditorInput.SamplerStatus.OK:
+				return AcEdJig.DragStatus.kNormal;
+			case Autodesk.AutoCAD.EditorInput.SamplerStatus.NoChange:
+				return AcEdJig.DragStatus.kNoChange;
+			default:
+				return AcEdJig.DragStatus.kCancel;
+		}
+	}
+
+	/// <summary>
+	/// After a changed sample an entity jig updates its entity; a draw jig has none to update.
+	/// </summary>
+	internal static unsafe bool JigUpdate(Autodesk.AutoCAD.EditorInput.AcMgJig* jig)
+	{
+		return !(GetJig((JigHandle*)jig) is Autodesk.AutoCAD.EditorInput.EntityJig entityJig) || entityJig.Update();
+	}
+
+	/// <summary>
+	/// A draw jig draws its preview; an entity jig's preview is its entity, so there is nothing
+	/// more to draw. False asks the host for the per-viewport drawing.
+	/// </summary>
+	internal static unsafe bool JigWorldDraw(Autodesk.AutoCAD.EditorInput.AcMgJig* jig, AcGiWorldDraw* draw)
+	{
+		long* block = (long*)jig;
+		return block[1] == 0L || GetDrawJig((DrawJigHandle*)(block + 1)).WorldDraw(new Autodesk.AutoCAD.GraphicsInterface.WorldDraw((IntPtr)draw, false));
+	}
+
+	internal static unsafe void JigViewportDraw(Autodesk.AutoCAD.EditorInput.AcMgJig* jig, AcGiViewportDraw* draw)
+	{
+		long* block = (long*)jig;
+		if (block[1] != 0L)
+		{
+			GetDrawJig((DrawJigHandle*)(block + 1)).ViewportDraw(new Autodesk.AutoCAD.GraphicsInterface.ViewportDraw((IntPtr)draw, false));
+		}
 	}
 
 	[DebuggerStepThrough]

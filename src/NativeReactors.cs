@@ -8,7 +8,7 @@ internal struct CApplicationReactorImpl { private long m_slot; }
 namespace Autodesk.AutoCAD.EditorInput
 {
     internal struct AcMgInputContextReactor { private long m_slot; private long m_flags; }
-    internal struct AcMgJig { private long m_slot; }
+    internal struct AcMgJig { private long m_slot; private long m_drawable; }
     internal struct AcMgPointFilter { private long m_slot; }
     internal struct AcMgPointMonitor { private long m_slot; }
     internal struct AcMgUserInteraction { private long m_slot; }

@@ -27,4 +27,3 @@ internal struct GraphicsManagerRef { private long m_slot; }
 internal struct StringToUnicode { private long m_buffer; }
 internal struct Point3dCollectionToResbuf { private long m_resbuf; }
 internal struct Resbuf { private long m_resbuf; }
-internal struct JigPromptWrapper { private long m_slot; }

@@ -157,30 +157,33 @@ namespace HostStandIn
         {
             NotifyPromptBegin(kind, prompt, basePoint);
             double parsed = 0;
-            int status = Ask(prompt, answer =>
-            {
-                if (kind == AcEdPromptKind.kInteger)
-                {
-                    bool isInteger = int.TryParse(answer, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i);
-                    parsed = i;
-                    return isInteger;
-                }
-                if (TryParseNumber(answer, out double number))
-                {
-                    parsed = kind == AcEdPromptKind.kAngle ? number * Math.PI / 180.0 : number;
-                    return true;
-                }
-                Point3d? p = kind == AcEdPromptKind.kReal ? null : HostDocument.ParsePoint(answer);
-                if (p.HasValue)
-                {
-                    Vector3d v = p.Value - (basePoint ?? Point3d.Origin);
-                    parsed = kind == AcEdPromptKind.kAngle ? Math.Atan2(v.Y, v.X) : v.Length;
-                }
-                return p.HasValue;
-            });
+            int status = Ask(prompt, answer => ParseNumber(kind, basePoint, answer, out parsed));
             value = parsed;
             NotifyPromptEnd(kind, status, default(Point3d), value, 0);
             return status;
+        }
+
+        private static bool ParseNumber(AcEdPromptKind kind, Point3d? basePoint, string answer, out double value)
+        {
+            value = 0;
+            if (kind == AcEdPromptKind.kInteger)
+            {
+                bool isInteger = int.TryParse(answer, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i);
+                value = i;
+                return isInteger;
+            }
+            if (TryParseNumber(answer, out double number))
+            {
+                value = kind == AcEdPromptKind.kAngle ? number * Math.PI / 180.0 : number;
+                return true;
+            }
+            Point3d? p = kind == AcEdPromptKind.kReal ? null : HostDocument.ParsePoint(answer);
+            if (p.HasValue)
+            {
+                Vector3d v = p.Value - (basePoint ?? Point3d.Origin);
+                value = kind == AcEdPromptKind.kAngle ? Math.Atan2(v.Y, v.X) : v.Length;
+            }
+            return p.HasValue;
         }
 
         /// <summary>Asks for a keyword (nothing else is accepted) or a string (anything is).</summary>

@@ -20,6 +20,14 @@ namespace Autodesk.AutoCAD.EditorInput
         }
 
         /// <summary>
+        /// The native jig also serves as the drawable the host draws the preview with.
+        /// </summary>
+        private protected override unsafe AcMgJig* CreateImpJig()
+        {
+            return Module1.AllocJig(this, this);
+        }
+
+        /// <summary>
         /// Per-viewport drawing; empty unless overridden.
         /// </summary>
         protected internal virtual void ViewportDraw(ViewportDraw draw) { }

@@ -643,6 +643,18 @@ namespace Autodesk.AutoCAD.EditorInput {
         }
 
         /// <summary>
+        /// Drags a jig: the host samples the user's input through the jig's sampler and shows
+        /// each changed sample, until one is accepted, a keyword is given or the drag is cancelled.
+        /// </summary>
+        /// <param name="jig">The entity jig or draw jig to drag.</param>
+        /// <returns>The result of the jig's last prompt.</returns>
+        public PromptResult Drag(Jig jig) {
+            PromptResult result = jig.DoIt();
+            GC.KeepAlive(this);
+            return result;
+        }
+
+        /// <summary>
         /// Initializes an instance of the EditorUserInteraction class
         /// and invokes a wait cursor.
         /// </summary>

@@ -22,6 +22,11 @@ namespace Autodesk.AutoCAD.EditorInput
             m_entity = entity;
         }
 
+        private protected override unsafe AcMgJig* CreateImpJig()
+        {
+            return Module1.AllocJig(this, null);
+        }
+
         /// <summary>
         /// The entity given at construction; this class never replaces it.
         /// </summary>

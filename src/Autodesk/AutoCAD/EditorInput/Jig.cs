@@ -13,7 +13,7 @@ namespace Autodesk.AutoCAD.EditorInput
     public abstract unsafe class Jig
     {
         /// <summary>
-        /// Native implementation pointer; null until it is created.
+        /// Native implementation pointer; created for a drag and freed when it ends, null between.
         /// </summary>
         private AcEdJig* m_pImp;
         private JigPrompts m_prompt;
@@ -32,6 +32,30 @@ namespace Autodesk.AutoCAD.EditorInput
         internal AcEdJig* GetImpObj()
         {
             return m_pImp;
+        }
+
+        /// <summary>
+        /// Runs the host's drag on a native jig made for it. The result is that of the last
+        /// acquisition, cancelled when the sampler cancelled the drag.
+        /// </summary>
+        internal PromptResult DoIt()
+        {
+            m_pImp = (AcEdJig*)CreateImpJig();
+            try
+            {
+                AcEdJig.DragStatus status = Module1.acedJigDrag(m_pImp);
+                PromptResult result = Prompts.Result;
+                if (status == AcEdJig.DragStatus.kCancel)
+                {
+                    result.SetStatus(PromptStatus.Cancel);
+                }
+                return result;
+            }
+            finally
+            {
+                Module1.FreeJig((AcMgJig*)m_pImp);
+                m_pImp = null;
+            }
         }
 
         /// <summary>

@@ -6,11 +6,17 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     public sealed class JigPromptAngleOptions : JigPromptGeometryOptions
     {
-        public JigPromptAngleOptions() { throw new NotImplementedException(); }
+        public JigPromptAngleOptions()
+        {
+        }
 
-        public JigPromptAngleOptions(string message) { throw new NotImplementedException(); }
+        public JigPromptAngleOptions(string message) : base(message)
+        {
+        }
 
-        public JigPromptAngleOptions(string messageAndKeywords, string globalKeywords) { throw new NotImplementedException(); }
+        public JigPromptAngleOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords)
+        {
+        }
 
         public double DefaultValue
         {

@@ -6,11 +6,17 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     public sealed class JigPromptDistanceOptions : JigPromptGeometryOptions
     {
-        public JigPromptDistanceOptions() { throw new NotImplementedException(); }
+        public JigPromptDistanceOptions()
+        {
+        }
 
-        public JigPromptDistanceOptions(string message) { throw new NotImplementedException(); }
+        public JigPromptDistanceOptions(string message) : base(message)
+        {
+        }
 
-        public JigPromptDistanceOptions(string messageAndKeywords, string globalKeywords) { throw new NotImplementedException(); }
+        public JigPromptDistanceOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords)
+        {
+        }
 
         public double DefaultValue
         {

@@ -16,6 +16,19 @@ namespace Autodesk.AutoCAD.EditorInput
         /// </summary>
         private bool m_useBasePoint;
 
+        protected internal JigPromptGeometryOptions()
+        {
+        }
+
+        protected internal JigPromptGeometryOptions(string message) : base(message)
+        {
+        }
+
+        protected internal JigPromptGeometryOptions(string messageAndKeywords, string globalKeywords)
+            : base(messageAndKeywords, globalKeywords)
+        {
+        }
+
         public Point3d BasePoint
         {
             get { return m_basePoint; }

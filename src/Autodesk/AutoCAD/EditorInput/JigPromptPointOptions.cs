@@ -8,11 +8,17 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     public sealed class JigPromptPointOptions : JigPromptGeometryOptions
     {
-        public JigPromptPointOptions() { throw new NotImplementedException(); }
+        public JigPromptPointOptions()
+        {
+        }
 
-        public JigPromptPointOptions(string message) { throw new NotImplementedException(); }
+        public JigPromptPointOptions(string message) : base(message)
+        {
+        }
 
-        public JigPromptPointOptions(string messageAndKeywords, string globalKeywords) { throw new NotImplementedException(); }
+        public JigPromptPointOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords)
+        {
+        }
 
         public Point3d DefaultValue
         {

@@ -6,11 +6,17 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     public sealed class JigPromptStringOptions : JigPromptOptions
     {
-        public JigPromptStringOptions() { throw new NotImplementedException(); }
+        public JigPromptStringOptions()
+        {
+        }
 
-        public JigPromptStringOptions(string message) { throw new NotImplementedException(); }
+        public JigPromptStringOptions(string message) : base(message)
+        {
+        }
 
-        public JigPromptStringOptions(string messageAndKeywords, string globalKeywords) { throw new NotImplementedException(); }
+        public JigPromptStringOptions(string messageAndKeywords, string globalKeywords) : base(messageAndKeywords, globalKeywords)
+        {
+        }
 
         public string DefaultValue
         {

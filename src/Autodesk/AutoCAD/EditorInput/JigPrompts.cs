@@ -1,3 +1,4 @@
+using System;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -116,24 +117,68 @@ namespace Autodesk.AutoCAD.EditorInput
         {
             return AcquirePoint(new JigPromptPointOptions());
         }
-            public PromptResult AcquireString(JigPromptStringOptions options)
+
+        /// <summary>
+        /// The options-taking overloads hand the options to the host's jig, take one sample of the
+        /// kind asked for (measured from BasePoint only when UseBasePoint is set) and map the drag
+        /// status onto the result; the sample's value is kept only for a normal sample.
+        /// </summary>
+        public unsafe PromptResult AcquireString(JigPromptStringOptions options)
         {
-            throw new System.NotImplementedException();
+            AcEdJig* jig = m_jig.GetImpObj();
+            Module1.ProcessJigPrompt(jig, options);
+            m_dragStatus = Module1.acedJigAcquireString(jig, out string text);
+            PromptResult result = new PromptResult();
+            // The base result takes no value, so an accepted empty reply gets the default here.
+            result.SetStringResult(m_dragStatus == AcEdJig.DragStatus.kNull && options.UseDefaultValue ? options.DefaultValue : text);
+            return Acquired(options, result, null);
         }
 
-        public PromptDoubleResult AcquireAngle(JigPromptAngleOptions options)
+        public unsafe PromptDoubleResult AcquireAngle(JigPromptAngleOptions options)
         {
-            throw new System.NotImplementedException();
+            return AcquireNumber(options, &Module1.acedJigAcquireAngle);
         }
 
-        public PromptDoubleResult AcquireDistance(JigPromptDistanceOptions options)
+        public unsafe PromptDoubleResult AcquireDistance(JigPromptDistanceOptions options)
         {
-            throw new System.NotImplementedException();
+            return AcquireNumber(options, &Module1.acedJigAcquireDist);
         }
 
-        public PromptPointResult AcquirePoint(JigPromptPointOptions options)
+        private unsafe PromptDoubleResult AcquireNumber(JigPromptGeometryOptions options, delegate*<AcEdJig*, AcGePoint3d*, double*, AcEdJig.DragStatus> acquire)
         {
-            throw new System.NotImplementedException();
+            AcEdJig* jig = m_jig.GetImpObj();
+            Module1.ProcessJigPrompt(jig, options);
+            AcGePoint3d basePoint = ToNative(options.BasePoint);
+            double value;
+            m_dragStatus = acquire(jig, options.UseBasePoint ? &basePoint : null, &value);
+            return Acquired(options, new PromptDoubleResult(), value);
+        }
+
+        public unsafe PromptPointResult AcquirePoint(JigPromptPointOptions options)
+        {
+            AcEdJig* jig = m_jig.GetImpObj();
+            Module1.ProcessJigPrompt(jig, options);
+            AcGePoint3d basePoint = ToNative(options.BasePoint);
+            AcGePoint3d point;
+            m_dragStatus = Module1.acedJigAcquirePoint(jig, options.UseBasePoint ? &basePoint : null, &point);
+            return Acquired(options, new PromptPointResult(), new Point3d(point.x, point.y, point.z));
+        }
+
+        private static AcGePoint3d ToNative(Point3d point)
+        {
+            return new AcGePoint3d { x = point.X, y = point.Y, z = point.Z };
+        }
+
+        private T Acquired<T>(JigPromptOptions options, T result, object value) where T : PromptResult
+        {
+            if (m_dragStatus == AcEdJig.DragStatus.kNormal)
+            {
+                result.SetValue(value);
+            }
+            options.CalculateResult(m_dragStatus, result);
+            m_result = result;
+            GC.KeepAlive(this);
+            return result;
         }
     }
 }
