@@ -1113,7 +1113,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe bool JigUpdate(Autodesk.AutoCAD.EditorInput.AcMgJig* jig)
 	{
-		return !(GetJig((JigHandle*)jig) is Autodesk.AutoCAD.EditorInput.EntityJig entityJig) || entityJig.Update();
+		return GetJig((JigHandle*)jig) is Autodesk.AutoCAD.EditorInput.EntityJig entityJig ? entityJig.Update() : true;
 	}
 
 	/// <summary>
