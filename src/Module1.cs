@@ -683,6 +683,22 @@ internal partial class Module1
 		return Acad.ErrorStatus.eOk;
 	}
 
+	/// <summary>
+	/// The project's filter: the editor's handler sees the input point and may change the result.
+	/// </summary>
+	internal static unsafe Acad.ErrorStatus ProcessInputPoint(Autodesk.AutoCAD.EditorInput.AcMgPointFilter* filter, AcEdInputPoint* input, AcEdInputPointFilterResult* output)
+	{
+		Autodesk.AutoCAD.EditorInput.PointFilterEventHandler handler = GetPointFilter(&filter->m_handler);
+		if (handler != null)
+		{
+			using (Autodesk.AutoCAD.EditorInput.PointFilterEventArgs args = new Autodesk.AutoCAD.EditorInput.PointFilterEventArgs(input, output, filter))
+			{
+				handler(GetEditor(&filter->m_editor), args);
+			}
+		}
+		return Acad.ErrorStatus.eOk;
+	}
+
 	internal static unsafe void NotifyRxObject(AcRxObject* obj)
 	{
 	}
@@ -740,6 +756,22 @@ internal partial class Module1
 
 	internal static unsafe Acad.ErrorStatus MonitorPointResult(AcEdInputPointMonitor* monitor, AcEdInputPoint* input, AcEdInputPointMonitorResult* output)
 	{
+		return Acad.ErrorStatus.eOk;
+	}
+
+	/// <summary>
+	/// The project's monitor: the editor's handler sees the input point and may add to the tooltip.
+	/// </summary>
+	internal static unsafe Acad.ErrorStatus MonitorInputPoint(Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* monitor, AcEdInputPoint* input, AcEdInputPointMonitorResult* output)
+	{
+		Autodesk.AutoCAD.EditorInput.PointMonitorEventHandler handler = GetPointMonitor(&monitor->m_handler);
+		if (handler != null)
+		{
+			using (Autodesk.AutoCAD.EditorInput.PointMonitorEventArgs args = new Autodesk.AutoCAD.EditorInput.PointMonitorEventArgs(input, output, monitor))
+			{
+				handler(GetEditor(&monitor->m_editor), args);
+			}
+		}
 		return Acad.ErrorStatus.eOk;
 	}
 
@@ -1056,31 +1088,32 @@ internal partial class Module1
 		acedJigSetUserInputControls(jig, (int)options.UserInputControls);
 	}
 
-	/// <summary>
-	/// The project's native jig: the jig's handle slot at 0 and, for a draw jig, the slot of the
-	/// drawable the host draws the preview with at 8 (zero for an entity jig).
-	/// </summary>
 	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgJig* AllocJig(Autodesk.AutoCAD.EditorInput.Jig jig, Autodesk.AutoCAD.EditorInput.DrawJig drawable)
 	{
-		long* block = (long*)@new(16uL);
-		SetJig(AllocJigHandle((JigHandle*)block), jig);
-		block[1] = 0L;
+		Autodesk.AutoCAD.EditorInput.AcMgJig* block = (Autodesk.AutoCAD.EditorInput.AcMgJig*)@new(16uL);
+		SetJig(AllocJigHandle(&block->m_jig), jig);
+		block->m_drawable = default(DrawJigHandle);
 		if (drawable != null)
 		{
-			SetDrawJig(AllocDrawJigHandle((DrawJigHandle*)(block + 1)), drawable);
+			SetDrawJig(AllocDrawJigHandle(&block->m_drawable), drawable);
 		}
-		return (Autodesk.AutoCAD.EditorInput.AcMgJig*)block;
+		return block;
 	}
 
 	internal static unsafe void FreeJig(Autodesk.AutoCAD.EditorInput.AcMgJig* jig)
 	{
-		long* block = (long*)jig;
-		FreeJigHandle((JigHandle*)block);
-		if (block[1] != 0L)
+		FreeJigHandle(&jig->m_jig);
+		if (JigDrawable(jig) != null)
 		{
-			FreeDrawJigHandle((DrawJigHandle*)(block + 1));
+			FreeDrawJigHandle(&jig->m_drawable);
 		}
-		delete(block, 16uL);
+		delete(jig, 16uL);
+	}
+
+	/// <summary>The draw jig the native jig draws with, or null for an entity jig.</summary>
+	private static unsafe Autodesk.AutoCAD.EditorInput.DrawJig JigDrawable(Autodesk.AutoCAD.EditorInput.AcMgJig* jig)
+	{
+		return *(long*)&jig->m_drawable == 0L ? null : GetDrawJig(&jig->m_drawable);
 	}
 
 	/// <summary>
@@ -1090,7 +1123,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe AcEdJig.DragStatus JigSampler(Autodesk.AutoCAD.EditorInput.AcMgJig* jig)
 	{
-		Autodesk.AutoCAD.EditorInput.Jig managed = GetJig((JigHandle*)jig);
+		Autodesk.AutoCAD.EditorInput.Jig managed = GetJig(&jig->m_jig);
 		Autodesk.AutoCAD.EditorInput.JigPrompts prompts = managed.Prompts;
 		Autodesk.AutoCAD.EditorInput.SamplerStatus status = managed.Sampler(prompts);
 		if (prompts.DragStatus != AcEdJig.DragStatus.kNormal)
@@ -1113,7 +1146,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe bool JigUpdate(Autodesk.AutoCAD.EditorInput.AcMgJig* jig)
 	{
-		return GetJig((JigHandle*)jig) is Autodesk.AutoCAD.EditorInput.EntityJig entityJig ? entityJig.Update() : true;
+		return GetJig(&jig->m_jig) is Autodesk.AutoCAD.EditorInput.EntityJig entityJig ? entityJig.Update() : true;
 	}
 
 	/// <summary>
@@ -1122,17 +1155,13 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe bool JigWorldDraw(Autodesk.AutoCAD.EditorInput.AcMgJig* jig, AcGiWorldDraw* draw)
 	{
-		long* block = (long*)jig;
-		return block[1] == 0L || GetDrawJig((DrawJigHandle*)(block + 1)).WorldDraw(new Autodesk.AutoCAD.GraphicsInterface.WorldDraw((IntPtr)draw, false));
+		Autodesk.AutoCAD.EditorInput.DrawJig drawable = JigDrawable(jig);
+		return drawable == null || drawable.WorldDraw(new Autodesk.AutoCAD.GraphicsInterface.WorldDraw((IntPtr)draw, false));
 	}
 
 	internal static unsafe void JigViewportDraw(Autodesk.AutoCAD.EditorInput.AcMgJig* jig, AcGiViewportDraw* draw)
 	{
-		long* block = (long*)jig;
-		if (block[1] != 0L)
-		{
-			GetDrawJig((DrawJigHandle*)(block + 1)).ViewportDraw(new Autodesk.AutoCAD.GraphicsInterface.ViewportDraw((IntPtr)draw, false));
-		}
+		JigDrawable(jig)?.ViewportDraw(new Autodesk.AutoCAD.GraphicsInterface.ViewportDraw((IntPtr)draw, false));
 	}
 
 	[DebuggerStepThrough]
@@ -1192,28 +1221,78 @@ internal partial class Module1
 		return Acad.ErrorStatus.eNotApplicable;
 	}
 
-	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgPointFilter* brm(Autodesk.AutoCAD.EditorInput.AcMgPointFilter* filter, Autodesk.AutoCAD.EditorInput.Editor editor)
+	/// <summary>
+	/// The editor slot of a point filter or monitor: a handle that keeps the editor for the block's
+	/// lifetime, which is the editor's.
+	/// </summary>
+	internal static unsafe void AllocEditorHandle(EditorHandle* handle, Autodesk.AutoCAD.EditorInput.Editor editor)
 	{
-		throw new NotImplementedException();
+		*(long*)handle = (long)(nint)GCHandle.Alloc(editor);
 	}
 
+	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgPointFilter* brm(Autodesk.AutoCAD.EditorInput.AcMgPointFilter* filter, Autodesk.AutoCAD.EditorInput.Editor editor)
+	{
+		AllocEditorHandle(&filter->m_editor, editor);
+		AllocPointFilterHandle(&filter->m_handler);
+		return filter;
+	}
+
+	/// <summary>
+	/// A handler registers the filter with the document's input-point manager; null revokes it.
+	/// </summary>
 	internal static unsafe void brq(Autodesk.AutoCAD.EditorInput.AcMgPointFilter* filter, Autodesk.AutoCAD.EditorInput.PointFilterEventHandler handler)
 	{
-		throw new NotImplementedException();
+		SetPointFilter(&filter->m_handler, handler);
+		AcApDocument* document = GetEditor(&filter->m_editor).Document.GetImpObj();
+		if (handler != null)
+		{
+			acedAddPointFilter(document, filter);
+		}
+		else
+		{
+			acedRemovePointFilter(document, filter);
+		}
 	}
 
 	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* bsk(Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* monitor, Autodesk.AutoCAD.EditorInput.Editor editor)
 	{
-		throw new NotImplementedException();
+		AllocEditorHandle(&monitor->m_editor, editor);
+		AllocPointMonitorHandle(&monitor->m_handler);
+		return monitor;
 	}
 
 	internal static unsafe void bso(Autodesk.AutoCAD.EditorInput.AcMgPointMonitor* monitor, Autodesk.AutoCAD.EditorInput.PointMonitorEventHandler handler)
 	{
-		throw new NotImplementedException();
+		SetPointMonitor(&monitor->m_handler, handler);
+		AcApDocument* document = GetEditor(&monitor->m_editor).Document.GetImpObj();
+		if (handler != null)
+		{
+			acedAddPointMonitor(document, monitor);
+		}
+		else
+		{
+			acedRemovePointMonitor(document, monitor);
+		}
 	}
 
+	/// <summary>
+	/// Hides the dialog while the user works in the drawing, noting whether it was shown.
+	/// </summary>
+	internal static unsafe Autodesk.AutoCAD.EditorInput.AcMgUserInteraction* StartUserInteraction(Autodesk.AutoCAD.EditorInput.AcMgUserInteraction* interaction, HWND__* window)
+	{
+		interaction->m_window = window;
+		interaction->m_wasVisible = dfs(dft(window), 0);
+		return interaction;
+	}
+
+	/// <summary>
+	/// Ends the interaction: a dialog that was shown is shown again.
+	/// </summary>
 	internal static unsafe void bvd(Autodesk.AutoCAD.EditorInput.AcMgUserInteraction* interaction)
 	{
-		throw new NotImplementedException();
+		if (interaction->m_wasVisible)
+		{
+			dfs(dft(interaction->m_window), 5);
+		}
 	}
 }

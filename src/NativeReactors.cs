@@ -8,10 +8,22 @@ internal struct CApplicationReactorImpl { private long m_slot; }
 namespace Autodesk.AutoCAD.EditorInput
 {
     internal struct AcMgInputContextReactor { private long m_slot; private long m_flags; }
-    internal struct AcMgJig { private long m_slot; private long m_drawable; }
-    internal struct AcMgPointFilter { private long m_slot; }
-    internal struct AcMgPointMonitor { private long m_slot; }
-    internal struct AcMgUserInteraction { private long m_slot; }
+    /// <summary>
+    /// The native jig (16-byte block): the slot of the jig, then for a draw jig the slot of the
+    /// drawable the host draws the preview with (zero for an entity jig).
+    /// </summary>
+    internal struct AcMgJig { internal JigHandle m_jig; internal DrawJigHandle m_drawable; }
+    /// <summary>
+    /// The point filter and monitor (40-byte blocks): the slot of the editor they serve, then the
+    /// slot of the handler they call.
+    /// </summary>
+    internal struct AcMgPointFilter { internal EditorHandle m_editor; internal PointFilterHandle m_handler; }
+    internal struct AcMgPointMonitor { internal EditorHandle m_editor; internal PointMonitorHandle m_handler; }
+    /// <summary>
+    /// A user interaction (48-byte block) serves no managed object: it holds the dialog it hid and
+    /// whether that dialog was shown.
+    /// </summary>
+    internal unsafe struct AcMgUserInteraction { internal HWND__* m_window; internal bool m_wasVisible; }
     internal struct AcMgInputProcessorExtension { private long m_slot; }
     internal struct AcMgTransient { private long m_slot; }
     internal struct AcMgRolloverReactor { private long m_slot; }
@@ -32,9 +44,9 @@ namespace Autodesk.AutoCAD.GraphicsSystem
 
 namespace Autodesk.AutoCAD.Publishing
 {
-    internal struct MgPublishReactor { private long m_slot; }
-    internal struct MgPublishUIReactor { private long m_slot; }
-    internal struct MgDwfMetadataManagerReactor { private long m_slot; }
+    internal struct MgPublishReactor { private long m_slot; private long m_flags; }
+    internal struct MgPublishUIReactor { private long m_slot; private long m_flags; }
+    internal struct MgDwfMetadataManagerReactor { private long m_slot; private long m_flags; }
 }
 
 namespace Autodesk.AutoCAD.PlottingServices
