@@ -8,7 +8,11 @@ internal struct CApplicationReactorImpl { private long m_slot; }
 namespace Autodesk.AutoCAD.EditorInput
 {
     internal struct AcMgInputContextReactor { private long m_slot; private long m_flags; }
-    internal struct AcMgJig { private long m_slot; }
+    /// <summary>
+    /// The native jig (16-byte block): the slot of the jig, then for a draw jig the slot of the
+    /// drawable the host draws the preview with (zero for an entity jig).
+    /// </summary>
+    internal struct AcMgJig { internal JigHandle m_jig; internal DrawJigHandle m_drawable; }
     /// <summary>
     /// The point filter and monitor (40-byte blocks): the slot of the editor they serve, then the
     /// slot of the handler they call.
