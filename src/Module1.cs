@@ -1080,8 +1080,10 @@ internal partial class Module1
 	/// Hands a jig prompt's text, keywords, cursor and input controls to the host's jig before it
 	/// takes a sample.
 	/// </summary>
-	internal static unsafe void ProcessJigPrompt(AcEdJig* jig, Autodesk.AutoCAD.EditorInput.JigPromptOptions options)
+	internal static unsafe void ProcessJigPrompt(JigPromptWrapper* wrapper)
 	{
+		AcEdJig* jig = wrapper->m_jig;
+		Autodesk.AutoCAD.EditorInput.JigPromptOptions options = (Autodesk.AutoCAD.EditorInput.JigPromptOptions)GCHandle.FromIntPtr(new IntPtr(wrapper->m_options)).Target;
 		acedJigSetDispPrompt(jig, options.GetPromptText());
 		acedJigSetKeywordList(jig, options.Keywords.GetNativeString());
 		acedJigSetSpecialCursorType(jig, (int)options.Cursor);

@@ -27,3 +27,12 @@ internal struct GraphicsManagerRef { private long m_slot; }
 internal struct StringToUnicode { private long m_buffer; }
 internal struct Point3dCollectionToResbuf { private long m_resbuf; }
 internal struct Resbuf { private long m_resbuf; }
+
+/// <summary>
+/// A jig prompt on its way to the host: the native jig, and the slot of the prompt's options.
+/// </summary>
+internal unsafe struct JigPromptWrapper
+{
+    internal AcEdJig* m_jig;
+    internal long m_options;
+}

@@ -126,7 +126,7 @@ namespace Autodesk.AutoCAD.EditorInput
         public unsafe PromptResult AcquireString(JigPromptStringOptions options)
         {
             AcEdJig* jig = m_jig.GetImpObj();
-            Module1.ProcessJigPrompt(jig, options);
+            ProcessJigPrompt(jig, options);
             m_dragStatus = Module1.acedJigAcquireString(jig, out string text);
             PromptResult result = new PromptResult();
             // The base result takes no value, so an accepted empty reply gets the default here.
@@ -147,7 +147,7 @@ namespace Autodesk.AutoCAD.EditorInput
         private unsafe PromptDoubleResult AcquireNumber(JigPromptGeometryOptions options, delegate*<AcEdJig*, AcGePoint3d*, double*, AcEdJig.DragStatus> acquire)
         {
             AcEdJig* jig = m_jig.GetImpObj();
-            Module1.ProcessJigPrompt(jig, options);
+            ProcessJigPrompt(jig, options);
             AcGePoint3d basePoint = ToNative(options.BasePoint);
             double value;
             m_dragStatus = acquire(jig, options.UseBasePoint ? &basePoint : null, &value);
@@ -157,11 +157,31 @@ namespace Autodesk.AutoCAD.EditorInput
         public unsafe PromptPointResult AcquirePoint(JigPromptPointOptions options)
         {
             AcEdJig* jig = m_jig.GetImpObj();
-            Module1.ProcessJigPrompt(jig, options);
+            ProcessJigPrompt(jig, options);
             AcGePoint3d basePoint = ToNative(options.BasePoint);
             AcGePoint3d point;
             m_dragStatus = Module1.acedJigAcquirePoint(jig, options.UseBasePoint ? &basePoint : null, &point);
             return Acquired(options, new PromptPointResult(), new Point3d(point.x, point.y, point.z));
+        }
+
+        /// <summary>
+        /// The options travel to the host's jig through a wrapper holding a handle to them for the
+        /// length of the call.
+        /// </summary>
+        private static unsafe void ProcessJigPrompt(AcEdJig* jig, JigPromptOptions options)
+        {
+            System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.Alloc(options);
+            try
+            {
+                JigPromptWrapper wrapper;
+                wrapper.m_jig = jig;
+                wrapper.m_options = (long)System.Runtime.InteropServices.GCHandle.ToIntPtr(handle);
+                Module1.ProcessJigPrompt(&wrapper);
+            }
+            finally
+            {
+                handle.Free();
+            }
         }
 
         private static AcGePoint3d ToNative(Point3d point)
