@@ -382,6 +382,8 @@ internal partial class Module1
 					editor.FirePromptedForDouble(new Autodesk.AutoCAD.EditorInput.PromptDoubleResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptDoubleResult(status, number, input)));
 				break;
 			case AcEdPromptKind.kEntity:
+				if (ReactorWants(reactor, 137438953472L))
+					editor.FirePromptForEntityEnding(new Autodesk.AutoCAD.EditorInput.PromptForEntityEndingEventArgs(new Autodesk.AutoCAD.EditorInput.PromptEntityResult(status, id, picked, input)));
 				if (ReactorWants(reactor, 8388608L))
 					editor.FirePromptedForEntity(new Autodesk.AutoCAD.EditorInput.PromptEntityResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptEntityResult(status, id, picked, input)));
 				break;
@@ -408,6 +410,53 @@ internal partial class Module1
 		{
 			editor.FireLeavingQuiescentState(EventArgs.Empty);
 		}
+	}
+
+	/// <summary>
+	/// Selection prompts. Before one the host passes its message, keywords and control codes,
+	/// from which the options of PromptingForSelection are rebuilt (the options' internal
+	/// constructor); while it runs, the whole selection and the part each step added or removed;
+	/// at its end the selection about to be returned, then the status and the selection. The
+	/// host's lists last only for the call, so the sets read them at once.
+	/// </summary>
+	internal static unsafe void OnInputContextSelectionPrompt(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, char* message, char* keywords, char* controls)
+	{
+		if (ReactorWants(reactor, 67108864L))
+			GetEditor((EditorHandle*)reactor).FirePromptingForSelection(new Autodesk.AutoCAD.EditorInput.PromptSelectionOptionsEventArgs(new Autodesk.AutoCAD.EditorInput.PromptSelectionOptions(message, 0, keywords, controls)));
+	}
+
+	internal static unsafe void OnInputContextSelectionChanged(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, AcEdSelectionSetService* service, AdsNameList* selection, AdsNameList* changed, [MarshalAs(UnmanagedType.U1)] bool removed)
+	{
+		if (!ReactorWants(reactor, removed ? 8589934592L : 4294967296L))
+			return;
+		Autodesk.AutoCAD.EditorInput.Editor editor = GetEditor((EditorHandle*)reactor);
+		var all = new Autodesk.AutoCAD.EditorInput.SelectionSetEventContextMarshalled(service, selection, false);
+		var part = new Autodesk.AutoCAD.EditorInput.SelectionSetEventContextMarshalled(service, changed, true);
+		if (removed)
+			editor.FireSelectionRemoved(new Autodesk.AutoCAD.EditorInput.SelectionRemovedEventArgs(all, part));
+		else
+			editor.FireSelectionAdded(new Autodesk.AutoCAD.EditorInput.SelectionAddedEventArgs(all, part));
+	}
+
+	internal static unsafe void OnInputContextSelectionEnding(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, AcEdSelectionSetService* service, AdsNameList* selection)
+	{
+		if (ReactorWants(reactor, 68719476736L))
+			GetEditor((EditorHandle*)reactor).FirePromptForSelectionEnding(new Autodesk.AutoCAD.EditorInput.PromptForSelectionEndingEventArgs(new Autodesk.AutoCAD.EditorInput.SelectionSetEventContextMarshalled(service, selection, false)));
+	}
+
+	internal static unsafe void OnInputContextSelectionResult(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, int status, AdsNameList* selection)
+	{
+		if (ReactorWants(reactor, 134217728L))
+			GetEditor((EditorHandle*)reactor).FirePromptedForSelection(new Autodesk.AutoCAD.EditorInput.PromptSelectionResultEventArgs(new Autodesk.AutoCAD.EditorInput.PromptSelectionResult(status, selection)));
+	}
+
+	/// <summary>
+	/// The entity under the cursor while a selection prompt runs.
+	/// </summary>
+	internal static unsafe void OnInputContextRollover(Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor* reactor, AdsName* entity)
+	{
+		if (ReactorWants(reactor, 274877906944L))
+			GetEditor((EditorHandle*)reactor).FireRollover(new Autodesk.AutoCAD.EditorInput.RolloverEventArgs(new Autodesk.AutoCAD.DatabaseServices.ObjectId(new IntPtr(entity->name1))));
 	}
 
 	/// <summary>

@@ -1,6 +1,7 @@
 // Stand-in host: documents and their small drawing databases, read from a plain text drawing
 // file with one entity a line: "KIND LAYER x,y[,z] [x,y[,z]] LAYOUT" (POINT takes one point,
-// LINE two). Blank lines and lines starting with '#' are skipped.
+// LINE two), or "LAYER name LOCKED" for a locked layer. Blank lines and lines starting with '#'
+// are skipped.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,6 +38,8 @@ namespace HostStandIn
 
         /// <summary>The layouts in drawing order; Model is always first.</summary>
         public List<string> Layouts { get; } = new List<string> { "Model" };
+
+        public HashSet<string> LockedLayers { get; } = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         public HostEntity Add(string kind, string layer, Point3d[] points, string layout)
         {
@@ -110,6 +113,11 @@ namespace HostStandIn
                 }
                 string[] parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
                 string kind = parts[0].ToUpperInvariant();
+                if (kind == "LAYER" && parts.Length == 3 && parts[2].ToUpperInvariant() == "LOCKED")
+                {
+                    document.Database.LockedLayers.Add(parts[1]);
+                    continue;
+                }
                 int count = kind == "POINT" ? 1 : kind == "LINE" ? 2 : -1;
                 if (count < 0 || parts.Length != count + 3)
                 {

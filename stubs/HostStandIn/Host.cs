@@ -71,6 +71,7 @@ namespace HostStandIn
             s_applicationContextCalls.Clear();
             s_deferredCommands.Clear();
             s_pendingAnswers.Clear();
+            s_selectionSets.Clear();
             s_keywords = null;
             s_nextCommandVersion = 1;
             s_commandVersion = 1;

@@ -126,12 +126,81 @@ namespace Autodesk.AutoCAD.EditorInput {
             return GetSelection(options, null);
         }
 
-        public PromptSelectionResult GetSelection(PromptSelectionOptions options, SelectionFilter filter) {
-            throw new NotImplementedException();
+        /// <summary>
+        /// The options of the selection prompt running now, whose KeywordInput and UnknownInput
+        /// the host's callbacks raise.
+        /// </summary>
+        private static PromptSelectionOptions s_selectionOptions;
+
+        /// <summary>
+        /// Runs the host's interactive selection with the options' messages (":$"), flags,
+        /// keyword edits and keywords. Text the host does not take itself comes back through the
+        /// keyword and other-input callbacks.
+        /// </summary>
+        public unsafe PromptSelectionResult GetSelection(PromptSelectionOptions options, SelectionFilter filter) {
+            PromptSelectionOptions outer = s_selectionOptions;
+            s_selectionOptions = options;
+            try {
+                Module1.acedSSSetKwordCallbackPtr(&OnSelectionKeyword);
+                Module1.acedSSSetOtherCallbackPtr(&OnSelectionUnknownInput);
+                Module1.acedInitGet(0, options.Keywords.GetNativeString());
+                fixed (char* adding = PromptSelectionOptions.NormalizeMessage(options.MessageForAdding), removal = PromptSelectionOptions.NormalizeMessage(options.MessageForRemoval)) {
+                    char** prompts = stackalloc char*[2];
+                    prompts[0] = adding;
+                    prompts[1] = removal;
+                    return Select(":$" + options.GetControls(), prompts, null, filter);
+                }
+            } finally {
+                s_selectionOptions = outer;
+            }
+        }
+
+        private static unsafe resbuf* OnSelectionKeyword(char* input) {
+            return s_selectionOptions.RaiseTextInput(true, input);
+        }
+
+        private static unsafe resbuf* OnSelectionUnknownInput(char* input) {
+            return s_selectionOptions.RaiseTextInput(false, input);
         }
 
         public PromptSelectionResult GetSelection(SelectionFilter filter) {
-            throw new NotImplementedException();
+            return GetSelection(new PromptSelectionOptions(), filter);
+        }
+
+        /// <summary>
+        /// One call of the host's selection: the mode, its points (or prompts) and the filter as
+        /// a result-buffer chain; the host hands back the new set's name in a block on its heap.
+        /// </summary>
+        private unsafe PromptSelectionResult Select(string mode, void* pt1, void* pt2, SelectionFilter filter) {
+            resbuf* chain = filter == null ? null : (resbuf*)Marshaler.TypedValuesToResbuf(filter.GetFilter());
+            try {
+                SSet* ss = null;
+                PromptSelectionResult result = new PromptSelectionResult(Module1.acedSSGet(mode, pt1, pt2, chain, &ss), ss);
+                GC.KeepAlive(this);
+                return result;
+            } finally {
+                if(chain != null)
+                    Module1.acutRelRb(chain);
+            }
+        }
+
+        /// <summary>
+        /// A polygon or fence goes to the host as a chain of its points.
+        /// </summary>
+        private unsafe PromptSelectionResult Select(string mode, Point3dCollection points, SelectionFilter filter) {
+            resbuf* chain = (resbuf*)Marshaler.TypedValuesToResbuf(points.ConvertAll(p => new Autodesk.AutoCAD.DatabaseServices.TypedValue((int)Autodesk.AutoCAD.DatabaseServices.LispDataType.Point3d, p)).ToArray());
+            try {
+                return Select(mode, chain, null, filter);
+            } finally {
+                if(chain != null)
+                    Module1.acutRelRb(chain);
+            }
+        }
+
+        private unsafe PromptSelectionResult Select(string mode, Point3d pt1, Point3d pt2, SelectionFilter filter) {
+            AcGePoint3d first = new AcGePoint3d { x = pt1.X, y = pt1.Y, z = pt1.Z };
+            AcGePoint3d second = new AcGePoint3d { x = pt2.X, y = pt2.Y, z = pt2.Z };
+            return Select(mode, &first, &second, filter);
         }
 
         /// <summary>
@@ -152,28 +221,35 @@ namespace Autodesk.AutoCAD.EditorInput {
             return SelectAll(null);
         }
 
-        public PromptSelectionResult SelectAll(SelectionFilter filter) {
-            throw new NotImplementedException();
+        /// <summary>
+        /// Selects every object of the drawing that passes the filter.
+        /// </summary>
+        public unsafe PromptSelectionResult SelectAll(SelectionFilter filter) {
+            return Select("X", null, null, filter);
         }
 
+        /// <summary>
+        /// Selects the objects inside or crossing the window; forcing sub-entity selection adds
+        /// the ":V" control.
+        /// </summary>
         public PromptSelectionResult SelectCrossingWindow(Point3d pt1, Point3d pt2, SelectionFilter filter, bool forceSubEntitySelection) {
-            throw new NotImplementedException();
+            return Select(forceSubEntitySelection ? "C:V" : "C", pt1, pt2, filter);
         }
 
         public PromptSelectionResult SelectCrossingPolygon(Point3dCollection polygon, SelectionFilter filter) {
-            throw new NotImplementedException();
+            return Select("CP", polygon, filter);
         }
 
         public PromptSelectionResult SelectFence(Point3dCollection fence, SelectionFilter filter) {
-            throw new NotImplementedException();
+            return Select("F", fence, filter);
         }
 
         public PromptSelectionResult SelectWindow(Point3d pt1, Point3d pt2, SelectionFilter filter) {
-            throw new NotImplementedException();
+            return Select("W", pt1, pt2, filter);
         }
 
         public PromptSelectionResult SelectWindowPolygon(Point3dCollection polygon, SelectionFilter filter) {
-            throw new NotImplementedException();
+            return Select("WP", polygon, filter);
         }
 
         /// <summary>

@@ -378,9 +378,50 @@ namespace Autodesk.AutoCAD.EditorInput
             m_callback = callback;
         }
 
-        internal PromptResult DoIt()
+        /// <summary>
+        /// The callback of the drag running now, which the host's sampler calls.
+        /// </summary>
+        private static DragCallback s_callback;
+
+        /// <summary>
+        /// The host drags the set's native set and samples each point the user gives until the
+        /// callback accepts one, which is the result.
+        /// </summary>
+        internal unsafe PromptResult DoIt()
         {
-            throw new NotImplementedException();
+            AdsName ss = m_selection.GetAdsName();
+            DragCallback outer = s_callback;
+            s_callback = m_callback;
+            try
+            {
+                AcGePoint3d point;
+                int status = Module1.acedDragGen(&ss, GetPromptText(), &Sample, &point);
+                return new PromptPointResult(status, new Point3d(point.x, point.y, point.z), null);
+            }
+            finally
+            {
+                s_callback = outer;
+            }
+        }
+
+        /// <summary>
+        /// Hands the point and the transform to the callback and writes back the transform it
+        /// set; answers RTNORM for OK, RTNONE for no change and RTCAN for cancel.
+        /// </summary>
+        private static unsafe int Sample(AcGePoint3d* point, AcGeMatrix3d* transform)
+        {
+            double[] entries = new double[16];
+            for (int i = 0; i < 16; i++)
+            {
+                entries[i] = transform->entry[i];
+            }
+            Matrix3d xform = new Matrix3d(entries);
+            SamplerStatus status = s_callback(new Point3d(point->x, point->y, point->z), ref xform);
+            for (int i = 0; i < 16; i++)
+            {
+                transform->entry[i] = xform[i / 4, i % 4];
+            }
+            return status == SamplerStatus.OK ? Autodesk.AutoCAD.Runtime.Interop.RTNORM : status == SamplerStatus.NoChange ? Autodesk.AutoCAD.Runtime.Interop.RTNONE : Autodesk.AutoCAD.Runtime.Interop.RTCAN;
         }
     }
 }

@@ -69,6 +69,39 @@ namespace Autodesk.AutoCAD.EditorInput
     }
 
     /// <summary>
+    /// The control string the host's selection reads, the inverse of the internal constructor:
+    /// the codes of the flags that are set, then the keyword edits ("+A+F" or "-L-D").
+    /// </summary>
+    internal string GetControls()
+    {
+      bool[] flags = { m_allowDuplicates, m_singlePickInSpace, m_everythingInAperture,
+        m_prepareOptionalDetails, m_singleOnly, m_allowSubSelections, m_forceSubSelections,
+        m_rejectObjectsOnLockedLayers, m_rejectObjectInNonCurrentSpace, m_rejectPaperspaceViewport };
+      var sb = new StringBuilder();
+      for (int i = 0; i < flags.Length; i++)
+      {
+        if (flags[i])
+          sb.Append(':').Append("DAENSUVLCP"[i]);
+      }
+      return sb.Append(m_keywordsToAdd).Append(m_keywordsToRemove).ToString();
+    }
+
+    /// <summary>
+    /// Raises KeywordInput (for a keyword) or UnknownInput with the typed text and returns what
+    /// the handler set for the host: the objects to add or the error message. Null when no
+    /// handler is attached or it set neither.
+    /// </summary>
+    internal unsafe resbuf* RaiseTextInput(bool keyword, char* input)
+    {
+      SelectionTextInputEventHandler handler = keyword ? m_keywordInputEvent : m_unknownInputEvent;
+      if (handler == null)
+        return null;
+      var e = new SelectionTextInputEventArgs(input);
+      handler(this, e);
+      return e.GetResbuf();
+    }
+
+    /// <summary>
     /// A null message stays null. Otherwise the result always ends in ": " after the trailing
     /// characters are trimmed.
     /// </summary>

@@ -134,9 +134,9 @@ namespace Autodesk.AutoCAD.EditorInput
       tv3 = new TypedValue((int)LispDataType.ObjectId, m_id);
       list.Add(tv3);
       long value = (long)m_gsMarker.ToPointer();
-      // The comparison is strict, so markers up to 32766 become Int16. For example, 100 stays
-      // Int16, while 32767 or 40000 becomes Int32.
-      if (value < short.MaxValue)
+      // The upper comparison is strict, so markers from -32768 up to 32766 become Int16. For
+      // example, 100 stays Int16, while 32767, 40000 or -40000 becomes Int32.
+      if (value >= short.MinValue && value < short.MaxValue)
       {
         tv4 = new TypedValue((int)LispDataType.Int16, (short)value);
         list.Add(tv4);

@@ -1,10 +1,12 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Text;
 
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.ApplicationServices.Core;
+using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.EditorInput
 {
@@ -88,12 +90,65 @@ namespace Autodesk.AutoCAD.EditorInput
         }
 
         /// <summary>
-        /// Returns whether our AdsName is empty
+        /// Asks the host for a new native set holding this set's objects and returns its name;
+        /// the caller owns the name.
         /// </summary>
 
-        internal virtual AdsName GetAdsNameCopy()
+        unsafe internal virtual AdsName GetAdsNameCopy()
         {
-            throw new NotImplementedException();
+            AdsName ss;
+            Interop.CheckAds(Module1.acedSSAdd(null, null, &ss));
+            foreach (ObjectId id in GetObjectIds())
+            {
+                AdsName entity = new AdsName();
+                entity.name1 = (long)id.OldIdPtr;
+                Interop.CheckAds(Module1.acedSSAdd(&entity, &ss, &ss));
+            }
+            GC.KeepAlive(this);
+            return ss;
+        }
+
+        /// <summary>
+        /// Reads the host's description of a set's members, one list a member: (method id marker
+        /// (kind point direction)...), and frees it. The pick points tell where a pick, window,
+        /// crossing or fence selected the member.
+        /// </summary>
+
+        unsafe internal static SelectedObject[] ReadMembers(resbuf* chain)
+        {
+            TypedValue[] values = Marshaler.ResbufToTypedValues(new IntPtr(chain));
+            Module1.acutRelRb(chain);
+            List<SelectedObject> members = new List<SelectedObject>();
+            for (int i = 0; i < values.Length; i++)
+            {
+                SelectionMethod method = (SelectionMethod)(short)values[i + 1].Value;
+                ObjectId id = (ObjectId)values[i + 2].Value;
+                IntPtr marker = new IntPtr(Convert.ToInt64(values[i + 3].Value));
+                List<PickPointDescriptor> points = new List<PickPointDescriptor>();
+                for (i += 4; values[i].TypeCode == (short)LispDataType.ListBegin; i += 5)
+                {
+                    points.Add(new PickPointDescriptor((PickPointKind)(short)values[i + 1].Value, (Point3d)values[i + 2].Value, (Point3d)values[i + 3].Value - Point3d.Origin));
+                }
+                switch (method)
+                {
+                    case SelectionMethod.PickPoint:
+                        members.Add(new PickPointSelectedObject(id, method, marker, points[0]));
+                        break;
+                    case SelectionMethod.Window:
+                    case SelectionMethod.Crossing:
+                        CrossingOrWindowSelectedObject area = new CrossingOrWindowSelectedObject(id, method, marker);
+                        area.SetPickPoints(points.ToArray());
+                        members.Add(area);
+                        break;
+                    case SelectionMethod.Fence:
+                        members.Add(new FenceSelectedObject(id, method, marker, points.ToArray()));
+                        break;
+                    default:
+                        members.Add(new SelectedObject(id, method, marker));
+                        break;
+                }
+            }
+            return members.ToArray();
         }
 
         internal bool IsAdsNameEmpty()
@@ -188,10 +243,20 @@ namespace Autodesk.AutoCAD.EditorInput
         private ObjectId[] m_ids;
         private bool m_bIsSubSelectionIndex;
 
+        private SelectedObject[] m_objects;
+
+        /// <summary>
+        /// The members are read at once: the host's list lasts only as long as the event.
+        /// </summary>
         unsafe internal SelectionSetEventContextMarshalled(AcEdSelectionSetService* service, AdsNameList* selectionSet, bool isSubSelectionIndex)
             : base(new AdsName())
         {
-            throw new NotImplementedException();
+            m_selSetService = service;
+            m_bIsSubSelectionIndex = isSubSelectionIndex;
+            resbuf* chain;
+            Interop.CheckAds(Module1.acedSSNameX(&chain, selectionSet));
+            m_objects = ReadMembers(chain);
+            m_ids = Array.ConvertAll(m_objects, o => o.ObjectId);
         }
 
         private void doTheRelease()
@@ -225,7 +290,7 @@ namespace Autodesk.AutoCAD.EditorInput
 
         public override SelectedObject this[int index]
         {
-            get { throw new NotImplementedException(); }
+            get { return m_objects[index]; }
         }
 
         #endregion
@@ -332,42 +397,68 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     sealed internal class SelectionSetDelayMarshalled : SelectionSet
     {
+        private SelectedObject[] m_objects;
+
+        /// <summary>
+        /// A set of the given objects, each selected without graphics; the host gets a native
+        /// set for it only if one is asked for (GetAdsName).
+        /// </summary>
         internal SelectionSetDelayMarshalled(ObjectId[] ids)
             : base(new AdsName())
         {
-            throw new NotImplementedException();
+            m_objects = Array.ConvertAll(ids, id => new SelectedObject(id, SelectionMethod.NonGraphical, IntPtr.Zero));
         }
 
+        /// <summary>
+        /// A list the host lends for the length of a call: its members are read at once.
+        /// </summary>
         unsafe internal SelectionSetDelayMarshalled(AdsNameList* ss)
             : base(new AdsName())
         {
-            throw new NotImplementedException();
+            resbuf* chain;
+            Interop.CheckAds(Module1.acedSSNameX(&chain, ss));
+            m_objects = ReadMembers(chain);
         }
 
+        /// <summary>
+        /// A native set by its ads name: this set owns the name, and its members are read from
+        /// the host on first use.
+        /// </summary>
         unsafe internal SelectionSetDelayMarshalled(long* ss)
-            : base(new AdsName())
+            : base(*(AdsName*)ss)
         {
-            throw new NotImplementedException();
+        }
+
+        unsafe private SelectedObject[] Members()
+        {
+            if (m_objects == null)
+            {
+                AdsName ss = GetAdsName();
+                resbuf* chain;
+                Interop.CheckAds(Module1.acedSSNameX(&chain, &ss));
+                m_objects = ReadMembers(chain);
+            }
+            return m_objects;
         }
 
         public override int Count
         {
-            get { throw new NotImplementedException(); }
+            get { return Members().Length; }
         }
 
         public override IEnumerator GetEnumerator()
         {
-            throw new NotImplementedException();
+            return new SelectedObjectEnumerator(this);
         }
 
         public override ObjectId[] GetObjectIds()
         {
-            throw new NotImplementedException();
+            return Array.ConvertAll(Members(), o => o.ObjectId);
         }
 
         public override SelectedObject this[int index]
         {
-            get { throw new NotImplementedException(); }
+            get { return Members()[index]; }
         }
     }
 
@@ -376,14 +467,22 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     internal sealed class DisposableSelectionSet : IDisposable
     {
+        private AdsName m_ss;
+
         internal DisposableSelectionSet(AdsName ss)
         {
-            throw new NotImplementedException();
+            m_ss = ss;
         }
 
-        public void Dispose()
+        /// <summary>
+        /// The name is freed once; later calls do nothing.
+        /// </summary>
+        unsafe public void Dispose()
         {
-            throw new NotImplementedException();
+            AdsName ss = m_ss;
+            m_ss = new AdsName();
+            if (ss.name1 != 0)
+                Module1.acedSSFree(&ss);
         }
     }
 }

@@ -55,9 +55,8 @@ namespace Autodesk.AutoCAD.EditorInput
 
 			str.Append ("(");
 			str.Append (m_mat.ToString (provider));
-			// The containers are appended with no separator, and a null container array throws
-			// here.
-			for (int i = 0; i<m_containers.Length; i++)
+			// The containers are appended with no separator; a null container array adds none.
+			for (int i = 0; m_containers != null && i<m_containers.Length; i++)
 				str.Append (m_containers [i].ToString ());
 			str.Append (")");
 			string retval = str.ToString ();
@@ -185,8 +184,8 @@ namespace Autodesk.AutoCAD.EditorInput
 			str.Append ("(");
 			str.Append (base.ToString (provider));
 			// m_descriptor stays null until SetPickPoints is called, since neither constructor
-			// sets it; formatting before then throws a NullReferenceException.
-			for (int i = 0; i<m_descriptor.Length; i++)
+			// sets it; until then no pick points are appended.
+			for (int i = 0; m_descriptor != null && i<m_descriptor.Length; i++)
 				str.Append (m_descriptor [i].ToString (provider));
 			str.Append (")");
 			string retval = str.ToString ();
@@ -319,8 +318,8 @@ namespace Autodesk.AutoCAD.EditorInput
 			str.Append ("(");
 			str.Append (base.ToString (provider));
 			// m_descriptor stays null until SetPickPoints is called, since neither constructor
-			// sets it; formatting before then throws a NullReferenceException.
-			for (int i = 0; i<m_descriptor.Length; i++)
+			// sets it; until then no pick points are appended.
+			for (int i = 0; m_descriptor != null && i<m_descriptor.Length; i++)
 				str.Append (m_descriptor [i].ToString (provider));
 			str.Append (")");
 			string retval = str.ToString ();
