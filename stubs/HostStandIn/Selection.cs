@@ -239,7 +239,7 @@ namespace HostStandIn
             bool rectangle = mode == "W" || mode == "C";
             List<Point3d> points = new List<Point3d>();
             int status;
-            while ((status = GetPointAnswer(points.Count == 0 ? "First corner: " : rectangle ? "Other corner: " : "Next point: ", out Point3d point)) == Interop.RTNORM)
+            while ((status = GetPointAnswer(points.Count > 0 ? (rectangle ? "Other corner: " : "Next point: ") : rectangle ? "First corner: " : "First point: ", out Point3d point)) == Interop.RTNORM)
             {
                 points.Add(point);
                 if (rectangle && points.Count == 2)
