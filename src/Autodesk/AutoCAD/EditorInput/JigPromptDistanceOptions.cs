@@ -1,4 +1,3 @@
-using System;
 namespace Autodesk.AutoCAD.EditorInput
 {
     /// <summary>

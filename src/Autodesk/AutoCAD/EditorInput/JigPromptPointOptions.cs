@@ -1,4 +1,3 @@
-using System;
 using Autodesk.AutoCAD.Geometry;
 
 namespace Autodesk.AutoCAD.EditorInput
