@@ -94,7 +94,7 @@ namespace Autodesk.AutoCAD.EditorInput
         /// the caller owns the name.
         /// </summary>
 
-        unsafe internal virtual AdsName GetAdsNameCopy()
+        unsafe internal AdsName GetAdsNameCopy()
         {
             AdsName ss;
             Interop.CheckAds(Module1.acedSSAdd(null, null, &ss));
@@ -150,6 +150,10 @@ namespace Autodesk.AutoCAD.EditorInput
             }
             return members.ToArray();
         }
+
+        /// <summary>
+        /// Returns whether our AdsName is empty
+        /// </summary>
 
         internal bool IsAdsNameEmpty()
         {
