@@ -128,10 +128,7 @@ namespace Autodesk.AutoCAD.EditorInput
             AcEdJig* jig = m_jig.GetImpObj();
             ProcessJigPrompt(jig, options);
             m_dragStatus = Module1.acedJigAcquireString(jig, out string text);
-            PromptResult result = new PromptResult();
-            // The base result takes no value, so an accepted empty reply gets the default here.
-            result.SetStringResult(m_dragStatus == AcEdJig.DragStatus.kNull && options.UseDefaultValue ? options.DefaultValue : text);
-            return Acquired(options, result, null);
+            return Acquired(options, new PromptResult(), text);
         }
 
         public unsafe PromptDoubleResult AcquireAngle(JigPromptAngleOptions options)

@@ -61,10 +61,12 @@ namespace Autodesk.AutoCAD.EditorInput
         }
 
         /// <summary>
-        /// Results that carry a value take it from here; the base result has none.
+        /// A string prompt's value is its string result; results that carry another value take it
+        /// here instead.
         /// </summary>
         internal virtual void SetValue(object value)
         {
+            m_stringResult = (string)value;
         }
 
         public override string ToString()
