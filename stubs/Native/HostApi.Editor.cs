@@ -20,6 +20,14 @@ internal static unsafe partial class Module1
         result->z = point.Z;
     }
 
+    private static void SetIdentity(AcGeMatrix3d* matrix)
+    {
+        for (int i = 0; i < 16; i++)
+        {
+            matrix->entry[i] = i % 5 == 0 ? 1.0 : 0.0;
+        }
+    }
+
     /// <summary>Sets the keywords ("local ... _ global ...") the next prompt accepts.</summary>
     internal static int acedInitGet(int flags, string keywords)
     {
@@ -100,10 +108,7 @@ internal static unsafe partial class Module1
         entity->name1 = id;
         entity->name2 = 0;
         ToNative(picked, point);
-        for (int i = 0; i < 16; i++)
-        {
-            transform->entry[i] = i % 5 == 0 ? 1.0 : 0.0;
-        }
+        SetIdentity(transform);
         *containers = null;
         return status;
     }

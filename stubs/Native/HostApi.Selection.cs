@@ -108,10 +108,7 @@ internal static unsafe partial class Module1
             AcGePoint3d native;
             ToNative(point, &native);
             AcGeMatrix3d transform;
-            for (int i = 0; i < 16; i++)
-            {
-                transform.entry[i] = i % 5 == 0 ? 1.0 : 0.0;
-            }
+            SetIdentity(&transform);
             return sample(&native, &transform);
         }, out Point3d dragged);
         ToNative(dragged, result);
