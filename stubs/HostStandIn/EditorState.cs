@@ -25,8 +25,6 @@ namespace HostStandIn
         /// <summary>The ids of the layers the last layer regeneration covered.</summary>
         public static IReadOnlyList<long> RegeneratedLayers { get; private set; } = new long[0];
 
-        public static int LayerTableChangesApplied { get; private set; }
-
         /// <summary>"graphics" or "text": the screen the host shows.</summary>
         public static string Screen { get; private set; } = "graphics";
 
@@ -138,7 +136,6 @@ namespace HostStandIn
         /// <summary>Layer changes take effect; the drawing then needs a regeneration.</summary>
         internal static void ApplyLayerTableChanges()
         {
-            LayerTableChangesApplied++;
             RegenPending = 1;
         }
 
