@@ -107,7 +107,7 @@ namespace HostStandIn
             drag.BasePoint = basePoint;
             if (drag.Samples++ == 0)
             {
-                NotifyDragging(drag);
+                NotifyPrompt(&Module1.OnInputContextDragging, kind, drag.Prompt, drag.Keywords, basePoint);
             }
             while (true)
             {
@@ -119,31 +119,13 @@ namespace HostStandIn
                     case Interop.RTCAN:
                         return AcEdJig.DragStatus.kCancel;
                     case Interop.RTKWORD:
-                        string[] words = drag.Keywords.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                        int split = Array.IndexOf(words, "_");
-                        return (AcEdJig.DragStatus)(Array.IndexOf(words, s_lastInput, split + 1) - split);
+                        return (AcEdJig.DragStatus)(Array.IndexOf(KeywordNames(drag.Keywords).Global, s_lastInput) + 1);
                     default:
                         if ((drag.Controls & NullResponseAccepted) != 0)
                         {
                             return AcEdJig.DragStatus.kNull;
                         }
                         break;
-                }
-            }
-        }
-
-        private static void NotifyDragging(HostDrag drag)
-        {
-            if (s_active == null)
-            {
-                return;
-            }
-            AcGePoint3d native = drag.BasePoint.HasValue ? new AcGePoint3d { x = drag.BasePoint.Value.X, y = drag.BasePoint.Value.Y, z = drag.BasePoint.Value.Z } : default(AcGePoint3d);
-            foreach (IntPtr reactor in Reactors(InputContextReactors(s_active)))
-            {
-                fixed (char* message = drag.Prompt, words = drag.Keywords)
-                {
-                    Module1.OnInputContextDragging((AcMgInputContextReactor*)reactor, drag.Kind, message, words, drag.BasePoint.HasValue ? &native : null);
                 }
             }
         }
@@ -161,7 +143,7 @@ namespace HostStandIn
                 : status > AcEdJig.DragStatus.kNormal ? Interop.RTKWORD : Interop.RTERROR;
             string text = code == Interop.RTKWORD ? s_lastInput : drag.Text;
             AcGePoint3d point = new AcGePoint3d { x = drag.Point.X, y = drag.Point.Y, z = drag.Point.Z };
-            foreach (IntPtr reactor in Reactors(InputContextReactors(s_active)))
+            foreach (IntPtr reactor in Reactors(InputContextReactors(s_active.Pointer)))
             {
                 fixed (char* result = text)
                 {

@@ -6,6 +6,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 
@@ -23,7 +25,7 @@ namespace HostStandIn
         private static string s_keywords;
         private static string s_lastInput;
 
-        private static string InputContextReactors(HostDocument document) => "InputContext/" + (long)document.Pointer;
+        private static string InputContextReactors(IntPtr document) => "InputContext/" + (long)document;
 
         /// <summary>The keywords ("local ... _ global ...") the next prompt accepts.</summary>
         internal static void InitGet(string keywords)
@@ -103,48 +105,41 @@ namespace HostStandIn
         /// </summary>
         private static string MatchKeyword(string keywords, string answer)
         {
-            if (keywords == null)
-            {
-                return null;
-            }
-            string[] words = keywords.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            int split = Array.IndexOf(words, "_");
-            int count = split < 0 ? words.Length : split;
-            string Global(int i) => split >= 0 && split + 1 + i < words.Length ? words[split + 1 + i] : words[i];
+            (string[] local, string[] global) = KeywordNames(keywords);
             string prefixMatch = null;
             int prefixes = 0;
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < local.Length; i++)
             {
-                if (string.Equals(words[i], answer, StringComparison.OrdinalIgnoreCase) || string.Equals(Global(i), answer, StringComparison.OrdinalIgnoreCase))
+                string name = i < global.Length ? global[i] : local[i];
+                if (string.Equals(local[i], answer, StringComparison.OrdinalIgnoreCase) || string.Equals(name, answer, StringComparison.OrdinalIgnoreCase))
                 {
-                    return Global(i);
+                    return name;
                 }
-                if (words[i].StartsWith(answer, StringComparison.OrdinalIgnoreCase))
+                if (local[i].StartsWith(answer, StringComparison.OrdinalIgnoreCase))
                 {
-                    prefixMatch = Global(i);
+                    prefixMatch = name;
                     prefixes++;
                 }
             }
             return prefixes == 1 ? prefixMatch : null;
         }
 
-        internal static bool TryParseNumber(string text, out double value)
+        /// <summary>
+        /// The local and the global names of a keyword list ("local ... _ global ..."); without
+        /// "_" the global names are the local ones.
+        /// </summary>
+        private static (string[] Local, string[] Global) KeywordNames(string keywords)
         {
-            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+            string[] words = (keywords ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            int split = Array.IndexOf(words, "_");
+            return split < 0 ? (words, words) : (words.Take(split).ToArray(), words.Skip(split + 1).ToArray());
         }
 
         /// <summary>Asks for a point; a corner prompt shows the fixed corner it is measured from.</summary>
         internal static int GetPoint(AcEdPromptKind kind, Point3d? basePoint, string prompt, out Point3d point)
         {
             NotifyPromptBegin(kind, prompt, basePoint);
-            Point3d parsed = default(Point3d);
-            int status = Ask(prompt, answer =>
-            {
-                Point3d? p = HostDocument.ParsePoint(answer);
-                parsed = p ?? parsed;
-                return p.HasValue && FilterInputPoint(ref parsed);
-            });
-            point = parsed;
+            int status = GetPointAnswer(prompt, out point, true);
             NotifyPromptEnd(kind, status, point, 0, 0);
             return status;
         }
@@ -172,7 +167,7 @@ namespace HostStandIn
                 value = i;
                 return isInteger;
             }
-            if (TryParseNumber(answer, out double number))
+            if (double.TryParse(answer, NumberStyles.Float, CultureInfo.InvariantCulture, out double number))
             {
                 value = kind == AcEdPromptKind.kAngle ? number * Math.PI / 180.0 : number;
                 return true;
@@ -201,8 +196,8 @@ namespace HostStandIn
         }
 
         /// <summary>
-        /// Asks for a point and finds the drawing's entity nearest to it within the pick
-        /// tolerance; picking empty space reports that no object was found.
+        /// Asks for a point and finds the entity nearest to it within the pick tolerance; picking
+        /// empty space reports that no object was found.
         /// </summary>
         internal static int GetEntity(AcEdPromptKind kind, string prompt, out long entity, out Point3d point)
         {
@@ -226,14 +221,15 @@ namespace HostStandIn
             return status;
         }
 
-        private static int GetPointAnswer(string prompt, out Point3d point)
+        /// <summary>Reads a point; a filtered one goes through the point filters and monitors.</summary>
+        private static int GetPointAnswer(string prompt, out Point3d point, bool filtered = false)
         {
             Point3d parsed = default(Point3d);
             int status = Ask(prompt, answer =>
             {
                 Point3d? p = HostDocument.ParsePoint(answer);
                 parsed = p ?? parsed;
-                return p.HasValue;
+                return p.HasValue && (!filtered || FilterInputPoint(ref parsed));
             });
             point = parsed;
             return status;
@@ -281,22 +277,8 @@ namespace HostStandIn
             return status;
         }
 
-        /// <summary>The active drawing's entity nearest the point, within the pick tolerance.</summary>
-        public static HostEntity FindEntityAt(Point3d point)
-        {
-            HostEntity nearest = null;
-            double best = PickTolerance;
-            foreach (HostEntity entity in s_active.Database.Entities)
-            {
-                double d = entity.Points.Length == 1 ? entity.Points[0].DistanceTo(point) : DistanceToSegment(point, entity.Points[0], entity.Points[1]);
-                if (d <= best)
-                {
-                    best = d;
-                    nearest = entity;
-                }
-            }
-            return nearest;
-        }
+        /// <summary>The current layout's entity nearest the point, within the pick tolerance.</summary>
+        public static HostEntity FindEntityAt(Point3d point) => EntitiesAt(point, new TypedValue[0]).FirstOrDefault();
 
         internal static double DistanceToSegment(Point3d p, Point3d a, Point3d b)
         {
@@ -309,17 +291,25 @@ namespace HostStandIn
 
         private static void NotifyPromptBegin(AcEdPromptKind kind, string prompt, Point3d? basePoint)
         {
+            NotifyPrompt(&Module1.OnInputContextPromptBegin, kind, prompt, s_keywords, basePoint);
+        }
+
+        /// <summary>
+        /// Hands the active document's input context reactors a prompt (or the first prompt of a
+        /// drag) about to take input: its kind, message, keywords and base point.
+        /// </summary>
+        private static void NotifyPrompt(delegate*<Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor*, AcEdPromptKind, char*, char*, AcGePoint3d*, void> notify, AcEdPromptKind kind, string prompt, string keywords, Point3d? basePoint)
+        {
             if (s_active == null)
             {
                 return;
             }
-            string keywords = s_keywords;
             AcGePoint3d native = basePoint.HasValue ? new AcGePoint3d { x = basePoint.Value.X, y = basePoint.Value.Y, z = basePoint.Value.Z } : default(AcGePoint3d);
-            foreach (IntPtr reactor in Reactors(InputContextReactors(s_active)))
+            foreach (IntPtr reactor in Reactors(InputContextReactors(s_active.Pointer)))
             {
                 fixed (char* message = prompt, words = keywords)
                 {
-                    Module1.OnInputContextPromptBegin((Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor*)reactor, kind, message, words, basePoint.HasValue ? &native : null);
+                    notify((Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor*)reactor, kind, message, words, basePoint.HasValue ? &native : null);
                 }
             }
         }
@@ -333,7 +323,7 @@ namespace HostStandIn
             string keyword = status == Interop.RTKWORD ? s_lastInput : text;
             AcGePoint3d native = new AcGePoint3d { x = point.X, y = point.Y, z = point.Z };
             AdsName name = new AdsName { name1 = entity };
-            foreach (IntPtr reactor in Reactors(InputContextReactors(s_active)))
+            foreach (IntPtr reactor in Reactors(InputContextReactors(s_active.Pointer)))
             {
                 fixed (char* result = keyword)
                 {
@@ -349,7 +339,7 @@ namespace HostStandIn
             {
                 return;
             }
-            foreach (IntPtr reactor in Reactors(InputContextReactors(s_active)))
+            foreach (IntPtr reactor in Reactors(InputContextReactors(s_active.Pointer)))
             {
                 Module1.OnInputContextQuiescentState((Autodesk.AutoCAD.EditorInput.AcMgInputContextReactor*)reactor, entering);
             }
@@ -357,12 +347,12 @@ namespace HostStandIn
 
         internal static void AddInputContextReactor(IntPtr document, IntPtr reactor)
         {
-            AddReactor("InputContext/" + (long)document, reactor);
+            AddReactor(InputContextReactors(document), reactor);
         }
 
         internal static void RemoveInputContextReactor(IntPtr document, IntPtr reactor)
         {
-            RemoveReactor("InputContext/" + (long)document, reactor);
+            RemoveReactor(InputContextReactors(document), reactor);
         }
     }
 }

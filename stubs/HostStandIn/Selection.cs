@@ -120,7 +120,7 @@ namespace HostStandIn
             }
             else
             {
-                set.Members.AddRange(kind == "X" ? All(filter, false) : ByShape(kind, Shape(kind, points), filter));
+                set.Members.AddRange(kind == "X" ? All(filter) : ByShape(kind, Shape(kind, points), filter));
             }
             if (status == Interop.RTNORM && set.Members.Count == 0)
             {
@@ -144,15 +144,14 @@ namespace HostStandIn
             s_keywords = null;
             fixed (char* message = adding, words = keywords, codes = controls)
             {
-                foreach (IntPtr reactor in Reactors(InputContextReactors(s_active)))
+                foreach (IntPtr reactor in Reactors(InputContextReactors(s_active.Pointer)))
                 {
                     Module1.OnInputContextSelectionPrompt((Reactor*)reactor, message, words, codes);
                 }
             }
             List<string> modes = SelectionModes(controls);
-            string[] optionWords = (keywords ?? "").Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            int split = Array.IndexOf(optionWords, "_");
-            string offered = string.Join(" ", modes.Concat(optionWords.Take(split < 0 ? optionWords.Length : split)).Concat(new[] { "_" }).Concat(modes).Concat(optionWords.Skip(split + 1)));
+            (string[] local, string[] global) = KeywordNames(keywords);
+            string offered = string.Join(" ", modes.Concat(local).Concat(new[] { "_" }).Concat(modes).Concat(global));
             bool removingMode = false;
             while (true)
             {
@@ -177,7 +176,7 @@ namespace HostStandIn
                     {
                         return status;
                     }
-                    found = mode == "ALL" ? All(filter, false) : ByShape(mode, shape, filter);
+                    found = mode == "ALL" ? All(filter) : ByShape(mode, shape, filter);
                 }
                 else if (status == Interop.RTKWORD)
                 {
@@ -270,9 +269,9 @@ namespace HostStandIn
                 && filter.All(v => v.TypeCode == 0 ? Named(e.Kind, v) : v.TypeCode == 8 && Named(e.Layer, v)));
         }
 
-        private static List<HostSelected> All(TypedValue[] filter, bool currentLayout)
+        private static List<HostSelected> All(TypedValue[] filter)
         {
-            return Candidates(filter, currentLayout).Select(e => new HostSelected { Entity = e, Method = 0, Points = new Point3d[0] }).ToList();
+            return Candidates(filter, false).Select(e => new HostSelected { Entity = e, Method = 0, Points = new Point3d[0] }).ToList();
         }
 
         /// <summary>
@@ -337,15 +336,21 @@ namespace HostStandIn
             return found;
         }
 
+        /// <summary>The current layout's entities that pass the filter within the pick tolerance of the point, nearest first.</summary>
+        private static List<HostEntity> EntitiesAt(Point3d point, TypedValue[] filter)
+        {
+            double Distance(HostEntity e) => DistanceToSegment(point, e.Points[0], e.Points[e.Points.Length - 1]);
+            return Candidates(filter, true).Where(e => Distance(e) <= PickTolerance).OrderBy(Distance).ToList();
+        }
+
         /// <summary>The nearest entity within the pick tolerance, or every one with "everything"; the nearest is rolled over first.</summary>
         private static List<HostSelected> Pick(Point3d point, TypedValue[] filter, bool everything)
         {
-            double Distance(HostEntity e) => DistanceToSegment(point, e.Points[0], e.Points[e.Points.Length - 1]);
-            List<HostEntity> near = Candidates(filter, true).Where(e => Distance(e) <= PickTolerance).OrderBy(Distance).ToList();
+            List<HostEntity> near = EntitiesAt(point, filter);
             if (near.Count > 0)
             {
                 AdsName name = new AdsName { name1 = near[0].Id };
-                foreach (IntPtr reactor in Reactors(InputContextReactors(s_active)))
+                foreach (IntPtr reactor in Reactors(InputContextReactors(s_active.Pointer)))
                 {
                     Module1.OnInputContextRollover((Reactor*)reactor, &name);
                 }
@@ -423,7 +428,7 @@ namespace HostStandIn
             IntPtr all = Native.Alloc(set), changed = part == null ? IntPtr.Zero : Native.Alloc(part);
             try
             {
-                foreach (IntPtr reactor in Reactors(InputContextReactors(s_active)))
+                foreach (IntPtr reactor in Reactors(InputContextReactors(s_active.Pointer)))
                 {
                     notify(reactor, all, changed);
                 }
