@@ -108,8 +108,7 @@ namespace Autodesk.AutoCAD.EditorInput
     /// </summary>
     private protected PromptFileNameResult GetFileName(bool forSave)
     {
-      string extensions = this.GetExtensions();
-      int status = Module1.acedGetFileNavDialog(this.GetCommandLinePrompt(), this.GetDialogCaption(), this.GetDialogName(), this.m_initialFileName, this.m_initialDirectory, this.GetDescriptions(), extensions, this.m_flags, forSave, out string fileName);
+      int status = Module1.acedGetFileNavDialog(this.GetCommandLinePrompt(), this.GetDialogCaption(), this.GetDialogName(), this.m_initialFileName, this.m_initialDirectory, this.GetDescriptions(), this.GetExtensions(), this.m_flags, forSave, out string fileName);
       return new PromptFileNameResult(status, fileName);
     }
 

@@ -209,7 +209,6 @@ namespace Autodesk.AutoCAD.EditorInput
         public string Message
         {
             get { return m_message; }
-            set { m_message = value; }
         }
 
         public KeywordCollection Keywords
