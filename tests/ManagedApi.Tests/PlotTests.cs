@@ -34,17 +34,26 @@ namespace ManagedApi.Tests
             s_manager.BeginPage -= OnBeginPage;
         }
 
-        [CommandMethod("TESTPLOTUNWATCH")]
-        public static void Unwatch()
+        /// <summary>
+        /// The handlers but BeginPage's: each remove counts, even of a handler not added, so
+        /// BeginPage's is removed once, by DropPage.
+        /// </summary>
+        [CommandMethod("TESTPLOTDROPREST")]
+        public static void DropRest()
         {
             s_manager.BeginPlot -= OnBeginPlot;
             s_manager.BeginDocument -= OnBeginDocument;
-            DropPage();
             s_manager.EndPage -= OnEndPage;
             s_manager.EndDocument -= OnEndDocument;
             s_manager.EndPlot -= OnEndPlot;
             s_manager.PlotCancelled -= OnPlotCancelled;
             s_manager.PageCancelled -= OnPageCancelled;
+        }
+
+        public static void Unwatch()
+        {
+            DropPage();
+            DropRest();
         }
 
         [CommandMethod("TESTPLOTSTATE")]
@@ -126,24 +135,17 @@ namespace ManagedApi.Tests
         public void RemovedHandlerStopsAndTheLastRemoveUnregistersTheReactor()
         {
             PlotCommands.Log.Clear();
-            try
+            using (var session = new HostSession("TESTPLOTWATCH\nTESTPLOTDROPPAGE\nPLOT\n\n\n", Drawing))
             {
-                using (var session = new HostSession("TESTPLOTWATCH\nTESTPLOTDROPPAGE\nPLOT\n\n\n", Drawing))
-                {
-                    session.Run();
-                    Assert.DoesNotContain(PlotCommands.Log, entry => entry.StartsWith("BeginPage"));
-                    Assert.Contains("EndPlot Continue", PlotCommands.Log);
-                    Assert.Single(Host.Reactors("Plot"));
-                    Host.Execute("TESTPLOTUNWATCH");
-                    Assert.Empty(Host.Reactors("Plot"));
-                    int seen = PlotCommands.Log.Count;
-                    Host.Execute("PLOT");
-                    Assert.Equal(seen, PlotCommands.Log.Count);
-                }
-            }
-            finally
-            {
-                PlotCommands.Unwatch();
+                session.Run();
+                Assert.DoesNotContain(PlotCommands.Log, entry => entry.StartsWith("BeginPage"));
+                Assert.Contains("EndPlot Continue", PlotCommands.Log);
+                Assert.Single(Host.Reactors("Plot"));
+                Host.Execute("TESTPLOTDROPREST");
+                Assert.Empty(Host.Reactors("Plot"));
+                int seen = PlotCommands.Log.Count;
+                Host.Execute("PLOT");
+                Assert.Equal(seen, PlotCommands.Log.Count);
             }
         }
 
