@@ -41,18 +41,15 @@ namespace HostStandIn
         public int ShadedViewportType => 0;
     }
 
-    /// <summary>A host object the layer only hands on (plot info, progress, logger), and what it is about.</summary>
+    /// <summary>A host object the layer only hands on (plot info, progress, logger).</summary>
     public sealed class HostPlotRecord : INativeObject
     {
-        public HostPlotRecord(string className, string subject)
+        public HostPlotRecord(string className)
         {
             ClassName = className;
-            Subject = subject;
         }
 
         public string ClassName { get; }
-
-        public string Subject { get; }
     }
 
     /// <summary>A device configuration: the device's name, its configuration file and its kind.</summary>
@@ -87,8 +84,8 @@ namespace HostStandIn
                 return false;
             }
             HostDatabase database = s_active.Database;
-            IntPtr progress = Native.Alloc(new HostPlotRecord("AcPlPlotProgress", s_active.FileName));
-            IntPtr plotInfo = Native.Alloc(new HostPlotRecord("AcPlPlotInfo", s_active.FileName));
+            IntPtr progress = Native.Alloc(new HostPlotRecord("AcPlPlotProgress"));
+            IntPtr plotInfo = Native.Alloc(new HostPlotRecord("AcPlPlotInfo"));
             AcPlPlotProgress.PlotCancelStatus status = AcPlPlotProgress.PlotCancelStatus.kPlotContinue;
             PlotState = (int)ProcessPlotState.ForegroundPlotting;
             try

@@ -93,7 +93,7 @@ namespace HostStandIn
             HostPublishInfo job = new HostPublishInfo
             {
                 Data = Native.Alloc(data),
-                Logger = Native.Alloc(new HostPlotRecord("AcPlPlotLogger", data.DestinationName)),
+                Logger = Native.Alloc(new HostPlotRecord("AcPlPlotLogger")),
                 Database = s_active.Database.Pointer,
                 DwfFileName = data.DestinationName,
                 DwfPassword = data.Password,
