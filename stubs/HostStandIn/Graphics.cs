@@ -72,7 +72,7 @@ namespace HostStandIn
         public int References { get; internal set; }
     }
 
-    /// <summary>A drawing's graphics manager: its viewports, their views, its models and reactors.</summary>
+    /// <summary>A drawing's graphics manager: its viewports, their views and its models.</summary>
     public sealed class HostGraphics : INativeObject
     {
         internal HostGraphics()
@@ -94,8 +94,6 @@ namespace HostStandIn
         public Dictionary<int, HostView> Views { get; } = new Dictionary<int, HostView>();
 
         internal List<HostModel> Models { get; } = new List<HostModel>();
-
-        internal List<IntPtr> Reactors { get; } = new List<IntPtr>();
     }
 
     public static unsafe partial class Host
@@ -114,6 +112,9 @@ namespace HostStandIn
         {
             return s_graphics.GetValue(document, d => new HostGraphics());
         }
+
+        /// <summary>The reactor list of a graphics manager.</summary>
+        internal static string GsReactors(IntPtr manager) => "Gs/" + (long)manager;
 
         /// <summary>The active drawing's graphics when it has the viewport; null otherwise.</summary>
         internal static HostGraphics GraphicsWithViewport(int viewportNumber)
@@ -147,25 +148,16 @@ namespace HostStandIn
         {
             HostView view = new HostView(is3d, graphics.Viewports[viewportNumber]);
             graphics.Views[viewportNumber] = view;
-            foreach (IntPtr reactor in graphics.Reactors.ToArray())
-            {
-                Module1.OnGsViewWasCreated((CGsReactorImpl*)reactor, (AcGsView*)view.Pointer);
-            }
+            Notify(GsReactors(graphics.Pointer), r => Module1.OnGsViewWasCreated((CGsReactorImpl*)r, (AcGsView*)view.Pointer));
             return view;
         }
 
         /// <summary>The view takes the parameters between the to-be-updated and was-updated notifications.</summary>
         internal static void UpdateView(HostGraphics graphics, HostView view, HostViewParameters parameters, int flags)
         {
-            foreach (IntPtr reactor in graphics.Reactors.ToArray())
-            {
-                Module1.OnGsViewToBeUpdated((CGsReactorImpl*)reactor, (AcGsView*)view.Pointer, flags);
-            }
+            Notify(GsReactors(graphics.Pointer), r => Module1.OnGsViewToBeUpdated((CGsReactorImpl*)r, (AcGsView*)view.Pointer, flags));
             view.Parameters = parameters;
-            foreach (IntPtr reactor in graphics.Reactors.ToArray())
-            {
-                Module1.OnGsViewWasUpdated((CGsReactorImpl*)reactor, (AcGsView*)view.Pointer, flags);
-            }
+            Notify(GsReactors(graphics.Pointer), r => Module1.OnGsViewWasUpdated((CGsReactorImpl*)r, (AcGsView*)view.Pointer, flags));
         }
 
         /// <summary>
@@ -179,25 +171,17 @@ namespace HostStandIn
                 return;
             }
             HostGraphics graphics = Graphics(s_active);
+            string reactors = GsReactors(graphics.Pointer);
             foreach (HostView view in graphics.Views.Values.ToList())
             {
-                foreach (IntPtr reactor in graphics.Reactors.ToArray())
-                {
-                    Module1.OnGsViewToBeDestroyed((CGsReactorImpl*)reactor, (AcGsView*)view.Pointer);
-                }
+                Notify(reactors, r => Module1.OnGsViewToBeDestroyed((CGsReactorImpl*)r, (AcGsView*)view.Pointer));
                 Native.Delete(view.Pointer);
             }
             graphics.Views.Clear();
-            foreach (IntPtr reactor in graphics.Reactors.ToArray())
-            {
-                Module1.OnGsToBeUnloaded((CGsReactorImpl*)reactor);
-            }
+            Notify(reactors, r => Module1.OnGsToBeUnloaded((CGsReactorImpl*)r));
             graphics.Models.ForEach(model => Native.Delete(model.Pointer));
             graphics.Models.Clear();
-            foreach (IntPtr reactor in graphics.Reactors.ToArray())
-            {
-                Module1.OnGsConfigWasModified((CGsReactorImpl*)reactor);
-            }
+            Notify(reactors, r => Module1.OnGsConfigWasModified((CGsReactorImpl*)r));
         }
     }
 }

@@ -93,11 +93,11 @@ internal static unsafe partial class Module1
     }
     internal static void acgsAddGsReactor(AcGsManager* manager, Autodesk.AutoCAD.GraphicsSystem.CGsReactorImpl* reactor)
     {
-        Native.Target<HostGraphics>(manager).Reactors.Add((IntPtr)reactor);
+        Host.AddReactor(Host.GsReactors((IntPtr)manager), (IntPtr)reactor);
     }
     internal static void acgsRemoveGsReactor(AcGsManager* manager, Autodesk.AutoCAD.GraphicsSystem.CGsReactorImpl* reactor)
     {
-        Native.Target<HostGraphics>(manager).Reactors.Remove((IntPtr)reactor);
+        Host.RemoveReactor(Host.GsReactors((IntPtr)manager), (IntPtr)reactor);
     }
     internal static void EnableFloatingWindowsHook(int enable)
     {
