@@ -117,10 +117,7 @@ namespace HostStandIn
 
         private static void NotifyLongTransaction(HostLongTransaction transaction, LongTransactionNotification notification)
         {
-            foreach (IntPtr reactor in Reactors(LongTransactionReactors))
-            {
-                notification((CLongTransactionReactorImpl*)reactor, (AcDbLongTransaction*)transaction.Pointer);
-            }
+            Notify(LongTransactionReactors, r => notification((CLongTransactionReactorImpl*)r, (AcDbLongTransaction*)transaction.Pointer));
         }
     }
 }
