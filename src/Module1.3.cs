@@ -1136,50 +1136,40 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void OnGsViewWasCreated(CGsReactorImpl* reactor, AcGsView* view)
 	{
-		if (ReactorWants(reactor, 1))
-		{
-			((Manager)ReactorTarget(reactor)).FireViewWasCreated(new ViewEventArgs(View.Create(new IntPtr(view), false, true)));
-		}
+		GsManagerFor(reactor, 1)?.FireViewWasCreated(new ViewEventArgs(View.Create(new IntPtr(view), false, true)));
 	}
 
 	internal static unsafe void OnGsViewToBeDestroyed(CGsReactorImpl* reactor, AcGsView* view)
 	{
-		if (ReactorWants(reactor, 2))
-		{
-			((Manager)ReactorTarget(reactor)).FireViewToBeDestroyed(new ViewEventArgs(View.Create(new IntPtr(view), false, true)));
-		}
+		GsManagerFor(reactor, 2)?.FireViewToBeDestroyed(new ViewEventArgs(View.Create(new IntPtr(view), false, true)));
 	}
 
 	internal static unsafe void OnGsToBeUnloaded(CGsReactorImpl* reactor)
 	{
-		if (ReactorWants(reactor, 4))
-		{
-			((Manager)ReactorTarget(reactor)).FireGsToBeUnloaded(EventArgs.Empty);
-		}
+		GsManagerFor(reactor, 4)?.FireGsToBeUnloaded(EventArgs.Empty);
 	}
 
 	internal static unsafe void OnGsConfigWasModified(CGsReactorImpl* reactor)
 	{
-		if (ReactorWants(reactor, 8))
-		{
-			((Manager)ReactorTarget(reactor)).FireConfigWasModified(EventArgs.Empty);
-		}
+		GsManagerFor(reactor, 8)?.FireConfigWasModified(EventArgs.Empty);
 	}
 
 	internal static unsafe void OnGsViewToBeUpdated(CGsReactorImpl* reactor, AcGsView* view, int flags)
 	{
-		if (ReactorWants(reactor, 16))
-		{
-			((Manager)ReactorTarget(reactor)).FireViewToBeUpdated(new ViewUpdateEventArgs(View.Create(new IntPtr(view), false, true), (ViewUpdateFlags)flags));
-		}
+		GsManagerFor(reactor, 16)?.FireViewToBeUpdated(new ViewUpdateEventArgs(View.Create(new IntPtr(view), false, true), (ViewUpdateFlags)flags));
 	}
 
 	internal static unsafe void OnGsViewWasUpdated(CGsReactorImpl* reactor, AcGsView* view, int flags)
 	{
-		if (ReactorWants(reactor, 32))
-		{
-			((Manager)ReactorTarget(reactor)).FireViewWasUpdated(new ViewUpdateEventArgs(View.Create(new IntPtr(view), false, true), (ViewUpdateFlags)flags));
-		}
+		GsManagerFor(reactor, 32)?.FireViewWasUpdated(new ViewUpdateEventArgs(View.Create(new IntPtr(view), false, true), (ViewUpdateFlags)flags));
+	}
+
+	/// <summary>
+	/// The manager a graphics reactor serves, while it forwards the bit; null otherwise.
+	/// </summary>
+	private static unsafe Manager GsManagerFor(CGsReactorImpl* reactor, long bit)
+	{
+		return ReactorWants(reactor, bit) ? (Manager)ReactorTarget(reactor) : null;
 	}
 
 	internal static unsafe int CheckedMemoryCopyBytes(void* destination, ulong destinationSize, void* source, ulong sourceSize)
