@@ -2,7 +2,7 @@
 // multi-sheet DWF file: it builds the sheet-set (DSD) data, opens the publish options dialog (the
 // publish UI reactors hear of it), then tells the publish and metadata reactors the notifications
 // of a publish job around the plot of each sheet, and ends the job as completed or, when the input
-// cancels the plot, as cancelled. Nothing is written. The sheet-set data, its entries and the
+// cancels the plot, as aborted. Nothing is written. The sheet-set data, its entries and the
 // job's record are plain records.
 using System;
 using System.Collections.Generic;
