@@ -2,8 +2,6 @@
 // buffers and alerts, as the functions the layer calls through Module1. Each does its work on the
 // stand-in host (HostStandIn.Host).
 using System;
-using Autodesk.AutoCAD.DatabaseServices;
-using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
 using HostStandIn;
 
@@ -77,17 +75,7 @@ internal static unsafe partial class Module1
             *result = null;
             return Interop.RTERROR;
         }
-        TypedValue typed;
-        switch (value)
-        {
-            case string s: typed = new TypedValue((int)LispDataType.Text, s); break;
-            case short i: typed = new TypedValue((int)LispDataType.Int16, i); break;
-            case int i: typed = new TypedValue((int)LispDataType.Int32, i); break;
-            case double d: typed = new TypedValue((int)LispDataType.Double, d); break;
-            case Point3d p: typed = new TypedValue((int)LispDataType.Point3d, p); break;
-            default: throw new ArgumentException("Unsupported system variable type " + value.GetType());
-        }
-        *result = (resbuf*)Marshaler.TypedValuesToResbuf(new[] { typed });
+        *result = (resbuf*)Marshaler.ObjectsToResbuf(new[] { value });
         return Interop.RTNORM;
     }
 
@@ -168,27 +156,17 @@ internal static unsafe partial class Module1
     }
 
     /// <summary>Destructors of host objects the caller frees: the slot is released, the block kept.</summary>
-    private static void Destruct(void* block)
-    {
-        long slot = *(long*)block;
-        if (slot != 0)
-        {
-            System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(slot)).Free();
-            *(long*)block = 0;
-        }
-    }
+    internal static void bke(AcDMMResourceInfo* info) => Release(info);
 
-    internal static void bke(AcDMMResourceInfo* info) => Destruct(info);
+    internal static void bkk(AcDMMXMLAttribute* attribute) => Release(attribute);
 
-    internal static void bkk(AcDMMXMLAttribute* attribute) => Destruct(attribute);
+    internal static void bkq(AcDMMEPlotProperty* property) => Release(property);
 
-    internal static void bkq(AcDMMEPlotProperty* property) => Destruct(property);
+    internal static void btd(AcString* value) => Release(value);
 
-    internal static void btd(AcString* value) => Destruct(value);
+    internal static void DestroySettingsContainer(Autodesk.AutoCAD.PAL.Settings.Container* container) => Release(container);
 
-    internal static void DestroySettingsContainer(Autodesk.AutoCAD.PAL.Settings.Container* container) => Destruct(container);
-
-    internal static void DestroyEntity2d(AcGeEntity2d* entity) => Destruct(entity);
+    internal static void DestroyEntity2d(AcGeEntity2d* entity) => Release(entity);
 
     /// <summary>Frees the result-buffer chain a converter holds.</summary>
     internal static void ddx(long chain)
