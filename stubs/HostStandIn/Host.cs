@@ -14,7 +14,6 @@ namespace HostStandIn
     /// <summary>A command the layer registered.</summary>
     public sealed class HostCommand
     {
-        public string Group;
         public string GlobalName;
         public string LocalName;
         public int Flags;
@@ -36,8 +35,6 @@ namespace HostStandIn
         private static bool s_commandCancelled;
         private static bool s_quit;
         private static readonly Queue<Action> s_applicationContextCalls = new Queue<Action>();
-
-        public static TextWriter Output => s_output;
 
         public static IReadOnlyList<HostDocument> Documents => s_documents;
 
@@ -133,7 +130,7 @@ namespace HostStandIn
             int space = line.IndexOf(' ');
             string name = (space < 0 ? line : line.Substring(0, space)).TrimStart('_', '.');
             string argument = space < 0 ? null : line.Substring(space + 1).Trim();
-            if (RunBuiltIn(name.ToUpperInvariant(), argument))
+            if (RunBuiltIn(name, argument))
             {
                 return Interop.RTNORM;
             }
@@ -151,7 +148,7 @@ namespace HostStandIn
         /// makes it a cancelled command, and an exception out of the handler a failed one; the
         /// host goes on either way.
         /// </summary>
-        internal static int RunCommand(string globalName, rennolix.CommandHandler handler, int flags = 0)
+        internal static int RunCommand(string globalName, rennolix.CommandHandler handler, int flags)
         {
             string outer = s_currentCommand;
             bool outerCancelled = s_commandCancelled;
@@ -211,7 +208,7 @@ namespace HostStandIn
         }
 
         /// <summary>Runs the calls queued for the application context, each once, in order.</summary>
-        public static void RunApplicationContextCalls()
+        private static void RunApplicationContextCalls()
         {
             while (s_applicationContextCalls.Count > 0)
             {
@@ -219,74 +216,70 @@ namespace HostStandIn
             }
         }
 
+        private static readonly bool s_quitBuiltIn = RegisterBuiltIn("QUIT", argument => s_quit = true);
+        private static readonly bool s_netloadBuiltIn = RegisterBuiltIn("NETLOAD", NetLoad);
+        private static readonly bool s_openBuiltIn = RegisterBuiltIn("OPEN", OpenFile);
+        private static readonly bool s_newBuiltIn = RegisterBuiltIn("NEW", argument => Open(null));
+        private static readonly bool s_closeBuiltIn = RegisterBuiltIn("CLOSE", argument =>
+        {
+            if (s_active != null)
+            {
+                Close(s_active);
+            }
+        });
+
         /// <summary>The host's own commands: those a job needs the host to perform.</summary>
         private static bool RunBuiltIn(string name, string argument)
         {
-            switch (name)
+            if (!s_builtIns.TryGetValue(name, out Action<string> builtIn))
             {
-                case "QUIT":
-                    s_quit = true;
-                    return true;
-                case "NETLOAD":
-                    string path = argument ?? ReadLine("Assembly file name: ");
-                    if (path == null)
-                    {
-                        return true;
-                    }
-                    try
-                    {
-                        Autodesk.AutoCAD.ApplicationServices.ExtensionLoader.Load(path.Trim('"'));
-                    }
-                    catch (Exception e)
-                    {
-                        s_output.WriteLine("Cannot load assembly. Error details: " + e.Message);
-                    }
-                    return true;
-                case "OPEN":
-                    string drawing = argument ?? ReadLine("File to open: ");
-                    if (drawing != null)
-                    {
-                        Open(drawing.Trim('"'));
-                    }
-                    return true;
-                case "NEW":
-                    Open(null);
-                    return true;
-                case "CLOSE":
-                    if (s_active != null)
-                    {
-                        Close(s_active);
-                    }
-                    return true;
+                return false;
             }
-            return RunAreaBuiltIn(name, argument);
+            builtIn(argument);
+            return true;
         }
 
-        /// <summary>Built-ins of the other areas (plotting, publishing, profiles, ...).</summary>
-        private static bool RunAreaBuiltIn(string name, string argument)
-        {
-            if (s_areaBuiltIns != null && s_areaBuiltIns.TryGetValue(name, out Action<string> builtIn))
-            {
-                builtIn(argument);
-                return true;
-            }
-            return false;
-        }
-
-        private static Dictionary<string, Action<string>> s_areaBuiltIns;
+        private static Dictionary<string, Action<string>> s_builtIns;
 
         /// <summary>
-        /// An area's built-in command, taking the rest of its command line (or null). Each area
-        /// registers its built-ins from a static field initializer in its own file.
+        /// A built-in command, taking the rest of its command line (or null). Each area registers
+        /// its built-ins from a static field initializer in its own file.
         /// </summary>
         private static bool RegisterBuiltIn(string name, Action<string> builtIn)
         {
-            if (s_areaBuiltIns == null)
+            if (s_builtIns == null)
             {
-                s_areaBuiltIns = new Dictionary<string, Action<string>>(StringComparer.OrdinalIgnoreCase);
+                s_builtIns = new Dictionary<string, Action<string>>(StringComparer.OrdinalIgnoreCase);
             }
-            s_areaBuiltIns[name] = builtIn;
+            s_builtIns[name] = builtIn;
             return true;
+        }
+
+        /// <summary>NETLOAD path: loads a plug-in through the layer's extension loader.</summary>
+        private static void NetLoad(string argument)
+        {
+            string path = argument ?? ReadLine("Assembly file name: ");
+            if (path == null)
+            {
+                return;
+            }
+            try
+            {
+                Autodesk.AutoCAD.ApplicationServices.ExtensionLoader.Load(path.Trim('"'));
+            }
+            catch (Exception e)
+            {
+                s_output.WriteLine("Cannot load assembly. Error details: " + e.Message);
+            }
+        }
+
+        private static void OpenFile(string argument)
+        {
+            string drawing = argument ?? ReadLine("File to open: ");
+            if (drawing != null)
+            {
+                Open(drawing.Trim('"'));
+            }
         }
 
         /// <summary>
@@ -333,11 +326,6 @@ namespace HostStandIn
                 s_active = s_documents.LastOrDefault();
             }
             document.Release();
-        }
-
-        public static void Activate(HostDocument document)
-        {
-            s_active = document;
         }
 
         internal static IntPtr WorkingDatabasePointer => s_active == null ? IntPtr.Zero : s_active.Database.Pointer;

@@ -44,7 +44,7 @@ internal static unsafe partial class Module1
 
     internal static void acedRegisterCommand(string group, string globalName, string localName, int flags, rennolix.CommandHandler handler)
     {
-        Host.RegisterCommand(new HostCommand { Group = group, GlobalName = globalName, LocalName = localName, Flags = flags, Handler = handler });
+        Host.RegisterCommand(new HostCommand { GlobalName = globalName, LocalName = localName, Flags = flags, Handler = handler });
     }
 
     internal static void acedRemoveCommand(string globalName)
