@@ -41,21 +41,21 @@ namespace HostStandIn
             }
         }
 
-        static partial void OnCommandWillStart(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandWillStart);
+        private static void OnCommandWillStart(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandWillStart);
 
-        static partial void OnCommandEnded(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandEnded);
+        private static void OnCommandEnded(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandEnded);
 
-        static partial void OnCommandCancelled(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandCancelled);
+        private static void OnCommandCancelled(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandCancelled);
 
-        static partial void OnCommandFailed(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandFailed);
+        private static void OnCommandFailed(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandFailed);
 
-        static partial void OnUnknownCommand(string name) => NotifyEditor(s_active, name, &Module1.OnEditorUnknownCommand);
+        private static void OnUnknownCommand(string name) => NotifyEditor(s_active, name, &Module1.OnEditorUnknownCommand);
 
-        static partial void OnLispWillStart(string firstLine) => NotifyEditor(s_active, firstLine, &Module1.OnEditorLispWillStart);
+        private static void OnLispWillStart(string firstLine) => NotifyEditor(s_active, firstLine, &Module1.OnEditorLispWillStart);
 
-        static partial void OnLispEnded() => NotifyEditor(s_active, &Module1.OnEditorLispEnded);
+        private static void OnLispEnded() => NotifyEditor(s_active, &Module1.OnEditorLispEnded);
 
-        static partial void OnLispCancelled() => NotifyEditor(s_active, &Module1.OnEditorLispCancelled);
+        private static void OnLispCancelled() => NotifyEditor(s_active, &Module1.OnEditorLispCancelled);
 
         /// <summary>The document current when the open starts hears both open notifications.</summary>
         private static void OnBeginDwgOpen(string fileName) => NotifyEditor(s_active, fileName, &Module1.OnEditorBeginDwgOpen);

@@ -38,16 +38,6 @@ namespace HostStandIn
             }
         }
 
-        // The editor reactor's notifications, written by the documents area.
-        static partial void OnCommandWillStart(string globalName);
-        static partial void OnCommandEnded(string globalName);
-        static partial void OnCommandCancelled(string globalName);
-        static partial void OnCommandFailed(string globalName);
-        static partial void OnUnknownCommand(string name);
-        static partial void OnLispWillStart(string firstLine);
-        static partial void OnLispEnded();
-        static partial void OnLispCancelled();
-
         // A regeneration of the drawing's views, written by the graphics area.
         static partial void OnRegen();
     }
