@@ -96,7 +96,10 @@ namespace HostStandIn
             NotifyEditor(s_active, layout, &Module1.OnEditorLayoutSwitched);
         }
 
-        /// <summary>PAN dx,dy[,dz]: moves the view center; the view-modified bit (16) of DBMOD is set.</summary>
+        /// <summary>
+        /// PAN dx,dy[,dz]: moves the center of the model-space view (viewport 2 of the drawing's
+        /// graphics); the view-modified bit (16) of DBMOD is set.
+        /// </summary>
         private static void Pan(string argument)
         {
             string text = argument ?? ReadLine("Displacement: ");
@@ -110,7 +113,12 @@ namespace HostStandIn
                 s_output.WriteLine("Invalid point.");
                 return;
             }
-            s_active.ViewCenter += displacement.Value - Point3d.Origin;
+            HostGraphics graphics = Graphics(s_active);
+            if (graphics.Viewports.TryGetValue(2, out HostViewParameters view))
+            {
+                view.Center += displacement.Value - Point3d.Origin;
+                graphics.Viewports[2] = view;
+            }
             s_active.Dbmod |= 16;
             NotifyEditor(s_active, &Module1.OnEditorViewChanged);
         }

@@ -94,8 +94,6 @@ namespace HostStandIn
 
         public string CurrentLayout { get; set; } = "Model";
 
-        public Point3d ViewCenter { get; set; }
-
         /// <summary>The ids of the implied (pick-first) selection.</summary>
         public List<long> ImpliedSelection { get; set; } = new List<long>();
 
