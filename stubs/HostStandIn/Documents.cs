@@ -4,7 +4,6 @@
 // are skipped.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using Autodesk.AutoCAD.Geometry;
 
@@ -150,7 +149,7 @@ namespace HostStandIn
             double[] values = new double[3];
             for (int i = 0; i < coordinates.Length; i++)
             {
-                if (!double.TryParse(coordinates[i].Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out values[i]))
+                if (!Host.TryParseNumber(coordinates[i].Trim(), out values[i]))
                 {
                     return null;
                 }

@@ -145,7 +145,7 @@ namespace HostStandIn
 
         private static double ParseReal(string atom)
         {
-            if (!double.TryParse(atom, NumberStyles.Float, CultureInfo.InvariantCulture, out double real))
+            if (!TryParseNumber(atom, out double real))
             {
                 throw new FormatException("bad argument: " + atom);
             }
