@@ -53,11 +53,6 @@ namespace Autodesk.AutoCAD.ApplicationServices
             get { return Document.Create(Module1.acDocManagerCurDocument()); }
         }
 
-        public int Count
-        {
-            get { return Module1.acDocManagerDocumentCount(); }
-        }
-
         public event DocumentCollectionEventHandler DocumentCreated;
 
         public event DocumentCollectionEventHandler DocumentToBeDestroyed;
