@@ -12,8 +12,6 @@ namespace Autodesk.AutoCAD.Runtime
     {
         Modal = 0,
         Transparent = 1,
-        UsePickSet = 2,
-        Redraw = 4,
         Defun = 2048,
         Session = 2097152,
     }
