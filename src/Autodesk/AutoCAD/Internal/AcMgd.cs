@@ -33,8 +33,7 @@ namespace Autodesk.AutoCAD.ApplicationServices
 		private List<PerDocumentUserClassHandler> m_PerDocUserClasses;
 
 		/// <summary>
-		/// Command classes are assumed non-null as a list, while the per-document list may be null;
-		/// null entries in either are skipped.
+		/// Both lists are made by the constructor; null entries in either are skipped.
 		/// </summary>
 		private void DisposeClasses()
 		{
