@@ -273,12 +273,21 @@ namespace HostStandIn
             }
         }
 
+        /// <summary>OPEN path: a drawing that cannot be read is reported and the session goes on.</summary>
         private static void OpenFile(string argument)
         {
             string drawing = argument ?? ReadLine("File to open: ");
-            if (drawing != null)
+            if (drawing == null)
+            {
+                return;
+            }
+            try
             {
                 Open(drawing.Trim('"'));
+            }
+            catch (Exception e) when (e is IOException || e is FormatException)
+            {
+                s_output.WriteLine("Cannot open drawing. Error details: " + e.Message);
             }
         }
 
