@@ -65,6 +65,7 @@ namespace HostStandIn
             s_systemVariables["CPROFILE"] = "Default";
             s_quit = false;
             s_applicationContextCalls.Clear();
+            s_scriptCallbacks.Clear();
             s_deferredCommands.Clear();
             s_pendingAnswers.Clear();
             s_selectionSets.Clear();
