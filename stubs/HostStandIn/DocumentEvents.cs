@@ -41,21 +41,21 @@ namespace HostStandIn
             }
         }
 
-        static partial void OnCommandWillStart(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandWillStart);
+        private static void OnCommandWillStart(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandWillStart);
 
-        static partial void OnCommandEnded(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandEnded);
+        private static void OnCommandEnded(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandEnded);
 
-        static partial void OnCommandCancelled(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandCancelled);
+        private static void OnCommandCancelled(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandCancelled);
 
-        static partial void OnCommandFailed(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandFailed);
+        private static void OnCommandFailed(string globalName) => NotifyEditor(s_active, globalName, &Module1.OnEditorCommandFailed);
 
-        static partial void OnUnknownCommand(string name) => NotifyEditor(s_active, name, &Module1.OnEditorUnknownCommand);
+        private static void OnUnknownCommand(string name) => NotifyEditor(s_active, name, &Module1.OnEditorUnknownCommand);
 
-        static partial void OnLispWillStart(string firstLine) => NotifyEditor(s_active, firstLine, &Module1.OnEditorLispWillStart);
+        private static void OnLispWillStart(string firstLine) => NotifyEditor(s_active, firstLine, &Module1.OnEditorLispWillStart);
 
-        static partial void OnLispEnded() => NotifyEditor(s_active, &Module1.OnEditorLispEnded);
+        private static void OnLispEnded() => NotifyEditor(s_active, &Module1.OnEditorLispEnded);
 
-        static partial void OnLispCancelled() => NotifyEditor(s_active, &Module1.OnEditorLispCancelled);
+        private static void OnLispCancelled() => NotifyEditor(s_active, &Module1.OnEditorLispCancelled);
 
         /// <summary>The document current when the open starts hears both open notifications.</summary>
         private static void OnBeginDwgOpen(string fileName) => NotifyEditor(s_active, fileName, &Module1.OnEditorBeginDwgOpen);
@@ -96,7 +96,10 @@ namespace HostStandIn
             NotifyEditor(s_active, layout, &Module1.OnEditorLayoutSwitched);
         }
 
-        /// <summary>PAN dx,dy[,dz]: moves the view center; the view-modified bit (16) of DBMOD is set.</summary>
+        /// <summary>
+        /// PAN dx,dy[,dz]: moves the center of the model-space view (viewport 2 of the drawing's
+        /// graphics); the view-modified bit (16) of DBMOD is set.
+        /// </summary>
         private static void Pan(string argument)
         {
             string text = argument ?? ReadLine("Displacement: ");
@@ -110,7 +113,12 @@ namespace HostStandIn
                 s_output.WriteLine("Invalid point.");
                 return;
             }
-            s_active.ViewCenter += displacement.Value - Point3d.Origin;
+            HostGraphics graphics = Graphics(s_active);
+            if (graphics.Viewports.TryGetValue(2, out HostViewParameters view))
+            {
+                view.Center += displacement.Value - Point3d.Origin;
+                graphics.Viewports[2] = view;
+            }
             s_active.Dbmod |= 16;
             NotifyEditor(s_active, &Module1.OnEditorViewChanged);
         }
