@@ -158,6 +158,11 @@ namespace HostStandIn
             return status;
         }
 
+        internal static bool TryParseNumber(string text, out double value)
+        {
+            return double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+        }
+
         private static bool ParseNumber(AcEdPromptKind kind, Point3d? basePoint, string answer, out double value)
         {
             value = 0;
@@ -167,7 +172,7 @@ namespace HostStandIn
                 value = i;
                 return isInteger;
             }
-            if (double.TryParse(answer, NumberStyles.Float, CultureInfo.InvariantCulture, out double number))
+            if (TryParseNumber(answer, out double number))
             {
                 value = kind == AcEdPromptKind.kAngle ? number * Math.PI / 180.0 : number;
                 return true;
