@@ -7,12 +7,7 @@ namespace Autodesk.AutoCAD.GraphicsInterface
 {
     public enum TransientDrawingMode
     {
-        DirectShortTerm = 0,
-        DirectTopmost = 1,
-        Highlight = 2,
         Main = 3,
-        Sprite = 4,
-        Contrast = 5,
     }
 
     [Wrapper("AcGiWorldDraw")]
@@ -37,17 +32,11 @@ namespace Autodesk.AutoCAD.GraphicsInterface
         public ImageBGRA32(int width, int height) : base(HostStandIn.Native.Alloc(new HostStandIn.HostImage(width, height)), true)
         {
         }
-
-        protected override void DeleteUnmanagedObject()
-        {
-            HostStandIn.Native.Delete(UnmanagedObject);
-        }
     }
 }
 
 namespace Autodesk.AutoCAD.GraphicsSystem
 {
-    [Wrapper("AcGsView")]
     public sealed class View : DisposableWrapper
     {
         private View(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete)
@@ -58,14 +47,8 @@ namespace Autodesk.AutoCAD.GraphicsSystem
         {
             return new View(unmanagedPointer, autoDelete);
         }
-
-        protected override void DeleteUnmanagedObject()
-        {
-            HostStandIn.Native.Delete(UnmanagedObject);
-        }
     }
 
-    [Wrapper("AcGsModel")]
     public sealed class Model : DisposableWrapper
     {
         private Model(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete)
@@ -76,33 +59,18 @@ namespace Autodesk.AutoCAD.GraphicsSystem
         {
             return new Model(unmanagedPointer, autoDelete);
         }
-
-        protected override void DeleteUnmanagedObject()
-        {
-        }
     }
 
-    [Wrapper("AcGsKernelDescriptor")]
     public sealed class KernelDescriptor : DisposableWrapper
     {
         public KernelDescriptor() : base(HostStandIn.Native.Alloc(new HostStandIn.HostKernelDescriptor()), true)
         {
         }
-
-        protected override void DeleteUnmanagedObject()
-        {
-            HostStandIn.Native.Delete(UnmanagedObject);
-        }
     }
 
-    [Wrapper("AcGsGraphicsKernel")]
     public sealed class GraphicsKernel : DisposableWrapper
     {
         public GraphicsKernel(IntPtr unmanagedPointer) : base(unmanagedPointer, false)
-        {
-        }
-
-        protected override void DeleteUnmanagedObject()
         {
         }
     }
