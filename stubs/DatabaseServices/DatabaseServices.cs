@@ -23,10 +23,8 @@ namespace Autodesk.AutoCAD.DatabaseServices
         Orientation = 5008,
         Point3d = 5009,
         Int32 = 5010,
-        Void = 5014,
         ListBegin = 5016,
         ListEnd = 5017,
-        DottedPair = 5018,
         Nil = 5019,
         T_atom = 5021,
     }
@@ -41,11 +39,7 @@ namespace Autodesk.AutoCAD.DatabaseServices
             m_id = (long)id;
         }
 
-        public static ObjectId Null => default(ObjectId);
-
         public IntPtr OldIdPtr => new IntPtr(m_id);
-
-        public bool IsNull => m_id == 0;
 
         public bool Equals(ObjectId other) => m_id == other.m_id;
 
@@ -62,13 +56,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
 
     public sealed class ObjectIdCollection : List<ObjectId>
     {
-        public ObjectIdCollection()
-        {
-        }
-
-        public ObjectIdCollection(ObjectId[] ids) : base(ids)
-        {
-        }
     }
 
     /// <summary>One value of a result buffer with its type code.</summary>
@@ -96,10 +83,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
     /// <summary>A chain of result-buffer nodes in native memory.</summary>
     public sealed class ResultBuffer : DisposableWrapper, IEnumerable
     {
-        public ResultBuffer() : base(IntPtr.Zero, true)
-        {
-        }
-
         public ResultBuffer(params TypedValue[] values) : base(Marshaler.TypedValuesToResbuf(values), true)
         {
         }
@@ -172,10 +155,6 @@ namespace Autodesk.AutoCAD.DatabaseServices
         internal Database(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete)
         {
         }
-
-        protected override void DeleteUnmanagedObject()
-        {
-        }
     }
 
     public sealed class HostApplicationServices
@@ -202,29 +181,15 @@ namespace Autodesk.AutoCAD.DatabaseServices
         }
     }
 
-    /// <summary>The path to a subentity through its containers.</summary>
+    /// <summary>The path to a subentity through its containers; the layer only holds it.</summary>
     public struct FullSubentityPath
     {
-        public FullSubentityPath(ObjectId[] objectIds)
-        {
-            m_ids = objectIds;
-        }
-
-        private readonly ObjectId[] m_ids;
-
-        public ObjectId[] GetObjectIds() => m_ids ?? new ObjectId[0];
-
-        public override string ToString() => "(" + string.Join(",", Array.ConvertAll(GetObjectIds(), id => id.ToString())) + ")";
     }
 
     [Wrapper("AcDbLongTransaction")]
     public sealed class LongTransaction : RXObject
     {
         internal LongTransaction(IntPtr unmanagedPointer, bool autoDelete) : base(unmanagedPointer, autoDelete)
-        {
-        }
-
-        protected override void DeleteUnmanagedObject()
         {
         }
     }
@@ -245,41 +210,24 @@ namespace Autodesk.AutoCAD.DatabaseServices
     {
     }
 
+    /// <summary>A change of a jig's dynamic dimension (the stand-in host has none).</summary>
     public sealed class DynamicDimensionChangedEventArgs : EventArgs
     {
-        public DynamicDimensionChangedEventArgs(int index, double value)
-        {
-            Index = index;
-            Value = value;
-        }
-
-        public int Index { get; }
-
-        public double Value { get; }
     }
 
     public enum PlotType
     {
-        Display = 0,
         Extents = 1,
-        Limits = 2,
-        View = 3,
-        Window = 4,
         Layout = 5,
     }
 
     public enum PlotRotation
     {
         Degrees000 = 0,
-        Degrees090 = 1,
-        Degrees180 = 2,
-        Degrees270 = 3,
     }
 
     public enum PlotPaperUnit
     {
-        Inches = 0,
         Millimeters = 1,
-        Pixels = 2,
     }
 }
