@@ -54,7 +54,7 @@ namespace Autodesk.AutoCAD.Runtime
             {
                 return IntPtr.Zero;
             }
-            return Chain(Array.ConvertAll(values, v => v));
+            return Chain(values);
         }
 
         /// <summary>
@@ -133,7 +133,7 @@ namespace Autodesk.AutoCAD.Runtime
             }
         }
 
-        internal static unsafe char* NewString(string s)
+        private static unsafe char* NewString(string s)
         {
             if (s == null)
             {

@@ -8,15 +8,10 @@ namespace Autodesk.AutoCAD.Runtime
 {
     public enum ErrorStatus
     {
-        OK = 0,
-        NotImplementedYet = 1,
         NotApplicable = 2,
         InvalidInput = 3,
-        KeyNotFound = 4,
-        NullObjectId = 5,
         WasOpenForWrite = 6,
         NotOpenForWrite = 7,
-        InvalidContext = 8,
         UserBreak = 180,
         AdsError = 5001,
     }
@@ -68,12 +63,9 @@ namespace Autodesk.AutoCAD.Runtime
 
         public IntPtr UnmanagedObject => m_unmanagedObject;
 
-        public bool AutoDelete => m_autoDelete;
-
-        public bool IsDisposed => m_unmanagedObject == IntPtr.Zero;
-
         /// <summary>
-        /// Frees the native block; wrappers of objects they do not own override this.
+        /// Frees the native block of a wrapper made to delete it; wrappers whose objects need
+        /// another release override this.
         /// </summary>
         protected virtual void DeleteUnmanagedObject()
         {
@@ -108,14 +100,10 @@ namespace Autodesk.AutoCAD.Runtime
         }
 
         /// <summary>
-        /// A copy of the native object, when the host's object can be copied.
+        /// A copy of the native object: wrappers whose host objects can be copied override this.
         /// </summary>
         public virtual object Clone()
         {
-            if (HostStandIn.Native.Target(UnmanagedObject) is ICloneable source)
-            {
-                return Create(HostStandIn.Native.Alloc(source.Clone()), true);
-            }
             throw new ErrorStatusException(ErrorStatus.NotApplicable);
         }
 
@@ -163,15 +151,9 @@ namespace Autodesk.AutoCAD.Runtime
         }
     }
 
-    /// <summary>A native runtime class, known by its name.</summary>
+    /// <summary>A native runtime class; the layer only holds it.</summary>
     public sealed class RXClass
     {
-        public RXClass(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
     }
 
     /// <summary>Host status codes and the checks that turn failures into exceptions.</summary>
@@ -182,8 +164,6 @@ namespace Autodesk.AutoCAD.Runtime
         public const int RTNORM = 5100;
         public const int RTERROR = -5001;
         public const int RTCAN = -5002;
-        public const int RTREJ = -5003;
-        public const int RTFAIL = -5004;
         public const int RTKWORD = -5005;
 
         public static void Check(int errorStatus)
