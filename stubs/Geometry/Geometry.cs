@@ -97,8 +97,6 @@ namespace Autodesk.AutoCAD.Geometry
 
         public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
 
-        public Point3d TransformBy(Matrix3d m) => m.Transform(this);
-
         public override string ToString() => ToString(null);
 
         public string ToString(IFormatProvider provider) => string.Format(provider, "({0},{1},{2})", X, Y, Z);
@@ -111,10 +109,6 @@ namespace Autodesk.AutoCAD.Geometry
 
         public Matrix3d(double[] entries)
         {
-            if (entries == null || entries.Length != 16)
-            {
-                throw new ArgumentException("A matrix takes 16 entries.");
-            }
             m_entries = (double[])entries.Clone();
         }
 
@@ -123,14 +117,6 @@ namespace Autodesk.AutoCAD.Geometry
         public static Matrix3d Displacement(Vector3d v) => new Matrix3d(new double[] { 1, 0, 0, v.X, 0, 1, 0, v.Y, 0, 0, 1, v.Z, 0, 0, 0, 1 });
 
         public double this[int row, int column] => (m_entries ?? Identity.m_entries)[row * 4 + column];
-
-        internal Point3d Transform(Point3d p)
-        {
-            double x = this[0, 0] * p.X + this[0, 1] * p.Y + this[0, 2] * p.Z + this[0, 3];
-            double y = this[1, 0] * p.X + this[1, 1] * p.Y + this[1, 2] * p.Z + this[1, 3];
-            double z = this[2, 0] * p.X + this[2, 1] * p.Y + this[2, 2] * p.Z + this[2, 3];
-            return new Point3d(x, y, z);
-        }
 
         public override string ToString() => ToString(null);
 
@@ -147,10 +133,6 @@ namespace Autodesk.AutoCAD.Geometry
 
     public class Point3dCollection : List<Point3d>
     {
-        public Point3dCollection()
-        {
-        }
-
         public Point3dCollection(Point3d[] points) : base(points)
         {
         }
