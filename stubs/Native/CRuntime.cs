@@ -15,9 +15,6 @@ internal static unsafe partial class Module1
     [DllImport("libc", EntryPoint = "memmove")]
     internal static extern void* memmove(void* destination, void* source, ulong count);
 
-    [DllImport("libc", EntryPoint = "memcpy")]
-    private static extern void* memcpy(void* destination, void* source, ulong count);
-
     [DllImport("libc", EntryPoint = "__errno_location")]
     internal static extern int* _errno();
 
@@ -49,34 +46,12 @@ internal static unsafe partial class Module1
         throw new ArgumentOutOfRangeException("_Capacity", "string too long");
     }
 
-    /// <summary>memcpy_s: same checks and error codes as CopyBytesChecked, for distinct buffers.</summary>
-    private static int CopyDistinct(void* destination, ulong destinationSize, void* source, ulong sourceSize)
-    {
-        if (sourceSize == 0ul)
-        {
-            return 0;
-        }
-        if (destination == null || source == null)
-        {
-            *_errno() = 22;
-            _invalid_parameter_noinfo();
-            return 22;
-        }
-        if (destinationSize < sourceSize)
-        {
-            *_errno() = 34;
-            _invalid_parameter_noinfo();
-            return 34;
-        }
-        memcpy(destination, source, sourceSize);
-        return 0;
-    }
-
-    internal static int bra(void* d, ulong ds, void* s, ulong ss) => CopyDistinct(d, ds, s, ss);
-    internal static int bvq(void* d, ulong ds, void* s, ulong ss) => CopyDistinct(d, ds, s, ss);
-    internal static int CopyDistinctMemory(void* d, ulong ds, void* s, ulong ss) => CopyDistinct(d, ds, s, ss);
-    internal static int CopyDistinctMemoryBytes(void* d, ulong ds, void* s, ulong ss) => CopyDistinct(d, ds, s, ss);
-    internal static int CopyDistinctMemoryCounted(void* d, ulong ds, void* s, ulong ss) => CopyDistinct(d, ds, s, ss);
+    /// <summary>memcpy_s: the same checks and error codes as the layer's CopyBytesChecked.</summary>
+    internal static int bra(void* d, ulong ds, void* s, ulong ss) => CopyBytesChecked(d, ds, s, ss);
+    internal static int bvq(void* d, ulong ds, void* s, ulong ss) => CopyBytesChecked(d, ds, s, ss);
+    internal static int CopyDistinctMemory(void* d, ulong ds, void* s, ulong ss) => CopyBytesChecked(d, ds, s, ss);
+    internal static int CopyDistinctMemoryBytes(void* d, ulong ds, void* s, ulong ss) => CopyBytesChecked(d, ds, s, ss);
+    internal static int CopyDistinctMemoryCounted(void* d, ulong ds, void* s, ulong ss) => CopyBytesChecked(d, ds, s, ss);
 
     /// <summary>Set while the loader runs DllMain; managed code never runs under it here.</summary>
     internal static uint __scrt_native_dllmain_reason = uint.MaxValue;
