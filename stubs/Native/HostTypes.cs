@@ -10,52 +10,24 @@ namespace Acad
     internal enum ErrorStatus
     {
         eOk = 0,
-        eNotImplementedYet = 1,
         eNotApplicable = 2,
-        eInvalidInput = 3,
-        eKeyNotFound = 4,
-        eNullObjectId = 5,
         eWasOpenForWrite = 6,
         eNotOpenForWrite = 7,
-        eInvalidContext = 8,
     }
 
     internal enum PromptStatus
     {
-        eNone = 5000,
-        eModeless = 5027,
-        eNormal = 5100,
-        eError = -5001,
-        eCancel = -5002,
-        eRejected = -5003,
-        eFailed = -5004,
-        eKeyword = -5005,
     }
 }
 
 namespace AcDb
 {
-    [Flags]
     internal enum OsnapMask
     {
-        kOsMaskNoOsnap = 0,
-        kOsMaskEnd = 1,
-        kOsMaskMid = 2,
-        kOsMaskCen = 4,
-        kOsMaskNode = 8,
-        kOsMaskQuad = 16,
-        kOsMaskInt = 32,
-        kOsMaskIns = 64,
-        kOsMaskPerp = 128,
-        kOsMaskTan = 256,
-        kOsMaskNear = 512,
     }
 
     internal enum Planarity
     {
-        kNonPlanar = 0,
-        kPlanar = 1,
-        kLinear = 2,
     }
 }
 
@@ -85,7 +57,6 @@ internal unsafe struct resbuf
     [FieldOffset(16)] public fixed double rpoint[3];
     [FieldOffset(16)] public short rint;
     [FieldOffset(16)] public int rlong;
-    [FieldOffset(16)] public long mnInt64;
     [FieldOffset(16)] public char* rstring;
     [FieldOffset(16)] public fixed long rlname[2];
 }
@@ -106,9 +77,6 @@ internal struct AcGePoint3d
 
 internal struct AcGeVector3d
 {
-    public double x;
-    public double y;
-    public double z;
 }
 
 internal unsafe struct AcGeMatrix3d
@@ -135,7 +103,6 @@ public struct AcEdJig
         kModeless = -17,
         kNoChange = -6,
         kCancel = -4,
-        kOther = -3,
         kNull = -1,
         kNormal = 0,
         kKW1 = 1,
@@ -156,15 +123,12 @@ internal struct AcPlPlotProgress
     internal enum SheetCancelStatus
     {
         kSheetContinue = 0,
-        kSheetCanceledByCancelButton = 1,
         kSheetCanceledByCancelAllButton = 2,
-        kSheetCanceledByCaller = 3,
     }
 
     internal enum PlotCancelStatus
     {
         kPlotContinue = 0,
-        kPlotCanceledByCaller = 1,
         kPlotCanceledByCancelAllButton = 2,
     }
     private long m_handle;
@@ -175,9 +139,6 @@ internal struct AcPlPlotReactor
     internal enum PlotType
     {
         kPlot = 0,
-        kPreview = 1,
-        kBackgroundPackaging = 2,
-        kBackgroundPlot = 3,
     }
     private long m_handle;
 }
@@ -187,9 +148,6 @@ internal struct AcGiDrawable
     internal enum DrawableType
     {
         kGeometry = 0,
-        kDistantLight = 1,
-        kPointLight = 2,
-        kSpotLight = 3,
     }
     private long m_handle;
 }
@@ -197,22 +155,11 @@ internal struct AcGiDrawable
 /// <summary>The host's device kinds, valued as the managed PlottingServices.DeviceType.</summary>
 internal enum DeviceType
 {
-    kSystemPrinter = 0,
-    kPC3File = 1,
-    kOneOffConfig = 2,
     kUninitialized = -1,
 }
 
 internal enum AcXrefSubCommand
 {
-    kAttach = 0,
-    kBind = 1,
-    kDetach = 2,
-    kOverlay = 3,
-    kPath = 4,
-    kReload = 5,
-    kResolve = 6,
-    kUnload = 7,
 }
 
 // Opaque host objects: the first 8 bytes hold a GCHandle to the stand-in's managed object.
