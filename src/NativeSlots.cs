@@ -1,5 +1,6 @@
 // The project's own native-side handle slots: each is an 8-byte block whose only word is the
-// GCHandle value that the Module1 Get*/Set*/Alloc*/Free* helpers read and write.
+// GCHandle value that the Module1 Get*/Set*/Alloc*/Free* helpers read and write; the string and
+// result-buffer converters at the end hold a native pointer instead.
 
 internal struct EditorHandle { private long m_slot; }
 internal struct DrawJigHandle { private long m_slot; }
