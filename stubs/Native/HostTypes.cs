@@ -1,7 +1,7 @@
 // Stand-in: the host application's native types, as the managed layer sees them through pointers.
-// Where the layer reads a layout (resbuf chains, ads names, points, object ids, the preview-end
-// status) that layout is real; every other type is an opaque block whose first 8 bytes hold a
-// GCHandle to the stand-in host's managed object (see HostStandIn.Native).
+// Where the layer reads a layout (resbuf chains, ads names, points, matrices, object ids, window
+// messages, the preview-end status) that layout is real; every other type is an opaque block
+// whose first 8 bytes hold a GCHandle to the stand-in host's managed object (see HostStandIn.Native).
 using System;
 using System.Runtime.InteropServices;
 
@@ -73,10 +73,6 @@ internal struct AcGePoint3d
     public double x;
     public double y;
     public double z;
-}
-
-internal struct AcGeVector3d
-{
 }
 
 internal unsafe struct AcGeMatrix3d
@@ -199,6 +195,7 @@ internal struct AcEditorReactor { private long m_handle; }
 internal struct AcGeBoundBlock2d { private long m_handle; }
 internal struct AcGeEntity2d { private long m_handle; }
 internal struct AcGePlane { private long m_handle; }
+internal struct AcGeVector3d { private long m_handle; }
 internal struct AcGiViewportDraw { private long m_handle; }
 internal struct AcGiWorldDraw { private long m_handle; }
 internal struct AcGiImageBGRA32 { private long m_handle; }
