@@ -2,7 +2,6 @@
 // checks, the extension loader). Called members only; they do the real work over the stand-in host.
 using System;
 using System.Reflection;
-using System.Runtime.InteropServices;
 
 namespace Autodesk.AutoCAD.Runtime
 {
