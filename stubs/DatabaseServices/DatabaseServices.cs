@@ -2,7 +2,6 @@
 // result buffers, entities, the drawing database). Called members only; the result-buffer chains
 // are the real native layout (resbuf) and ids are the stand-in drawing's ids.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using Autodesk.AutoCAD.Geometry;
 using Autodesk.AutoCAD.Runtime;
@@ -76,12 +75,10 @@ namespace Autodesk.AutoCAD.DatabaseServices
         public short TypeCode { get; }
 
         public object Value { get; }
-
-        public override string ToString() => string.Format("({0},{1})", TypeCode, Value);
     }
 
     /// <summary>A chain of result-buffer nodes in native memory.</summary>
-    public sealed class ResultBuffer : DisposableWrapper, IEnumerable
+    public sealed class ResultBuffer : DisposableWrapper
     {
         public ResultBuffer(params TypedValue[] values) : base(Marshaler.TypedValuesToResbuf(values), true)
         {
@@ -101,19 +98,9 @@ namespace Autodesk.AutoCAD.DatabaseServices
             return Marshaler.ResbufToTypedValues(UnmanagedObject);
         }
 
-        public IEnumerator GetEnumerator()
-        {
-            return AsArray().GetEnumerator();
-        }
-
         protected override unsafe void DeleteUnmanagedObject()
         {
             Module1.acutRelRb((resbuf*)UnmanagedObject);
-        }
-
-        public override string ToString()
-        {
-            return "(" + string.Join(",", Array.ConvertAll(AsArray(), v => v.ToString())) + ")";
         }
     }
 
