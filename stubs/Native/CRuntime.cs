@@ -105,11 +105,7 @@ internal static unsafe partial class Module1
 
     // C++ library internals: each container block's first 8 bytes hold a GCHandle to the managed
     // collection that does its work; releasing a block frees the handle and clears the slot.
-    private static object Contents(void* block)
-    {
-        long slot = *(long*)block;
-        return slot == 0 ? null : GCHandle.FromIntPtr(new IntPtr(slot)).Target;
-    }
+    private static object Contents(void* block) => HostStandIn.Native.Target(new IntPtr(block));
 
     private static void Release(void* block)
     {
