@@ -86,6 +86,39 @@ internal partial class Module1
         return (((long*)reactor)[1] & bit) != 0;
     }
 
+    /// <summary>
+    /// Every event source keeps its reactor this way: the first event bit creates the reactor and
+    /// registers it, the reactor forwards only the events whose bits are set, and clearing the
+    /// last bit unregisters and frees it; clearing a bit that is not set leaves the others alone.
+    /// Both return the reactor the source keeps (null once freed).
+    /// </summary>
+    internal static unsafe void* AddReactorBit(void* reactor, object target, long bit, System.Action<System.IntPtr> register)
+    {
+        if (reactor == null)
+        {
+            reactor = AllocReactor(target);
+            register(new System.IntPtr(reactor));
+        }
+        ReactorFlags(reactor) |= bit;
+        return reactor;
+    }
+
+    internal static unsafe void* ReleaseReactorBit(void* reactor, long bit, System.Action<System.IntPtr> unregister)
+    {
+        if (reactor == null)
+        {
+            return null;
+        }
+        ReactorFlags(reactor) &= ~bit;
+        if (ReactorFlags(reactor) != 0)
+        {
+            return reactor;
+        }
+        unregister(new System.IntPtr(reactor));
+        FreeReactor(reactor);
+        return null;
+    }
+
     internal static unsafe void FreeReactor(void* reactor)
     {
         System.Runtime.InteropServices.GCHandle.FromIntPtr(new System.IntPtr(((long*)reactor)[0])).Free();

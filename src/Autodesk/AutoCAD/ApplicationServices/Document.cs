@@ -664,27 +664,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
 		/// </summary>
 		internal unsafe void reactorAddRef(int bit)
 		{
-			if (m_editorReactor == null)
-			{
-				m_editorReactor = (CEditorReactorImpl*)Module1.AllocReactor(this);
-				Module1.acedAddEditorReactor(m_editorReactor);
-			}
-			Module1.ReactorFlags(m_editorReactor) |= bit;
+			m_editorReactor = (CEditorReactorImpl*)Module1.AddReactorBit(m_editorReactor, this, bit, r => Module1.acedAddEditorReactor((CEditorReactorImpl*)r));
 		}
 
 		internal unsafe void reactorRelease(int bit)
 		{
-			if (m_editorReactor == null)
-			{
-				return;
-			}
-			Module1.ReactorFlags(m_editorReactor) &= ~bit;
-			if (Module1.ReactorFlags(m_editorReactor) == 0)
-			{
-				Module1.acedRemoveEditorReactor(m_editorReactor);
-				Module1.FreeReactor(m_editorReactor);
-				m_editorReactor = null;
-			}
+			m_editorReactor = (CEditorReactorImpl*)Module1.ReleaseReactorBit(m_editorReactor, bit, r => Module1.acedRemoveEditorReactor((CEditorReactorImpl*)r));
 		}
 
 		/// <summary>

@@ -177,27 +177,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// </summary>
         internal unsafe void reactorAddRef(int bit)
         {
-            if (m_pLongTransReactor == null)
-            {
-                m_pLongTransReactor = (CLongTransactionReactorImpl*)Module1.AllocReactor(this);
-                Module1.acapAddLongTransactionReactor(m_pLongTransReactor);
-            }
-            Module1.ReactorFlags(m_pLongTransReactor) |= bit;
+            m_pLongTransReactor = (CLongTransactionReactorImpl*)Module1.AddReactorBit(m_pLongTransReactor, this, bit, r => Module1.acapAddLongTransactionReactor((CLongTransactionReactorImpl*)r));
         }
 
         internal unsafe void reactorRelease(int bit)
         {
-            if (m_pLongTransReactor == null)
-            {
-                return;
-            }
-            Module1.ReactorFlags(m_pLongTransReactor) &= ~bit;
-            if (Module1.ReactorFlags(m_pLongTransReactor) == 0)
-            {
-                Module1.acapRemoveLongTransactionReactor(m_pLongTransReactor);
-                Module1.FreeReactor(m_pLongTransReactor);
-                m_pLongTransReactor = null;
-            }
+            m_pLongTransReactor = (CLongTransactionReactorImpl*)Module1.ReleaseReactorBit(m_pLongTransReactor, bit, r => Module1.acapRemoveLongTransactionReactor((CLongTransactionReactorImpl*)r));
         }
 
         /// <summary>

@@ -249,27 +249,12 @@ namespace Autodesk.AutoCAD.ApplicationServices
 
         internal unsafe void reactorAddRef(int bit)
         {
-            if (m_profileMgrReactor == null)
-            {
-                m_profileMgrReactor = (CProfileMgrReactorImpl*)Module1.AllocReactor(this);
-                Module1.acProfileManagerAddReactor(m_profileMgrReactor);
-            }
-            Module1.ReactorFlags(m_profileMgrReactor) |= bit;
+            m_profileMgrReactor = (CProfileMgrReactorImpl*)Module1.AddReactorBit(m_profileMgrReactor, this, bit, r => Module1.acProfileManagerAddReactor((CProfileMgrReactorImpl*)r));
         }
 
         internal unsafe void reactorRelease(int bit)
         {
-            if (m_profileMgrReactor == null)
-            {
-                return;
-            }
-            Module1.ReactorFlags(m_profileMgrReactor) &= ~bit;
-            if (Module1.ReactorFlags(m_profileMgrReactor) == 0)
-            {
-                Module1.acProfileManagerRemoveReactor(m_profileMgrReactor);
-                Module1.FreeReactor(m_profileMgrReactor);
-                m_profileMgrReactor = null;
-            }
+            m_profileMgrReactor = (CProfileMgrReactorImpl*)Module1.ReleaseReactorBit(m_profileMgrReactor, bit, r => Module1.acProfileManagerRemoveReactor((CProfileMgrReactorImpl*)r));
         }
 
         /// <summary>

@@ -1474,22 +1474,11 @@ namespace Autodesk.AutoCAD.EditorInput {
         /// flag unregisters and frees it.
         /// </summary>
         unsafe private void addInputContextEvent(long flag) {
-            if(m_contextReactor == null) {
-                m_contextReactor = (AcMgInputContextReactor*)Module1.AllocReactor(this);
-                Module1.acedAddInputContextReactor(m_doc.GetImpObj(), m_contextReactor);
-            }
-            Module1.ReactorFlags(m_contextReactor) |= flag;
+            m_contextReactor = (AcMgInputContextReactor*)Module1.AddReactorBit(m_contextReactor, this, flag, r => Module1.acedAddInputContextReactor(m_doc.GetImpObj(), (AcMgInputContextReactor*)r));
         }
 
         unsafe private void removeInputContextEvent(long flag) {
-            if(m_contextReactor == null)
-                return;
-            Module1.ReactorFlags(m_contextReactor) &= ~flag;
-            if(Module1.ReactorFlags(m_contextReactor) == 0) {
-                Module1.acedRemoveInputContextReactor(m_doc.GetImpObj(), m_contextReactor);
-                Module1.FreeReactor(m_contextReactor);
-                m_contextReactor = null;
-            }
+            m_contextReactor = (AcMgInputContextReactor*)Module1.ReleaseReactorBit(m_contextReactor, flag, r => Module1.acedRemoveInputContextReactor(m_doc.GetImpObj(), (AcMgInputContextReactor*)r));
         }
 
         /// <summary>

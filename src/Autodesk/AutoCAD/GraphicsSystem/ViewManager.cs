@@ -352,27 +352,12 @@ namespace Autodesk.AutoCAD.GraphicsSystem
         /// </summary>
         internal unsafe void reactorAddRef(int bit)
         {
-            if (m_gsReactor == null)
-            {
-                m_gsReactor = (CGsReactorImpl*)Module1.AllocReactor(this);
-                Module1.acgsAddGsReactor(GetImpObj(), m_gsReactor);
-            }
-            Module1.ReactorFlags(m_gsReactor) |= bit;
+            m_gsReactor = (CGsReactorImpl*)Module1.AddReactorBit(m_gsReactor, this, bit, r => Module1.acgsAddGsReactor(GetImpObj(), (CGsReactorImpl*)r));
         }
 
         internal unsafe void reactorRelease(int bit)
         {
-            if (m_gsReactor == null)
-            {
-                return;
-            }
-            Module1.ReactorFlags(m_gsReactor) &= ~bit;
-            if (Module1.ReactorFlags(m_gsReactor) == 0)
-            {
-                Module1.acgsRemoveGsReactor(GetImpObj(), m_gsReactor);
-                Module1.FreeReactor(m_gsReactor);
-                m_gsReactor = null;
-            }
+            m_gsReactor = (CGsReactorImpl*)Module1.ReleaseReactorBit(m_gsReactor, bit, r => Module1.acgsRemoveGsReactor(GetImpObj(), (CGsReactorImpl*)r));
         }
 
         /// <summary>

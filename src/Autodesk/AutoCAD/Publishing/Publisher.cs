@@ -57,68 +57,34 @@ namespace Autodesk.AutoCAD.Publishing
       m_dwfMetadataManagerReactor = (MgDwfMetadataManagerReactor*)0;
     }
 
-    /// <summary>
-    /// The first bit creates the native reactor, whose slot serves this publisher, and registers
-    /// it with the host.
-    /// </summary>
-    unsafe private void* AddReactorEvent(void* reactor, int bit, Action<IntPtr> register)
-    {
-      if (reactor == null)
-      {
-        reactor = Module1.AllocReactor(this);
-        register(new IntPtr(reactor));
-      }
-      Module1.ReactorFlags(reactor) |= bit;
-      return reactor;
-    }
-
-    /// <summary>
-    /// Clearing the last bit unregisters and frees the reactor; without a reactor nothing happens.
-    /// </summary>
-    unsafe private static void* RemoveReactorEvent(void* reactor, int bit, Action<IntPtr> unregister)
-    {
-      if (reactor == null)
-      {
-        return null;
-      }
-      Module1.ReactorFlags(reactor) &= ~bit;
-      if (Module1.ReactorFlags(reactor) != 0)
-      {
-        return reactor;
-      }
-      unregister(new IntPtr(reactor));
-      Module1.FreeReactor(reactor);
-      return null;
-    }
-
     unsafe internal void addPublishEvent(int bit)
     {
-      m_publishReactor = (MgPublishReactor*)AddReactorEvent(m_publishReactor, bit, r => Module1.acplAddPublishReactor((AcPublishReactor*)r));
+      m_publishReactor = (MgPublishReactor*)Module1.AddReactorBit(m_publishReactor, this, bit, r => Module1.acplAddPublishReactor((AcPublishReactor*)r));
     }
 
     unsafe internal void removePublishEvent(int bit)
     {
-      m_publishReactor = (MgPublishReactor*)RemoveReactorEvent(m_publishReactor, bit, r => Module1.acplRemovePublishReactor((AcPublishReactor*)r));
+      m_publishReactor = (MgPublishReactor*)Module1.ReleaseReactorBit(m_publishReactor, bit, r => Module1.acplRemovePublishReactor((AcPublishReactor*)r));
     }
 
     unsafe internal void addPublishUIEvent(int bit)
     {
-      m_publishUIReactor = (MgPublishUIReactor*)AddReactorEvent(m_publishUIReactor, bit, r => Module1.acplAddPublishUIReactor((AcPublishUIReactor*)r));
+      m_publishUIReactor = (MgPublishUIReactor*)Module1.AddReactorBit(m_publishUIReactor, this, bit, r => Module1.acplAddPublishUIReactor((AcPublishUIReactor*)r));
     }
 
     unsafe internal void removePublishUIEvent(int bit)
     {
-      m_publishUIReactor = (MgPublishUIReactor*)RemoveReactorEvent(m_publishUIReactor, bit, r => Module1.acplRemovePublishUIReactor((AcPublishUIReactor*)r));
+      m_publishUIReactor = (MgPublishUIReactor*)Module1.ReleaseReactorBit(m_publishUIReactor, bit, r => Module1.acplRemovePublishUIReactor((AcPublishUIReactor*)r));
     }
 
     unsafe internal void addDwfMetadataManagerReactorEvent(int bit)
     {
-      m_dwfMetadataManagerReactor = (MgDwfMetadataManagerReactor*)AddReactorEvent(m_dwfMetadataManagerReactor, bit, r => Module1.acplAddDmmReactor((AcDMMReactor*)r));
+      m_dwfMetadataManagerReactor = (MgDwfMetadataManagerReactor*)Module1.AddReactorBit(m_dwfMetadataManagerReactor, this, bit, r => Module1.acplAddDmmReactor((AcDMMReactor*)r));
     }
 
     unsafe internal void removeDwfMetadataManagerReactorEvent(int bit)
     {
-      m_dwfMetadataManagerReactor = (MgDwfMetadataManagerReactor*)RemoveReactorEvent(m_dwfMetadataManagerReactor, bit, r => Module1.acplRemoveDmmReactor((AcDMMReactor*)r));
+      m_dwfMetadataManagerReactor = (MgDwfMetadataManagerReactor*)Module1.ReleaseReactorBit(m_dwfMetadataManagerReactor, bit, r => Module1.acplRemoveDmmReactor((AcDMMReactor*)r));
     }
 
     #region Events
