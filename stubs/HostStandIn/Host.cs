@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Autodesk.AutoCAD.Runtime;
 
 namespace HostStandIn
@@ -434,6 +435,25 @@ namespace HostStandIn
             {
                 list.Remove(reactor);
             }
+        }
+
+        private static readonly Dictionary<string, IntPtr> s_texts = new Dictionary<string, IntPtr>();
+
+        /// <summary>
+        /// A native copy of a text, kept while the host runs as the host's own strings are kept
+        /// while their objects live; null for null.
+        /// </summary>
+        internal static unsafe char* Text(string value)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+            if (!s_texts.TryGetValue(value, out IntPtr text))
+            {
+                s_texts[value] = text = Marshal.StringToHGlobalUni(value);
+            }
+            return (char*)text;
         }
 
         /// <summary>A copy of the registered reactors of a kind, safe against changes while notifying.</summary>

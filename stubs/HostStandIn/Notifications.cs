@@ -10,32 +10,29 @@ namespace HostStandIn
         internal const string DocumentManagerReactors = "DocumentManager";
         internal const string ApplicationReactors = "Application";
 
+        /// <summary>Sends one notification to every reactor of a kind.</summary>
+        private static void Notify(string kind, Action<IntPtr> notify)
+        {
+            foreach (IntPtr reactor in Reactors(kind))
+            {
+                notify(reactor);
+            }
+        }
+
         private static void OnDocumentCreated(HostDocument document)
         {
-            foreach (IntPtr reactor in Reactors(DocumentManagerReactors))
-            {
-                Module1.OnDocumentCreated((DocumentCollectionSlot*)reactor, (AcApDocument*)document.Pointer);
-            }
+            Notify(DocumentManagerReactors, r => Module1.OnDocumentCreated((DocumentCollectionSlot*)r, (AcApDocument*)document.Pointer));
         }
 
         private static void OnDocumentToBeDestroyed(HostDocument document)
         {
-            foreach (IntPtr reactor in Reactors(DocumentManagerReactors))
-            {
-                Module1.OnDocumentToBeDestroyed((DocumentCollectionSlot*)reactor, (AcApDocument*)document.Pointer);
-            }
+            Notify(DocumentManagerReactors, r => Module1.OnDocumentToBeDestroyed((DocumentCollectionSlot*)r, (AcApDocument*)document.Pointer));
         }
 
         /// <summary>After every command the application reactors hear which command ended.</summary>
         private static void OnCommandFinished(string globalName)
         {
-            foreach (IntPtr reactor in Reactors(ApplicationReactors))
-            {
-                fixed (char* name = globalName)
-                {
-                    Module1.RemoveUnmanagedResources((CApplicationReactorImpl*)reactor, name);
-                }
-            }
+            Notify(ApplicationReactors, r => Module1.RemoveUnmanagedResources((CApplicationReactorImpl*)r, Text(globalName)));
         }
 
         // A regeneration of the drawing's views, written by the graphics area.

@@ -67,7 +67,6 @@ namespace HostStandIn
         internal const string PlotReactors = "Plot";
 
         private static readonly bool s_plotBuiltIn = RegisterBuiltIn("PLOT", fileName => Plot(fileName, null));
-        private static readonly Dictionary<string, IntPtr> s_texts = new Dictionary<string, IntPtr>();
 
         /// <summary>The ProcessPlotState the host is in: plotting in the foreground during a plot.</summary>
         internal static int PlotState { get; private set; } = (int)ProcessPlotState.NotPlotting;
@@ -130,32 +129,8 @@ namespace HostStandIn
         }
 
         /// <summary>Tells each registered reactor of a kind, as the host's call through its vtable would.</summary>
-        private static void Notify(string kind, Action<IntPtr> notify)
-        {
-            foreach (IntPtr reactor in Reactors(kind))
-            {
-                notify(reactor);
-            }
-        }
-
         private static UnmanagedPlotReactor* PlotReactor(IntPtr reactor) => (UnmanagedPlotReactor*)reactor;
 
-        /// <summary>
-        /// A native copy of a text, kept while the host runs as the host's own strings are kept
-        /// while their objects live; null for null.
-        /// </summary>
-        internal static char* Text(string value)
-        {
-            if (value == null)
-            {
-                return null;
-            }
-            if (!s_texts.TryGetValue(value, out IntPtr text))
-            {
-                s_texts[value] = text = Marshal.StringToHGlobalUni(value);
-            }
-            return (char*)text;
-        }
 
         /// <summary>Copies the public fields of a host record into another of its kind.</summary>
         internal static void CopyFields<T>(T target, T source)
