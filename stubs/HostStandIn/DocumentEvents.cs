@@ -80,7 +80,7 @@ namespace HostStandIn
         /// <summary>LAYOUT name: makes one of the drawing's layouts current.</summary>
         private static void SwitchLayout(string argument)
         {
-            string name = argument ?? ReadLine("Layout to make current: ");
+            string name = argument ?? NextAnswer("Layout to make current: ");
             if (name == null || s_active == null)
             {
                 return;
@@ -102,7 +102,7 @@ namespace HostStandIn
         /// </summary>
         private static void Pan(string argument)
         {
-            string text = argument ?? ReadLine("Displacement: ");
+            string text = argument ?? NextAnswer("Displacement: ");
             if (text == null || s_active == null)
             {
                 return;
@@ -138,7 +138,7 @@ namespace HostStandIn
         /// <summary>MODELESS context: an operation from a modeless window (a palette) on the drawing.</summary>
         private static void RunModelessOperation(string argument)
         {
-            string context = argument ?? ReadLine("Context: ");
+            string context = argument ?? NextAnswer("Context: ");
             if (context == null)
             {
                 return;
@@ -161,7 +161,7 @@ namespace HostStandIn
         /// </summary>
         private static void SendMessage(string argument)
         {
-            string text = argument ?? ReadLine("Message: ");
+            string text = argument ?? NextAnswer("Message: ");
             tagMSG msg = default;
             if (text == null)
             {

@@ -39,7 +39,7 @@ namespace HostStandIn
 
         private static readonly bool s_visualStyleBuiltIn = RegisterBuiltIn("VSCURRENT", argument =>
         {
-            string style = argument ?? ReadLine("Enter an option [2dwireframe/Wireframe/Hidden/Realistic/Conceptual]: ");
+            string style = argument ?? NextAnswer("Enter an option [2dwireframe/Wireframe/Hidden/Realistic/Conceptual]: ");
             if (!string.IsNullOrEmpty(style))
             {
                 VisualStyle = style.Equals("2dwireframe", StringComparison.OrdinalIgnoreCase) ? "2dWireframe" : style;

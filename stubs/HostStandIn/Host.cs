@@ -260,7 +260,7 @@ namespace HostStandIn
         /// <summary>NETLOAD path: loads a plug-in through the layer's extension loader.</summary>
         private static void NetLoad(string argument)
         {
-            string path = argument ?? ReadLine("Assembly file name: ");
+            string path = argument ?? NextAnswer("Assembly file name: ");
             if (path == null)
             {
                 return;
@@ -278,7 +278,7 @@ namespace HostStandIn
         /// <summary>OPEN path: a drawing that cannot be read is reported and the session goes on.</summary>
         private static void OpenFile(string argument)
         {
-            string drawing = argument ?? ReadLine("File to open: ");
+            string drawing = argument ?? NextAnswer("File to open: ");
             if (drawing == null)
             {
                 return;

@@ -57,7 +57,7 @@ namespace HostStandIn
         /// </summary>
         private static void CheckOut(string layer)
         {
-            layer = layer ?? ReadLine("Layer to check out: ");
+            layer = layer ?? NextAnswer("Layer to check out: ");
             if (layer == null || s_active == null)
             {
                 return;

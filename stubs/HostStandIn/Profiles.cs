@@ -32,8 +32,8 @@ namespace HostStandIn
         /// <summary>Makes the named profile current, between the changing and changed notifications.</summary>
         private static void SwitchProfile(string argument)
         {
-            string profile = argument ?? ReadLine("Profile name: ");
-            if (profile == null)
+            string profile = argument ?? NextAnswer("Profile name: ");
+            if (string.IsNullOrEmpty(profile))
             {
                 return;
             }

@@ -45,6 +45,9 @@ namespace ManagedApi.Tests
         [LispFunction("TESTSTR")]
         public static string Text(ResultBuffer args) => "abc";
 
+        [LispFunction("TESTNOARG")]
+        public static ResultBuffer NoArgument() => new ResultBuffer(new TypedValue((int)LispDataType.Text, "noarg"));
+
         [LispFunction("TESTPT")]
         public static Point3d Point(ResultBuffer args) => new Point3d(1, 2, 3);
 
@@ -151,13 +154,13 @@ namespace ManagedApi.Tests
         {
             LispCommands.LongRuns = 0;
             string output;
-            using (var session = new HostSession("(testnil)\n(testt)\n(testint)\n(testreal)\n(teststr)\n(testpt)\n(testlong)\n(nosuch 1)\n(testint 1 x)\n"))
+            using (var session = new HostSession("(testnil)\n(testt)\n(testint)\n(testreal)\n(teststr)\n(testnoarg)\n(testpt)\n(testlong)\n(nosuch 1)\n(testint 1 x)\n"))
             {
                 output = session.Run();
             }
             string n = Environment.NewLine;
             Assert.Contains("(testnil)" + n + "nil" + n + "Command: (testt)" + n + "T" + n + "Command: (testint)" + n + "42" + n
-                + "Command: (testreal)" + n + "2.5" + n + "Command: (teststr)" + n + "\"abc\"" + n + "Command: (testpt)" + n + "(1.0 2.0 3.0)" + n, output);
+                + "Command: (testreal)" + n + "2.5" + n + "Command: (teststr)" + n + "\"abc\"" + n + "Command: (testnoarg)" + n + "(\"noarg\")" + n + "Command: (testpt)" + n + "(1.0 2.0 3.0)" + n, output);
             Assert.Contains("; error: Lisp function Long returns System.Int64, which cannot be returned to lisp.", output);
             Assert.Equal(0, LispCommands.LongRuns);
             Assert.Contains("; error: no function definition: NOSUCH", output);

@@ -120,6 +120,14 @@ namespace ManagedApi.Tests
                 p => p.AcquireString(),
                 p => p.AcquireString(new JigPromptStringOptions("Name: ") { DefaultValue = "none", UserInputControls = UserInputControls.NullResponseAccepted }),
                 p => p.AcquireString("Style [Bold/Thin]", "Bold Thin"),
+                p =>
+                {
+                    var options = new JigPromptPointOptions("Pick: ");
+                    options.Keywords.Add("Alpha", "Alpha", "Alpha", true, false);
+                    options.Keywords.Add("Beta", "Beta", "Beta", true, true);
+                    options.Keywords.Add("Gamma", "Gamma", "Gamma", true, true);
+                    return p.AcquirePoint(options);
+                },
             };
             foreach (var acquire in acquisitions)
             {
@@ -172,7 +180,7 @@ namespace ManagedApi.Tests
         [Fact]
         public void JigPromptsAcquireEachKindWithTheirOptions()
         {
-            string transcript = Run("TJIGACQUIRE\n\n2,3\nb\n3,4\n3,4\n90\n1,2\nhello\n\nt\n");
+            string transcript = Run("TJIGACQUIRE\n\n2,3\nb\n3,4\n3,4\n90\n1,2\nhello\n\nt\ngamma\n");
             Assert.Equal(new[]
             {
                 "(OK,(2,3,0)) 2 128 (1,1,0)",
@@ -184,6 +192,7 @@ namespace ManagedApi.Tests
                 "(OK,hello) 0 0 ",
                 "(OK,none) 0 2 ",
                 "(Keyword,Thin) 0 0 ",
+                "(Keyword,Gamma) 0 0 ",
             }, JigCommands.Results);
             Assert.Contains("Point [Undo/Back]: b", transcript);
             Assert.Contains("Style [Bold/Thin]: t", transcript);

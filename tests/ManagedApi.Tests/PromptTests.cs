@@ -45,6 +45,11 @@ namespace ManagedApi.Tests
         {
             Results.Add(Ed.GetKeywords("Continue", "Yes", "No"));
             Results.Add(Ed.GetString("Name: "));
+            PromptKeywordOptions shape = new PromptKeywordOptions("Shape");
+            shape.Keywords.Add("Line", "Line", "Line", true, true);
+            shape.Keywords.Add("Circle", "Circle", "Circle", true, true);
+            shape.Keywords.Default = "Line";
+            Results.Add(Ed.GetKeywords(shape));
         }
 
         [CommandMethod("TENTITY")]
@@ -83,6 +88,8 @@ namespace ManagedApi.Tests
         {
             Ed.InitCommandVersion(2);
             Ed.Command("TINNER", new Point3d(1, 2, 3));
+            Ed.Command("LAYOUT", "Layout1");
+            Results.Add(Host.ActiveDocument.CurrentLayout);
         }
 
         [CommandMethod("TASYNC")]
@@ -195,12 +202,13 @@ namespace ManagedApi.Tests
         }
 
         [Fact]
-        public void KeywordsAndStrings()
+        public void KeywordsStringsAndTheDefaultKeyword()
         {
-            List<object> results = Run("TWORDS\nn\nhello world\n");
+            List<object> results = Run("TWORDS\nn\nhello world\n\n");
             Assert.Equal(PromptStatus.OK, ((PromptResult)results[0]).Status);
             Assert.Equal("No", ((PromptResult)results[0]).StringResult);
             Assert.Equal("hello world", ((PromptResult)results[1]).StringResult);
+            Assert.Equal("(OK,Line)", results[2].ToString());
         }
 
         [Fact]
@@ -245,11 +253,12 @@ namespace ManagedApi.Tests
         }
 
         [Fact]
-        public void CommandRunsAnotherCommandWithItsArguments()
+        public void CommandRunsAnotherCommandOrABuiltInWithItsArguments()
         {
-            List<object> results = Run("TCOMMAND\n");
+            List<object> results = Run("TCOMMAND\n", "POINT 0 1,1 Layout1\n");
             Assert.Equal(2, results[0]);
             Assert.Equal(new Point3d(1, 2, 3), ((PromptPointResult)results[1]).Value);
+            Assert.Equal("Layout1", results[2]);
         }
 
         [Fact]

@@ -377,7 +377,7 @@ namespace Autodesk.AutoCAD.EditorInput {
         /// <summary>
         /// Runs the host's prompt for the kind of options given and returns the matching result
         /// type. The options' keywords are offered to the prompt; a keyword answer carries the
-        /// keyword's global name, and an empty answer chooses the default keyword, if any.
+        /// keyword's global name, and an empty answer chooses the default keyword, if any (as typed, on a keyword prompt).
         /// </summary>
         unsafe internal PromptResult DoPrompt(PromptOptions options) {
             string message = options.GetPromptText();
@@ -445,7 +445,7 @@ namespace Autodesk.AutoCAD.EditorInput {
                 Module1.acedGetInput(out string keyword);
                 result.SetStringResult(keyword);
             } else if(status == Interop.RTNONE && options.HasDefaultKeyword) {
-                result.SetStatus(PromptStatus.Keyword);
+                result.SetStatus(options is PromptKeywordOptions ? PromptStatus.OK : PromptStatus.Keyword);
                 result.SetStringResult(options.Keywords.Default);
             }
             GC.KeepAlive(this);

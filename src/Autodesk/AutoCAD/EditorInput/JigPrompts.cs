@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Autodesk.AutoCAD.Runtime;
 using Autodesk.AutoCAD.DatabaseServices;
 using Autodesk.AutoCAD.Geometry;
@@ -191,6 +193,12 @@ namespace Autodesk.AutoCAD.EditorInput
             if (m_dragStatus == AcEdJig.DragStatus.kNormal)
             {
                 result.SetValue(value);
+            }
+            else if (m_dragStatus > AcEdJig.DragStatus.kNormal)
+            {
+                // The host numbers the enabled keywords it was handed; CalculateResult numbers them all.
+                List<Keyword> keywords = options.Keywords.Cast<Keyword>().ToList();
+                m_dragStatus = (AcEdJig.DragStatus)(keywords.IndexOf(keywords.FindAll(k => k.Enabled)[(int)m_dragStatus - 1]) + 1);
             }
             options.CalculateResult(m_dragStatus, result);
             m_result = result;

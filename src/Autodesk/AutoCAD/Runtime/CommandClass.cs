@@ -123,7 +123,7 @@ namespace Autodesk.AutoCAD.Runtime
         };
 
         /// <summary>
-        /// Calls a lisp function with the host's arguments and hands its result back to the host.
+        /// Calls a lisp function (with the host's arguments when it takes them) and hands its result back to the host.
         /// A return type no thunk marshals is reported before the method runs.
         /// </summary>
         private static unsafe void InvokeLispFunction(MethodInfo mi, object obj)
@@ -138,7 +138,7 @@ namespace Autodesk.AutoCAD.Runtime
                 throw new InvalidOperationException("Lisp function " + mi.Name + " returns " + mi.ReturnType + ", which cannot be returned to lisp.");
             }
             ResultBuffer args = ResultBuffer.Create(new IntPtr(Module1.acedGetArgs()), false);
-            object result = Delegate.CreateDelegate(thunk, obj, mi).DynamicInvoke(args);
+            object result = mi.GetParameters().Length == 0 ? mi.Invoke(obj, null) : Delegate.CreateDelegate(thunk, obj, mi).DynamicInvoke(args);
             if (thunk == typeof(rennolix.LispHandlerVoid))
             {
                 Module1.acedRetVoid();
