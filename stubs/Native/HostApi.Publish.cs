@@ -193,7 +193,7 @@ internal unsafe partial struct AcPlDSDData
     /// The data takes copies of the entries. The collection is an array: the entries' address at
     /// 0, their count as the int at 12, one entry after another.
     /// </summary>
-    internal static void acplDSDDataSetDsdEntryCollection(AcPlDSDData* data, AdsFilterList* entries)
+    internal static void acplDSDDataSetDsdEntryCollection(AcPlDSDData* data, AcPlDSDEntries* entries)
     {
         AcPlDSDEntry* first = *(AcPlDSDEntry**)entries;
         List<HostDsdEntry> copies = new List<HostDsdEntry>();

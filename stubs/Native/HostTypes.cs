@@ -208,6 +208,7 @@ internal struct AcGsView { private long m_handle; }
 internal struct AcPlPlotConfig { private long m_handle; }
 internal partial struct AcPlDSDData { private long m_handle; }
 internal partial struct AcPlDSDEntry { private long m_handle; }
+internal struct AcPlDSDEntries { private long m_handle; }
 internal struct AcPlPlotConfigInfo { private long m_handle; }
 internal struct AcPlPlotEngine { private long m_handle; }
 internal struct AcPlPlotInfo { private long m_handle; }
@@ -230,7 +231,6 @@ internal struct AdsDisplayData { private long m_handle; }
 internal struct AdsDrawInfo { private long m_handle; }
 internal struct AdsDynamicData { private long m_handle; }
 internal struct AdsNameList { private long m_handle; }
-internal struct AdsFilterList { private long m_handle; }
 internal struct AdsPointData { private long m_handle; }
 internal struct CAdUiPathname { private long m_handle; }
 internal struct CWnd { private long m_handle; }

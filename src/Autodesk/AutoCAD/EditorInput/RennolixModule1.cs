@@ -620,7 +620,7 @@ namespace Autodesk.AutoCAD.Windows
         /// disposes the wrapper so the handle wrapper is not left half-built.
         /// </summary>
         public unsafe WindowOnHandle(HWND__* hWnd)
-            : base((IntPtr)hWnd, autoDelete: true)
+            : base((IntPtr)hWnd, autoDelete: false)
         {
             bool flag = false;
             try

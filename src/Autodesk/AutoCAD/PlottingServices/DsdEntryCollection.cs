@@ -11,10 +11,10 @@ namespace Autodesk.AutoCAD.PlottingServices
         /// The pointer is read from UnmanagedObject, and KeepAlive holds this wrapper until then so
         /// the native object is not released mid-read.
         /// </summary>
-        internal unsafe AdsFilterList* GetImpObj()
+        internal unsafe AcPlDSDEntries* GetImpObj()
         {
             IntPtr unmanagedPtr = UnmanagedObject;
-            AdsFilterList* impObj = (AdsFilterList*)unmanagedPtr.ToPointer();
+            AcPlDSDEntries* impObj = (AcPlDSDEntries*)unmanagedPtr.ToPointer();
             GC.KeepAlive(this);
             return impObj;
         }
